@@ -1,0 +1,15 @@
+using Pub_Class;
+using System.Windows.Forms;
+namespace DAL
+{
+    public class Cls_S_K3_OtherInBackBill_Lite : Cls_S_Xt_BaseBill
+    {
+        public Cls_S_K3_OtherInBackBill_Lite()
+         {
+            ViewName = "h_v_K3_OtherInBackBillList_Lite";
+            sShowItemSql = " top 10 * ";
+            sCondtion = "";
+            sOrderSql = " order by 单据号 desc,hmaternumber ";
+        }
+    }
+}
