@@ -12,7 +12,6 @@ namespace DAL
     public class ClsOBDAREX_StockPlace_Ctl : DBUtility.ClsGy_Base_Ctl
     {
         public Model.ClsOBDAREX_StockPlace_Model oModel;
-        private ClsCN oCn = new ClsCN();
 
         public ClsOBDAREX_StockPlace_Ctl() {
             MvarItemKey = "OBDAREX_StockPlace_Extend";

@@ -1,0 +1,6 @@
+namespace Model
+{
+    public class ClsGy_SellStyle_Model : DBUtility.ClsGy_Base_Model
+    {
+    }
+}
