@@ -59,7 +59,7 @@ namespace DAL
           {
                try
                {
-                   DataSet Ds = oCn.RunProcReturn("exec h_p_KF_ICInventory_WMS '" + SqlStr(sBarCode) + "'," + HWHID.ToString() + "," + HSPID.ToString() + ",'" + SqlStr(sBatchNo) + "'", "h_p_KF_ICInventory_WMS", ref ClsPub.sExeReturnInfo);
+                   DataSet Ds = oCn.RunProcReturn("exec h_p_KF_ICInventory_WMS '" + SqlStr(sBarCode) + "'," + HWHID.ToString() + "," + HSPID.ToString() + ",0,'" + SqlStr(sBatchNo) + "'", "h_p_KF_ICInventory_WMS", ref ClsPub.sExeReturnInfo);
                    DataSet Ds2=oCn.RunProcReturn("exec h_p_k3_icinventory '" + SqlStr(sBarCode) + "'," + HWHID.ToString() + "," + HSPID.ToString() + "", "h_p_k3_icinventory", ref ClsPub.sExeReturnInfo);
                     if(Ds.Tables[0].Rows.Count==0 ||Ds2.Tables[0].Rows.Count==0)
                     {
@@ -79,12 +79,12 @@ namespace DAL
                          sRelQty = vK3RelQty;
                          return false;
                     }
-                    if (sQty> vKFRelQty && sQty < vK3RelQty)
+                    if (sQty> vKFRelQty && sQty <= vK3RelQty)
                     {
                          sRelQty = vKFRelQty;
                          return false;
                     }
-                    if (sQty < vKFRelQty && sQty > vK3RelQty)
+                    if (sQty <= vKFRelQty && sQty > vK3RelQty)
                     {
                          sRelQty = vK3RelQty;
                          return false;
@@ -136,12 +136,12 @@ namespace DAL
                          sRelQty = vK3RelQty;
                          return false;
                     }
-                    if (sQty > vKFRelQty && sQty < vK3RelQty)
+                    if (sQty > vKFRelQty && sQty <= vK3RelQty)
                     {
                          sRelQty = vKFRelQty;
                          return false;
                     }
-                    if (sQty < vKFRelQty && sQty > vK3RelQty)
+                    if (sQty <= vKFRelQty && sQty > vK3RelQty)
                     {
                          sRelQty = vK3RelQty;
                          return false;

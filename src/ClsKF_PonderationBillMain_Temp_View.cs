@@ -116,13 +116,13 @@ namespace DAL
                     sRelQty = dDsRelstIFQty;
                     return false;
                 }
-                else if (sQty > dDsQty && sQty < dDsRelstIFQty)
+                else if (sQty > dDsQty && sQty <= dDsRelstIFQty)
                 {
                     sRelQty = dDsQty;
                     return false;
                 }
                     //条形码的数量为：1000，但是仓库的数量为800，超过不了提示
-                else if (sQty < dDsQty && sQty > dDsRelstIFQty)
+                else if (sQty <= dDsQty && sQty > dDsRelstIFQty)
                 {
                     sRelQty = dDsRelstIFQty;
                     return false;
@@ -206,12 +206,12 @@ namespace DAL
                     sRelQty = dDsRelstIFQty;
                     return false;
                 }
-                else if (sQty > dDsQty && sQty < dDsRelstIFQty)
+                else if (sQty > dDsQty && sQty <= dDsRelstIFQty)
                 {
                     sRelQty = dDsQty;
                     return false;
                 }
-                else if (sQty < dDsQty && sQty > dDsRelstIFQty)
+                else if (sQty <= dDsQty && sQty > dDsRelstIFQty)
                 {
                     sRelQty = dDsRelstIFQty;
                     return false;
