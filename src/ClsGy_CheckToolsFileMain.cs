@@ -64,9 +64,9 @@ namespace DAL
             // both back.
             try
             {
-                  ((ClsSqlHelper)oCn).BeginTran();
+                  ((SQLHelper.ClsCN)oCn).BeginTran();
 
-               ((ClsSqlHelper)oCn).RunProc("UpDate Gy_CheckToolsFileMain set " +
+               ((SQLHelper.ClsCN)oCn).RunProc("UpDate Gy_CheckToolsFileMain set " +
 
              "  HBillNo='" + SqlText(omodel.HBillNo) + "',HDate='" + SqlText(omodel.HDate) + "',HYear='" + omodel.HYear.ToString() + "',HPeriod='" + omodel.HPeriod.ToString()
              + "',HBillStatus='" + omodel.HBillStatus + "',HRemark='" + SqlText(omodel.HRemark)  
@@ -113,7 +113,7 @@ namespace DAL
                 DeleteRelation(ref sReturn, lngBillKey);
 
                 sReturn = "修改单据成功！";
-                ((ClsSqlHelper)oCn).Commit();
+                ((SQLHelper.ClsCN)oCn).Commit();
                 return true;
             }
             catch (Exception er)
@@ -121,7 +121,7 @@ namespace DAL
                 // The message is stored for the caller and the exception is still rethrown, so
                 // callers get both.
                 sReturn = er.Message;
-                ((ClsSqlHelper)oCn).RollBack();
+                ((SQLHelper.ClsCN)oCn).RollBack();
                 throw er;
             }
         }
@@ -137,8 +137,8 @@ namespace DAL
                 // The new HInterID is created before the transaction begins, so it is written back
                 // to omodel even if the insert then fails.
                 omodel.HInterID = ClsPub.CreateBillID(BillType, ref ClsPub.sExeReturnInfo);
-                ((ClsSqlHelper)oCn).BeginTran();
-               ((ClsSqlHelper)oCn).RunProc("Insert Into Gy_CheckToolsFileMain " +
+                ((SQLHelper.ClsCN)oCn).BeginTran();
+               ((SQLHelper.ClsCN)oCn).RunProc("Insert Into Gy_CheckToolsFileMain " +
                      "(HBillType,HBillSubType,HInterID,HBillNo,HBillStatus,HDate,HMaker,HMakeDate,HYear,HPeriod,HRemark," +
                      "HCheckToolsNumber,HCheckToolsNo,HName,HModel,HModel2," +
                      "HBarCode,HSubjoin,HSubjoin2,HSubjoin3,HPICNo," + 
@@ -183,13 +183,13 @@ namespace DAL
 
 
                 sReturn = "新增单据成功！";
-                ((ClsSqlHelper)oCn).Commit();
+                ((SQLHelper.ClsCN)oCn).Commit();
                 return true;
             }
             catch (Exception er)
             {
                 sReturn = er.Message;
-                ((ClsSqlHelper)oCn).RollBack();
+                ((SQLHelper.ClsCN)oCn).RollBack();
                 throw er;
             }
         }
@@ -203,7 +203,7 @@ namespace DAL
             try
             {
                 DataSet ds;
-                ds = ((ClsSqlHelper)oCn).RunProcReturn("Select * from Gy_CheckToolsFileMain Where HInterID=" + lngBillKey
+                ds = ((SQLHelper.ClsCN)oCn).RunProcReturn("Select * from Gy_CheckToolsFileMain Where HInterID=" + lngBillKey
                , "Gy_CheckToolsFileMain");
                 if (ds.Tables[0].Rows.Count == 0)
                 {
@@ -294,7 +294,7 @@ namespace DAL
             {
                 String sChecker = ClsPub.CurUserName;
                 String sChkDate = ClsPub.GetServerDate(-1);
-                ((ClsSqlHelper)oCn).RunProc(" Update " + MvarItemKey + " set HChecker='" + sChecker + "',HCheckDate='" + sChkDate + "' Where HInterID=" + lngBillKey);
+                ((SQLHelper.ClsCN)oCn).RunProc(" Update " + MvarItemKey + " set HChecker='" + sChecker + "',HCheckDate='" + sChkDate + "' Where HInterID=" + lngBillKey);
                 // An empty sReturn signals success, unlike the other methods, which return a
                 // message.
                 sReturn = "";

@@ -6,7 +6,6 @@ using SQLHelper;
 using DBUtility;
 using Model;
 using Pub_Class;
-using Pub_Control;
 
 
 namespace DAL

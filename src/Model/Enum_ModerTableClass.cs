@@ -1,0 +1,10 @@
+namespace Model
+{
+    /// <summary>
+    /// 单据表名
+    /// </summary>
+    public enum Enum_ModerTableClass
+    {
+        CB_ChangeMoneyBillMain
+    }
+}
