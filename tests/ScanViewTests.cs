@@ -136,6 +136,11 @@ namespace DAL.Tests
             lWh = lSP = 0;
             Assert.False(oAudit.CheckQtyByBarCode(100, "OUT", "B1", ref lWh, ref lSP, 5, ref dRelQty));
             Assert.Equal(4, dRelQty);
+            TestDb.Sql("update ICInventory set FQty = 8 where FItemID = 1"); // the ERP then has 2 left; the barcode's 4 just cover 4
+            Assert.False(oTemp.CheckQtyByBarCode(100, "OUT", "B1", ref lWh, ref lSP, 4, ref dRelQty));
+            Assert.Equal(2, dRelQty);
+            Assert.False(oAudit.CheckQtyByBarCode(100, "OUT", "B1", ref lWh, ref lSP, 4, ref dRelQty));
+            Assert.Equal(2, dRelQty);
             Assert.False(oTemp.CheckQtyByBarCode(100, "OUT", "B9", ref lWh, ref lSP, 1, ref dRelQty));
             Assert.Equal(0, dRelQty);
         }

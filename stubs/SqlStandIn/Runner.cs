@@ -177,6 +177,7 @@ namespace SqlStandIn {
         }
 
         void Call(List<Tok> t, Scope sc) {
+            if (t[1].T == "(") { Run(Fn.Str(Eval(t, 2, Match(t, 1), sc)), new Scope()); return; } // exec ('…' + @x): dynamic SQL
             int i = 1;
             string rc = null, ptext = null, body = null;
             if (t[i].K == 'v' && i + 1 < t.Count && t[i + 1].T == "=") { rc = t[i].L; i += 2; } // exec @rc = name …
