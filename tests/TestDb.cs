@@ -12,12 +12,22 @@ namespace DAL.Tests
     /// </summary>
     public static class TestDb
     {
+        private static bool bBuilt;
+
         public static void Reset()
         {
             string sCn = ConfigurationManager.ConnectionStrings["ClsCN"].ConnectionString;
-            File.Delete(sCn.Substring(sCn.IndexOf('=') + 1));
-            foreach (string sFile in Directory.GetFiles("sql", "*.sql").OrderBy(f => f))
-                SqlStandIn.Script.Load(sCn, sFile);
+            string sFile = sCn.Substring(sCn.IndexOf('=') + 1);
+            if (!bBuilt)
+            {
+                File.Delete(sFile);
+                foreach (string sScript in Directory.GetFiles("sql", "*.sql").OrderBy(f => f))
+                    SqlStandIn.Script.Load(sCn, sScript);
+                File.Copy(sFile, sFile + ".template", true);
+                bBuilt = true;
+            }
+            File.Delete(sFile);
+            File.Copy(sFile + ".template", sFile);
         }
 
         /// <summary>Runs test set-up SQL on the product's database.</summary>
