@@ -1,6 +1,6 @@
 using System;
 using Pub_Class;
-using PubControl;
+using Pub_Control;
 using System.Data;
 using SQLHelper;
 using Model;

@@ -110,7 +110,7 @@ namespace DAL
                 f.sBill = "h_v_K3_Mould";
                 f.txtFindInfo.Text = WherePart;
                 DataSet DS = new DataSet();
-                ClsSqlHelper oSQL = new ClsSqlHelper();
+                ClsCN oSQL = new ClsCN();
                 DS = oSQL.RunProcReturn(ss, "h_v_K3_Mould");
                 // A null DataSet from the helper counts as no rows, and the dialog is never shown.
                 if (DS == null || DS.Tables[0].Rows.Count == 0)
@@ -136,7 +136,7 @@ namespace DAL
                     int cHName = 2;
                     int cHModel = 3;
                     int cHDesignLife = 4;
-                    if (f.OKTag == ClsPub.Enum_OKTag.Yes)
+                    if (f.OKTag == ClsPub.Enum_OKTag.OK_Tag)
                     {
                         ((DBUtility.ClsGy_Base_Model)omodel).HItemID = ClsPub.isLong(f.grdShow.Rows[f.grdShow.CurrentRow.Index].Cells[cHItemID].Value);
                         ((DBUtility.ClsGy_Base_Model)omodel).HNumber = ClsPub.isStrNull(f.grdShow.Rows[f.grdShow.CurrentRow.Index].Cells[cHNumber].Value);

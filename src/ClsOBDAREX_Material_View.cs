@@ -105,7 +105,7 @@ namespace DAL
         {
             try
             {
-                frmHlpInfo frmHlpInfo1 = new frmHlpInfo();
+                frmHlpInfo_View frmHlpInfo1 = new frmHlpInfo_View();
                 string sSQLName = SQLName;
                 frmHlpInfo1.sTitle = MvarReportTitle;
                 frmHlpInfo1.sBill = "h_v_OBDAREX_Material";
@@ -147,7 +147,7 @@ namespace DAL
         {
             try
             {
-                frmHlpInfo frmHlpInfo1 = new frmHlpInfo();
+                frmHlpInfo_View frmHlpInfo1 = new frmHlpInfo_View();
                 string sSQLName = SQLName + SQLWhere + SQLOrder;
                 frmHlpInfo1.sTitle = MvarReportTitle;
                 frmHlpInfo1.sBill = "h_v_OBDAREX_Material";
@@ -190,7 +190,7 @@ namespace DAL
         {
             try
             {
-                frmHlpInfo frmHlpInfo1 = new frmHlpInfo();
+                frmHlpInfo_View frmHlpInfo1 = new frmHlpInfo_View();
                 string sSQLName = SQLName;
                 frmHlpInfo1.sTitle = MvarReportTitle;
                 frmHlpInfo1.sBill = "h_v_OBDAREX_Material";

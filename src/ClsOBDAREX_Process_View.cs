@@ -89,7 +89,7 @@ namespace DAL
                 frm.sBill = MvarItemKey;
                 frm.txtFindInfo.Text = WherePart;
                 DataSet ds;
-                ClsSqlHelper oSql = new ClsSqlHelper();
+                ClsCN oSql = new ClsCN();
                 ds = oSql.RunProcReturn(s, "h_v_OBDAREX_ProcByLot");
                 // A null DataSet or an empty result returns false before the dialog is created for
                 // display.
@@ -108,7 +108,7 @@ namespace DAL
                     // Column 1 (HProcID) is hidden, but it is still read below as HItemID.
                     frm.grdShow.Columns[1].Visible = false;
                     frm.ShowDialog();
-                    if (frm.OKTag == ClsPub.Enum_OKTag.isOK)
+                    if (frm.OKTag == ClsPub.Enum_OKTag.OK_Tag)
                     {
                         if (frm.grdShow.CurrentRow == null)
                         {
@@ -189,7 +189,7 @@ namespace DAL
                 frm.sBill = this.MvarItemKey;
                 frm.txtFindInfo.Text = WherePart;
                 DataSet ds;
-                ClsSqlHelper oSql = new ClsSqlHelper();
+                ClsCN oSql = new ClsCN();
                 ds = oSql.RunProcReturn(s, this.MvarItemKey);
                 if (ds == null || ds.Tables[0].Rows.Count == 0)
                 {
@@ -209,7 +209,7 @@ namespace DAL
                     int iHide1 = 0;
                     int iHide2 = 1;
                     int iHide3 = 2;
-                    if (frm.OKTag == ClsPub.Enum_OKTag.isOK)
+                    if (frm.OKTag == ClsPub.Enum_OKTag.OK_Tag)
                     {
                         if (frm.grdShow.CurrentRow == null)
                         {

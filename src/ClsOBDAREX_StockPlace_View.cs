@@ -181,7 +181,7 @@ namespace DAL
                 f.sBill = MvarItemKey;
                 f.txtFindInfo.Text = WherePart;
                 DataSet DS = new DataSet();
-                ClsSqlHelper oSQL = new ClsSqlHelper();
+                ClsCN oSQL = new ClsCN();
                 DS = oSQL.RunProcReturn(ss, MvarItemKey);
                 if (DS == null || DS.Tables[0].Rows.Count == 0)
                 {
@@ -199,7 +199,7 @@ namespace DAL
                     int cHItemID = 0;
                     int cHNumber = 1;
                     int cHName = 2;
-                    if (f.OKTag == ClsPub.Enum_OKTag.Yes)
+                    if (f.OKTag == ClsPub.Enum_OKTag.OK_Tag)
                     {
                         oModel = new DBUtility.ClsGy_Base_Model();
                         oModel.HItemID = ClsPub.isLong(f.grdShow.Rows[f.grdShow.CurrentRow.Index].Cells[cHItemID].Value);

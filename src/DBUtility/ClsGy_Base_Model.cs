@@ -16,5 +16,6 @@ namespace DBUtility
         public bool HStopflag;
         public string HRemark;
         public string HModel;
+        public long HEntryID;      //分录号（工序号）
     }
 }

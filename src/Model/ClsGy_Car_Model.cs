@@ -1,0 +1,7 @@
+namespace Model
+{
+    public class ClsGy_Car_Model : DBUtility.ClsGy_Base_Model
+    {
+        public long HFactoryID;
+    }
+}
