@@ -1,6 +1,7 @@
 using System;
 using System.Linq;
 using System.Windows.Forms;
+using DBUtility;
 using Pub_Control;
 using Xunit;
 
@@ -207,17 +208,20 @@ insert into h_v_OBDAREX_StockPlaceByWH values (1, 'S01', '一号位', 1), (2, 'S
         [Fact]
         public void BasePickListLoadsChosenRowThroughItsView()
         {
-            ClsGy_Car_View oCar = new ClsGy_Car_View();
-            bool bOK;
-            Assert.Equal(2, Pick(oCar.RefreshView, Choose(1), out bOK));
-            Assert.True(bOK);
-            Assert.Equal("C02", oCar.omodel.HNumber);
-            ClsIF_WorkCenter_View oWC = new ClsIF_WorkCenter_View();
-            Assert.True(Pick(oWC.RefreshView, Choose(1)));
-            Assert.Equal("B02", oWC.omodel.HBarCode);
+            TestDb.Sql(@"insert into Gy_ErrType (HNumber, HName) values ('E1', '划伤'), ('E2', '变形')
+insert into Gy_SecType (HNumber, HName) values ('F1', '安装'), ('F2', '维修')
+insert into h_v_K3_Account (HItemID, HNumber, HName) values (1, '1001', '现金'), (2, '1002', '银行存款')
+insert into h_v_OBDAREX_Supplier (HItemID, HNumber, HName) values (1, 'G1', '甲厂'), (2, 'G2', '乙厂')");
             ClsK3_CusType_View oCus = new ClsK3_CusType_View();
-            Assert.True(Pick(oCus.RefreshView, Choose(0)));
-            Assert.Equal("H1", oCus.omodel.HhgNumber);
+            foreach (ClsGy_Base_View oView in new ClsGy_Base_View[] { new ClsGy_Car_View(), new ClsGy_ErrType_View(), new ClsGy_SecType_View(),
+                new ClsK3_Account_View(), new ClsIF_WorkCenter_View(), oCus, new ClsOBDAREX_Supplier_View() })
+            {
+                bool bOK;
+                Assert.Equal(2, Pick(oView.RefreshView, Choose(1), out bOK));
+                Assert.True(bOK);
+                Assert.Equal(2, ((ClsGy_Base_Model)oView.GetType().GetField("omodel").GetValue(oView)).HItemID);
+            }
+            Assert.Equal("H2", oCus.omodel.HhgNumber);
         }
 
         [Fact]
