@@ -5,6 +5,7 @@ using System.Data.SqlClient;
 using DBUtility;
 using Model;
 using Pub_Class;
+using Pub_Control;
 
 
 namespace DAL

@@ -6,6 +6,7 @@ using SQLHelper;
 using DBUtility;
 using Model;
 using Pub_Class;
+using Pub_Control;
 
 
 namespace DAL
