@@ -23,8 +23,8 @@ namespace DAL
         public ClsCNK3 oCnK3 = new ClsCNK3();
 
         /// <summary>
-        /// MvarItemKey is also used as the FTranType value in the duplicate-number query. BillType
-        /// "1" tags the WMS scan rows.
+        /// BillType "1" is the FTranType value in the duplicate-number query and tags the WMS scan
+        /// rows.
         /// </summary>
         public ClsKf_POStockInBill_OBDAREX()
         {
@@ -319,13 +319,13 @@ namespace DAL
                 // In add mode, any bill of this type with the same number counts as a duplicate.
                 // When editing, the bill's own FInterID is excluded so that it does not match
                 // itself.
-                if (oBillStatus == ClsPub.Enum_BillStatus.AddStatus)//新增  
+                if (oBillStatus == ClsPub.Enum_BillStatus.AddNew)//新增  
                 {
-                    Sql = "Select FInterID from ICStockBill where FTranType='" + MvarItemKey + "' and FBillNo ='" + SqlText(sBillNo) + "'";
+                    Sql = "Select FInterID from ICStockBill where FTranType='" + BillType + "' and FBillNo ='" + SqlText(sBillNo) + "'";
                 }
                 else
                 {
-                    Sql = "Select FInterID from ICStockBill where FTranType='" + MvarItemKey + "' and FBillNo ='" + SqlText(sBillNo) + "' and FInterID<>" + lngBillKey.ToString() + "";
+                    Sql = "Select FInterID from ICStockBill where FTranType='" + BillType + "' and FBillNo ='" + SqlText(sBillNo) + "' and FInterID<>" + lngBillKey.ToString() + "";
 
                 }
 

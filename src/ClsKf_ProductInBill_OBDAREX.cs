@@ -274,15 +274,15 @@ namespace DAL
                 // A new slip must not share its number with any slip. An existing slip excludes
                 // its own key, so saving it again under its unchanged number does not count as a
                 // duplicate.
-                if (oBillStatus == ClsPub.Enum_BillStatus.新增)
+                if (oBillStatus == ClsPub.Enum_BillStatus.AddNew)
                 {
                     // sBillNo is passed through SqlQuote, so a quote inside a bill number cannot
                     // end the literal early.
-                    sSql = "Select FInterID from ICStockBill where FTranType='" + MvarItemKey + "' and FBillNo ='" + SqlQuote(sBillNo) + "'";
+                    sSql = "Select FInterID from ICStockBill where FTranType='" + BillType + "' and FBillNo ='" + SqlQuote(sBillNo) + "'";
                 }
                 else
                 {
-                    sSql = "Select FInterID from ICStockBill where FTranType='" + MvarItemKey + "' and FBillNo ='" + SqlQuote(sBillNo)
+                    sSql = "Select FInterID from ICStockBill where FTranType='" + BillType + "' and FBillNo ='" + SqlQuote(sBillNo)
                         + "' and FInterID<>" + lngBillKey.ToString();
                 }
 

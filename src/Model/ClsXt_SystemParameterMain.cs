@@ -1,0 +1,8 @@
+namespace Model
+{
+    public class ClsXt_SystemParameterMain
+    {
+        public string Kf_MoveStockBill_AutoCheck;
+        public string WMS_ERPStockCtl;
+    }
+}
