@@ -64,7 +64,7 @@ GO
 -- Sales out-stock lines moved for: the moved quantity added to their linked quantity.
 create procedure h_p_Xs_UpDateSeOutStockRelation_Add @HInterID bigint
 as
-update Xs_SeOutStockBillSub set HRelationQty = HRelationQty + s.HQty
+update Xs_SeOutStockBillSub set HRelationQty = isnull(HRelationQty, 0) + s.HQty
 from (select HSourceInterID, HSourceEntryID, sum(HQty) HQty from Kf_ICStockBillSub where HInterID = @HInterID group by HSourceInterID, HSourceEntryID) s
 where Xs_SeOutStockBillSub.HInterID = s.HSourceInterID and Xs_SeOutStockBillSub.HEntryID = s.HSourceEntryID
 GO
