@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using DBUtility;
 using Model;
 using Pub_Class;
-using PubControl;
 using System.Data ;
 using SQLHelper;
 using System.Windows.Forms;

@@ -6,6 +6,7 @@ using Model;
 using System.Data;
 using System.Windows.Forms;
 using SQLHelper;
+using ClsSqlHelper = SQLHelper.ClsCN;
 
 namespace DAL
 {
