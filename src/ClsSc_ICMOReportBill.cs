@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using DBUtility;
 using Model;
 using Pub_Class;
+using Pub_Control;
 using System.Data ;
 using SQLHelper;
 using System.Windows.Forms;
