@@ -1,21 +1,21 @@
 -- The handheld scanners' rows of a bill (出入库条码临时表) and of its audit (出入库条码稽核临时表);
 -- HWhID/HStockPlaceID: warehouse and place of the scan, HSCWHID/HOutStockPlaceID: the other side of a move.
 -- HInterID 0: scanned off line, before the bill exists.
-create table KF_PonderationBillMain_Temp (HItemID bigint not null primary key, HInterID bigint not null default 0, HBillType varchar(50) not null default '',
+create table KF_PonderationBillMain_Temp (HItemID bigint identity(1,1) primary key, HInterID bigint not null default 0, HBillType varchar(50) not null default '',
   HBarCode varchar(200) not null default '', HMaterID bigint not null default 0, HAuxPropID bigint not null default 0, HMTONo varchar(50) not null default '',
   HBatchNo varchar(100) not null default '', HProcID bigint not null default 0, HWhID bigint not null default 0, HStockPlaceID bigint not null default 0,
   HSCWHID bigint not null default 0, HOutStockPlaceID bigint not null default 0, HGroupID bigint not null default 0, HQty decimal(18,4) not null default 0,
   HPieceQty decimal(18,4) not null default 0, HAddr varchar(200) not null default '', HSourceBillType varchar(50) not null default '',
-  HSourceInterID bigint not null default 0, HSourceEntryID bigint not null default 0, HVDAPack varchar(100) not null default '',
-  HVDAQty decimal(18,4) not null default 0, HMakeDate datetime)
+  HSourceInterID bigint not null default 0, HSourceEntryID bigint not null default 0, HSourceBillNo varchar(50) not null default '',
+  HVDAPack varchar(100) not null default '', HVDAQty decimal(18,4) not null default 0, HMaker varchar(50) not null default '', HMakeDate datetime default getdate())
 GO
-create table KF_PonderationBillMain_Audit_Temp (HItemID bigint not null primary key, HInterID bigint not null default 0, HBillType varchar(50) not null default '',
+create table KF_PonderationBillMain_Audit_Temp (HItemID bigint identity(1,1) primary key, HInterID bigint not null default 0, HBillType varchar(50) not null default '',
   HBarCode varchar(200) not null default '', HMaterID bigint not null default 0, HAuxPropID bigint not null default 0, HMTONo varchar(50) not null default '',
   HBatchNo varchar(100) not null default '', HProcID bigint not null default 0, HWhID bigint not null default 0, HStockPlaceID bigint not null default 0,
   HSCWHID bigint not null default 0, HOutStockPlaceID bigint not null default 0, HGroupID bigint not null default 0, HQty decimal(18,4) not null default 0,
   HPieceQty decimal(18,4) not null default 0, HAddr varchar(200) not null default '', HAuditFlag bit not null default 0, HSourceBillType varchar(50) not null default '',
-  HSourceInterID bigint not null default 0, HSourceEntryID bigint not null default 0, HVDAPack varchar(100) not null default '',
-  HVDAQty decimal(18,4) not null default 0, HMakeDate datetime)
+  HSourceInterID bigint not null default 0, HSourceEntryID bigint not null default 0, HSourceBillNo varchar(50) not null default '',
+  HVDAPack varchar(100) not null default '', HVDAQty decimal(18,4) not null default 0, HMaker varchar(50) not null default '', HMakeDate datetime default getdate())
 GO
 -- The product's barcode stock: what each barcode holds in a warehouse and place, and when it came in (for first in, first out).
 create table Kf_ICInventory (HBarCode varchar(200) not null, HMaterID bigint not null, HAuxPropID bigint not null default 0, HMTONo varchar(50) not null default '',
@@ -211,6 +211,14 @@ from KF_PonderationBillMain_Temp t left join (select HBarCode, min(HInDate) HInD
 where t.HInterID = @HInterID and t.HBillType = @HBillType
 group by t.HSourceBillType, t.HSourceInterID, t.HSourceEntryID, t.HMaterID, t.HAuxPropID, t.HMTONo, t.HBatchNo, t.HWhID, t.HStockPlaceID, t.HSCWHID, t.HOutStockPlaceID
 order by min(k.HInDate)
+GO
+-- The same, for the bill of that number (Kf_ICStockBillMain).
+create procedure h_p_KF_PonderationBillMain_Temp_FIFO_Bill @HBillNo varchar(50), @HBillType varchar(50)
+as
+declare @HInterID bigint
+set @HInterID = 0
+select @HInterID = HInterID from Kf_ICStockBillMain where HBillNo = @HBillNo and HBillType = @HBillType
+exec h_p_KF_PonderationBillMain_Temp_FIFO @HInterID, @HBillType
 GO
 -- 检查库位是否超库位容量: 1 and the place when what lies in a place plus what the bill's scans bring there passes its capacity, else 0.
 create procedure h_p_Kf_ICInventory_FIFO_Tmp_Check @HInterID bigint, @HBillType varchar(50)

@@ -23,11 +23,11 @@ namespace DAL.Tests
                 + "insert into Kf_StockPlaceCapacity (HSPID, HMaxQty) values (11, 30)");
             foreach (string sTable in new[] { "KF_PonderationBillMain_Temp", "KF_PonderationBillMain_Audit_Temp" })
             {
-                string sInsert = "insert into " + sTable + " (HItemID, HInterID, HBillType, HBarCode, HMaterID, HBatchNo, HWhID, HStockPlaceID, HQty, HSourceInterID, HSourceEntryID, HVDAPack, HVDAQty, HMakeDate) values ";
-                TestDb.Sql(sInsert + "(1, 100, 'OUT', 'B1', 1, 'L1', 1, 11, 4, 7, 1, 'V1', 6, '2024-02-01 10:00') "
-                    + sInsert + "(2, 100, 'OUT', 'B1', 1, 'L1', 1, 11, 2, 7, 1, 'V1', 6, '2024-02-01 11:00') "
-                    + sInsert + "(3, 100, 'OUT', 'B2', 2, 'L2', 2, 21, 8, 7, 2, 'V2', 9, '2024-02-01 09:00') "
-                    + sInsert + "(4, 0, 'OUT', 'B2', 2, 'L2', 2, 21, 1, 0, 0, '', 0, '2024-02-01 08:00')");
+                string sInsert = "insert into " + sTable + " (HInterID, HBillType, HBarCode, HMaterID, HBatchNo, HWhID, HStockPlaceID, HQty, HSourceInterID, HSourceEntryID, HVDAPack, HVDAQty, HMakeDate) values ";
+                TestDb.Sql(sInsert + "(100, 'OUT', 'B1', 1, 'L1', 1, 11, 4, 7, 1, 'V1', 6, '2024-02-01 10:00') "
+                    + sInsert + "(100, 'OUT', 'B1', 1, 'L1', 1, 11, 2, 7, 1, 'V1', 6, '2024-02-01 11:00') "
+                    + sInsert + "(100, 'OUT', 'B2', 2, 'L2', 2, 21, 8, 7, 2, 'V2', 9, '2024-02-01 09:00') "
+                    + sInsert + "(0, 'OUT', 'B2', 2, 'L2', 2, 21, 1, 0, 0, '', 0, '2024-02-01 08:00')");
             }
         }
 
@@ -53,6 +53,9 @@ namespace DAL.Tests
             Assert.Equal(8, Qty(oTemp.GetInfoByID_PROD(100, "OUT", " and HMaterID=2")));
             Assert.Equal(2, oTemp.GetInfoByID_View_Sub(100, "OUT", "").Tables[0].Rows.Count);
             Assert.Equal("2", oTemp.GetInfoByID_View_Sub_FIFO(100, "OUT", "").Tables[0].Rows[0]["HMaterID"].ToString());
+            TestDb.Sql("insert into Kf_ICStockBillMain (HInterID, HBillNo, HBillType) values (100, 'MS-1', 'OUT')");
+            Assert.Equal("2", oTemp.GetInfoByID_View_Sub_FIFO_Bill("MS-1", "OUT", "").Tables[0].Rows[0]["HMaterID"].ToString());
+            Assert.Null(oTemp.GetInfoByID_View_Sub_FIFO_Bill("MS-2", "OUT", ""));
         }
 
         [Fact]
