@@ -1,6 +1,6 @@
 -- Product tables other issues own, here with only the columns the OBDAREX stock-in and move-stock procedures use;
 -- drop each when its owner's script is merged: KF_PonderationBillMain_Temp (the handheld scans of a bill) and
--- Kf_ICInventory (stock by barcode and warehouse): the barcode scan views; Gy_BarCodeBill (the barcodes): production report.
+-- Kf_ICInventory (stock by barcode and warehouse): the barcode scan views.
 create table KF_PonderationBillMain_Temp (HItemID bigint identity(1,1) primary key, HInterID bigint, HBillType varchar(50),
   HBarCode varchar(200), HMaterID bigint default 0, HBatchNo varchar(50) default '', HProcID bigint default 0, HGroupID bigint default 0,
   HWhID bigint default 0, HStockPlaceID bigint default 0, HSCWHID bigint default 0, HOutStockPlaceID bigint default 0,
@@ -8,6 +8,4 @@ create table KF_PonderationBillMain_Temp (HItemID bigint identity(1,1) primary k
   HSourceInterID bigint default 0, HSourceEntryID bigint default 0, HSourceBillType varchar(50) default '', HSourceBillNo varchar(50) default '')
 GO
 create table Kf_ICInventory (HBarCode varchar(200), HMaterID bigint, HWHID bigint, HBatchNo varchar(50) default '', HQty decimal(18,6) default 0)
-GO
-create table Gy_BarCodeBill (HBarCode varchar(200) primary key, HMaterID bigint, HQty decimal(18,6) default 0, HBatchNo varchar(50), HPrice decimal(18,6) default 0)
 GO

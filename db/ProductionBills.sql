@@ -13,7 +13,7 @@ create table Sc_ICMOReportBillSub (HInterID bigint not null, HEntryID bigint not
 GO
 -- 条码：HInitQty 为打印数量；汇报后 HQty 为累计汇报数量，HReadyQty 为最近一次汇报数量
 create table Gy_BarCodeBill (HBarCode varchar(100) not null primary key, HBarCodeStatus varchar(20), HICMOInterID bigint, HICMOBillNo varchar(50), HMaterID bigint,
-  HInitQty decimal(18,4), HQty decimal(18,4), HReadyQty decimal(18,4) default 0)
+  HInitQty decimal(18,4), HQty decimal(18,4), HReadyQty decimal(18,4) default 0, HBatchNo varchar(50), HPrice decimal(18,6) default 0)
 GO
 create table Sc_StationInBillMain (HInterID bigint not null primary key, HBillNo varchar(50), HDate datetime, HYear bigint, HPeriod bigint,
   HCheckItemNowID bigint, HCheckItemNextID bigint, HCheckFlowID bigint, HRemark varchar(200), HBillStatus int, HBillType varchar(10), HBillSubType varchar(10),
