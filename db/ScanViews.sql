@@ -212,11 +212,10 @@ where t.HInterID = @HInterID and t.HBillType = @HBillType
 group by t.HSourceBillType, t.HSourceInterID, t.HSourceEntryID, t.HMaterID, t.HAuxPropID, t.HMTONo, t.HBatchNo, t.HWhID, t.HStockPlaceID, t.HSCWHID, t.HOutStockPlaceID
 order by min(k.HInDate)
 GO
--- The same, for the bill of that number (Kf_ICStockBillMain).
+-- The same, for the bill of that number (Kf_ICStockBillMain); none when there is no such bill.
 create procedure h_p_KF_PonderationBillMain_Temp_FIFO_Bill @HBillNo varchar(50), @HBillType varchar(50)
 as
 declare @HInterID bigint
-set @HInterID = 0
 select @HInterID = HInterID from Kf_ICStockBillMain where HBillNo = @HBillNo and HBillType = @HBillType
 exec h_p_KF_PonderationBillMain_Temp_FIFO @HInterID, @HBillType
 GO
