@@ -19,6 +19,8 @@ namespace DAL
 
         public ClsCg_POOrderBillMain_K3_View omodel_View = new ClsCg_POOrderBillMain_K3_View();//单据主表MODEL
         public System.Collections.Generic.List<ClsCg_POOrderBillSub_K3_View> DetailColl_View = new System.Collections.Generic.List<ClsCg_POOrderBillSub_K3_View>();//单据子表集合
+        public ClsCNK3 oK3Cn = new ClsCNK3();//K3数据库连接
+        public string MvarItemKeyForWeb, MvarItemKeySubForWeb;
 		public ClsCg_POOrderBill_K3()
 		{
             MvarItemKeyForWeb = "h_v_K3_POOrderBillMain_ForWeb";//用于客户端网络查询，属性名称可自定义 
@@ -67,7 +69,7 @@ namespace DAL
             {
                 string sSql="";
 
-                if (oBillStatus == Pub_Class.ClsPub.Enum_BillStatus.Add)
+                if (oBillStatus == Pub_Class.ClsPub.Enum_BillStatus.AddNew)
                 {
                     sSql = "Select FInterID from POOrder where FTranType='" + BillType + "' and FBillNo ='" + SqlQuote(sBillNo) + "'";
                 }

@@ -32,7 +32,7 @@ namespace DAL
             : base()
         {
             // These keys name the header table and the entry table. IsExistBillNo compares
-            // MvarItemKey with FTranType, so changing it changes which rows count as duplicates.
+            // BillType with FTranType, so changing BillType changes which rows count as duplicates.
             this.MvarItemKeySub = "ICStockBillEntry";
             this.MvarItemKeySub2 = "";
             this.MvarItemKeySub3 = "";
@@ -70,10 +70,10 @@ namespace DAL
             try
             {
                 string sSourceType = "";
-                // The maker is resolved by the user name on oK3Cn, before the transaction starts
+                // The maker is resolved by the user name on oCnK3, before the transaction starts
                 // on oCnK3. If no user matches, the fixed biller ID below is used instead of
                 // failing.
-                DataSet odstemp = oK3Cn.RunProcReturn("select top 1 fuserid from t_User where fname='" + SqlText(ClsPub.CurUserName) + "'", "t_User");
+                DataSet odstemp = oCnK3.RunProcReturn("select top 1 fuserid from t_User where fname='" + SqlText(ClsPub.CurUserName) + "'", "t_User");
 
                 if (odstemp.Tables[0].Rows.Count != 0)
                 {
@@ -93,6 +93,7 @@ namespace DAL
                     // The header row is deleted and inserted again under the same FInterID, so the
                     // bill keeps its internal key through a change.
                     oCnK3.RunProc("Delete From ICStockBill  where FInterID=" + lngBillKey.ToString());
+                    oCnK3.RunProcReturn("Delete From ICStockBillEntry where FInterID=@p0", "ICStockBillEntry", lngBillKey);
                     // sSourceType keeps only the last line's source type. With an empty DetailColl
                     // it stays empty and the header is written with no lines.
                     for (int i = 0; i < DetailColl.Count; i++)
@@ -152,7 +153,7 @@ namespace DAL
             {
                 DataSet odstemp;
                 string sSourceType = "";
-                odstemp = oK3Cn.RunProcReturn("select top 1 fuserid from t_User where fname='" + SqlText(ClsPub.CurUserName) + "'", "t_User");
+                odstemp = oCnK3.RunProcReturn("select top 1 fuserid from t_User where fname='" + SqlText(ClsPub.CurUserName) + "'", "t_User");
 
                 if (odstemp.Tables[0].Rows.Count != 0)
                 {
@@ -397,11 +398,11 @@ namespace DAL
                 // its own FInterID so that saving it unchanged is not reported as a duplicate.
                 if (oBillStatus == ClsPub.Enum_BillStatus.AddNew)
                 {
-                    sSql = "Select FInterID from ICStockBill where FTranType='" + MvarItemKey + "' and FBillNo ='" + SqlText(sBillNo) + "'";
+                    sSql = "Select FInterID from ICStockBill where FTranType='" + BillType + "' and FBillNo ='" + SqlText(sBillNo) + "'";
                 }
                 else
                 {
-                    sSql = "Select FInterID from ICStockBill where FTranType='" + MvarItemKey + "' and FBillNo ='" + SqlText(sBillNo) + "' and FInterID<>" + lngBillKey.ToString();
+                    sSql = "Select FInterID from ICStockBill where FTranType='" + BillType + "' and FBillNo ='" + SqlText(sBillNo) + "' and FInterID<>" + lngBillKey.ToString();
                 }
                 DataSet dsmain = oCnK3.RunProcReturn(sSql, "ICStockBill");
                 //重复
