@@ -181,3 +181,102 @@ return
 end
 update ICStockBill set FCheckerID = @HCheckerID, FCheckDate = getdate(), FStatus = 1 where FInterID = @HInterID
 GO
+-- 委外加工入库单：蓝字 / 红字分录（来自委外订单的扫描）
+create procedure h_p_Kf_EntrustInBillSub_Insert_K3 @HInterID bigint, @HBillNo varchar(50)
+as
+exec h_p_Kf_ICStockBillSub_K3_Insert @HInterID, @HBillNo, '5', 1
+GO
+create procedure h_p_Kf_EntrustInBillSub_Red_Insert_K3 @HInterID bigint, @HBillNo varchar(50)
+as
+exec h_p_Kf_ICStockBillSub_K3_Insert @HInterID, @HBillNo, '5', -1
+GO
+create procedure h_p_Kf_EntrustInBillSub_Red_Insert_K3_WWOrder @HInterID bigint, @HBillNo varchar(50)
+as
+exec h_p_Kf_ICStockBillSub_K3_Insert @HInterID, @HBillNo, '5', -1
+GO
+create procedure h_p_Kf_EntrustInBillSub_Red_CheckInsert_K3 @HInterID bigint, @HBillNo varchar(50)
+as
+exec h_p_Kf_ICStockBillSub_K3_Insert @HInterID, @HBillNo, '5', -1
+GO
+-- 委外加工入库单关联：委外订单（1007105）的入库数量；不得超过订单数量
+create procedure h_p_K3_UpdateBillRelateData_EntrustIn_New @HInterID bigint
+as
+exec p_UpdateBillRelateData 5, @HInterID, 'ICStockBill', 'ICStockBillEntry'
+if exists (select 1 from ICSubContractEntry s join ICStockBillEntry e on e.FSourceTranType = 1007105 and e.FSourceInterId = s.FInterID and e.FSourceEntryID = s.FEntryID
+  where e.FInterID = @HInterID and s.FStockQty > s.FQty)
+begin
+raiserror('入库数量超过委外订单数量！', 16, 1)
+return
+end
+GO
+create procedure h_p_K3_UpdateBillRelateData_EntrustIn_New_WWOrder @HInterID bigint
+as
+exec h_p_K3_UpdateBillRelateData_EntrustIn_New @HInterID
+GO
+create procedure h_p_K3_UpdateBillRelateData_EntrustIn_Red_New @HInterID bigint
+as
+exec h_p_K3_UpdateBillRelateData_EntrustIn_New @HInterID
+GO
+create procedure h_p_Kf_EntrustInBill_Check_K3 @HInterID bigint, @HCheckerID bigint
+as
+exec h_p_Kf_POStockInBill_Check_K3 @HInterID, @HCheckerID
+GO
+-- 条码信息（K3中间表）：没有该条码则不返回行
+create procedure h_p_Kf_EntrustInInfoByBarCode @HBarCode varchar(100)
+as
+select HBarCode, HMaterID, HBatchNo, HQty, HPrice, HAmount, HSourceInterID, HSourceEntryID, HSourceBillType, HSourceBillNo from Kf_BarCode_K3 where HBarCode = @HBarCode
+GO
+create procedure h_p_Kf_ProductInInfoByBarCode @HBarCode varchar(100)
+as
+exec h_p_Kf_EntrustInInfoByBarCode @HBarCode
+GO
+-- 单据日期须在K3当前库存期间（t_SystemProfile IC CurrentYear / CurrentPeriod）或之后
+create procedure h_p_WMS_CheckYearPeriod_K3 @HInterID bigint
+as
+declare @HDate datetime, @HYear int, @HPeriod int
+select @HDate = Fdate from ICStockBill where FInterID = @HInterID
+select @HYear = FValue from t_SystemProfile where FCategory = 'IC' and FKey = 'CurrentYear'
+select @HPeriod = FValue from t_SystemProfile where FCategory = 'IC' and FKey = 'CurrentPeriod'
+if year(@HDate) * 100 + month(@HDate) < @HYear * 100 + @HPeriod
+begin
+raiserror('单据日期所在期间已结账！', 16, 1)
+return
+end
+GO
+-- 产品入库单：蓝字 / 红字分录（来自生产任务单的扫描）
+create procedure h_p_Kf_ProdInBillSub_Insert_K3 @HInterID bigint, @HBillNo varchar(50)
+as
+exec h_p_Kf_ICStockBillSub_K3_Insert @HInterID, @HBillNo, '2', 1
+GO
+create procedure h_p_Kf_ProdInBillSub_Red_Insert_K3 @HInterID bigint, @HBillNo varchar(50)
+as
+exec h_p_Kf_ICStockBillSub_K3_Insert @HInterID, @HBillNo, '2', -1
+GO
+create procedure h_p_Kf_ProdInBillSub_Insert_CheckAdd_K3 @HInterID bigint, @HBillNo varchar(50)
+as
+exec h_p_Kf_ICStockBillSub_K3_Insert @HInterID, @HBillNo, '2', 1
+GO
+create procedure h_p_K3_UpdateBillRelateData_ProdInBill_Delete @HInterID bigint
+as
+delete from ICStockBillEntry where FInterID = @HInterID
+GO
+-- 产品入库单：源单类型为生产任务单（85），给出制单人时写入；生产任务单的入库数量
+create procedure h_p_K3_UpdateBillRelateData_ProdIn_New @HInterID bigint, @HBillerID bigint = 0
+as
+update ICStockBill set FSelTranType = 85, FBillerID = case when @HBillerID = 0 then FBillerID else @HBillerID end where FInterID = @HInterID
+exec p_UpdateBillRelateData 2, @HInterID, 'ICStockBill', 'ICStockBillEntry'
+GO
+create procedure h_p_Kf_ProdInBill_Check_K3 @HInterID bigint, @HCheckerID bigint
+as
+exec h_p_Kf_POStockInBill_Check_K3 @HInterID, @HCheckerID
+GO
+create procedure h_p_K3_ProductIn_Status_UPDate @HInterID bigint, @HStatus int, @HBillType varchar(50)
+as
+update Kf_ICStockBillSub_WMS set HStatus = @HStatus where HInterID = @HInterID and HBillType = @HBillType
+GO
+create view h_v_Kf_ProductInBill_K3 as
+select w.HBarCode, w.HInterID, b.FBillNo as HBillNo, b.Fdate as HDate, w.HEntryID, w.HMaterID, w.HQty, w.HBatchNo, w.HWhID, w.HSourceInterID,
+  w.HSourceBillNo, b.FCheckerID as HCheckerID
+from Kf_ICStockBillSub_WMS w join ICStockBill b on b.FInterID = w.HInterID
+where w.HBillType = '2'
+GO

@@ -46,7 +46,7 @@ namespace DAL
             {
                 // The biller is looked up by the current user's name. If no t_User row matches,
                 // the fixed ID 16394 is used, so HBillerID is never left unset.
-                DataSet oData = oK3Cn.RunProcReturn("select top 1 fuserid from t_User where fname='" + SqlStr(Pub_Class.ClsPub.CurUserName) + "'", "t_User");
+                DataSet oData = oCnK3.RunProcReturn("select top 1 fuserid from t_User where fname='" + SqlStr(Pub_Class.ClsPub.CurUserName) + "'", "t_User");
                 if (oData.Tables[0].Rows.Count != 0)
                 {
                     ((DBUtility.ClsXt_BaseBillMain)omodel).HBillerID = Pub_Class.ClsPub.isLong(oData.Tables[0].Rows[0][0]);
@@ -96,7 +96,7 @@ namespace DAL
                 string sourceTranType = "";
 
                 // Same biller lookup and fallback as in ModifyBill.
-                oData = oK3Cn.RunProcReturn("select top 1 fuserid from t_User where fname='" + SqlStr(Pub_Class.ClsPub.CurUserName) + "'", "t_User");
+                oData = oCnK3.RunProcReturn("select top 1 fuserid from t_User where fname='" + SqlStr(Pub_Class.ClsPub.CurUserName) + "'", "t_User");
                 if (oData.Tables[0].Rows.Count != 0)
                 {
                     ((DBUtility.ClsXt_BaseBillMain)omodel).HBillerID = Pub_Class.ClsPub.isLong(oData.Tables[0].Rows[0][0]);
@@ -247,13 +247,13 @@ namespace DAL
                 // When adding, any row with the same number counts as a duplicate. When editing,
                 // the bill's own row is excluded by FInterID so saving it unchanged does not
                 // report itself.
-                if (oBillStatus == Pub_Class.ClsPub.Enum_BillStatus.bsAdd)
+                if (oBillStatus == Pub_Class.ClsPub.Enum_BillStatus.AddNew)
                 {
-                    sSQL = "Select FInterID from ICStockBill where FTranType='" + MvarItemKey + "' and FBillNo ='" + SqlStr(sBillNo) + "'";
+                    sSQL = "Select FInterID from ICStockBill where FTranType='" + BillType + "' and FBillNo ='" + SqlStr(sBillNo) + "'";
                 }
                 else
                 {
-                    sSQL = "Select FInterID from ICStockBill where FTranType='" + MvarItemKey + "' and FBillNo ='" + SqlStr(sBillNo) + "' and FInterID<>" + lngBillKey.ToString();
+                    sSQL = "Select FInterID from ICStockBill where FTranType='" + BillType + "' and FBillNo ='" + SqlStr(sBillNo) + "' and FInterID<>" + lngBillKey.ToString();
                 }
 
                 DataSet oData = oCnK3.RunProcReturn(sSQL, "ICStockBill");
@@ -333,7 +333,7 @@ namespace DAL
                                 ",FPayCondition  " +
                               " )" +
                               " VALUES (" + omodel.HInterID.ToString() + ",'" + SqlStr(omodel.HBillNo) + "','0','" + BillType + "',0 "
-                                            + ",0,0,0,1,0 "
+                                            + ",0,0,1,0 "
                                             + ",convert(varchar(10),getdate(),120)," + omodel.HSupID + "," + omodel.HWHID + ",14190,null "
                                             + "," + omodel.HSecManagerID + "," + omodel.HKeeperID + ""
                                             + "," + ((DBUtility.ClsXt_BaseBillMain)omodel).HBillerID.ToString() + "" 
@@ -382,7 +382,7 @@ namespace DAL
                                 ",FRelateBrID,FPOOrdBillNo,FBrID,FPrintCount" +                   
                               " )" +
                               " VALUES (" + omodel.HInterID.ToString() + ",'" + SqlStr(omodel.HBillNo) + "','0','" + BillType + "',0 "
-                                            + ",0,0,0,1,0 "
+                                            + ",0,0,1,0 "
                                             + ",convert(varchar(10),getdate(),120)," + omodel.HSupID + "," + omodel.HWHID + ",14190,null "
                                             + ","
                                             + omodel.HSecManagerID + "," + omodel.HKeeperID + ""
@@ -429,7 +429,7 @@ namespace DAL
                 oCnK3.BeginTran();
 
                 // This uses the red-return detail procedure instead of the normal one. The header
-                // below differs from the normal insert only where 1 becomes -1 in the fourth slot
+                // below differs from the normal insert only where 1 becomes -1 in the third slot
                 // of the second value group.
                 oCnK3.RunProc("EXEC h_p_Kf_EntrustInBillSub_Red_Insert_K3 " + omodel.HInterID.ToString() + ",'" + SqlStr(omodel.HBillNo) + "'");
 
@@ -445,7 +445,7 @@ namespace DAL
                                 ",FRelateBrID,FPOOrdBillNo,FBrID,FPrintCount" +
                               " )" +
                               " VALUES (" + omodel.HInterID.ToString() + ",'" + SqlStr(omodel.HBillNo) + "','0','" + BillType + "',0 "
-                                            + ",0,0,0,-1,0 "
+                                            + ",0,0,-1,0 "
                                             + ",convert(varchar(10),getdate(),120)," + omodel.HSupID + "," + omodel.HWHID + ",14190,null "
                                             + ","
                                             + omodel.HSecManagerID + "," + omodel.HKeeperID + ""
@@ -502,7 +502,7 @@ namespace DAL
                                 ",FRelateBrID,FPOOrdBillNo,FBrID,FPrintCount,FPayCondition  " +
                               " )" +
                               " VALUES (" + omodel.HInterID.ToString() + ",'" + SqlStr(omodel.HBillNo) + "','0','" + BillType + "',0 "
-                                            + ",0,0,0,-1,0 "
+                                            + ",0,0,-1,0 "
                                             + ",convert(varchar(10),getdate(),120)," + omodel.HSupID + "," + omodel.HWHID + ",14190,null "
                                             + ","
                                             + omodel.HSecManagerID + "," + omodel.HKeeperID + ""

@@ -49,7 +49,7 @@ namespace DAL
             try
             {
                 DataSet SetInfo;
-                SetInfo = oK3Cn.RunProcReturn("select top 1 fuserid from t_User where fname='" + SqlStr(Pub_Class.ClsPub.CurUserName) + "'", "t_User");
+                SetInfo = oCnK3.RunProcReturn("select top 1 fuserid from t_User where fname='" + SqlStr(Pub_Class.ClsPub.CurUserName) + "'", "t_User");
                 if (SetInfo.Tables[0].Rows.Count != 0)
                 { omodel.HBillerID = Pub_Class.ClsPub.isLong(SetInfo.Tables[0].Rows[0][0]); }
                 else
@@ -62,6 +62,7 @@ namespace DAL
 
                 //删除源单表数据
                 oCnK3.RunProc("Delete From ICStockBill  where FInterID=" + lngBillKey.ToString());
+                oCnK3.RunProcReturn("Delete From ICStockBillEntry where FInterID=@p0", "ICStockBillEntry", lngBillKey);
 
                 //增加单据分录
                 foreach (ClsKf_ProductInBillSub_K3 omodel1 in DetailColl)
@@ -102,7 +103,7 @@ namespace DAL
             {
                 DataSet SetInfo;
                 String SourceType = "";
-                SetInfo = oK3Cn.RunProcReturn("select top 1 fuserid from t_User where fname='" + SqlStr(Pub_Class.ClsPub.CurUserName) + "'", "t_User");
+                SetInfo = oCnK3.RunProcReturn("select top 1 fuserid from t_User where fname='" + SqlStr(Pub_Class.ClsPub.CurUserName) + "'", "t_User");
                 if (SetInfo.Tables[0].Rows.Count != 0)
                 { omodel.HBillerID = Pub_Class.ClsPub.isLong(SetInfo.Tables[0].Rows[0][0]); }
                 else
@@ -278,13 +279,13 @@ namespace DAL
             try
             {
                 string strSql = "";
-                if (oBillStatus == Pub_Class.ClsPub.Enum_BillStatus.NEWBILL)
+                if (oBillStatus == Pub_Class.ClsPub.Enum_BillStatus.AddNew)
                 {
-                    strSql = "Select FInterID from ICStockBill where FTranType='" + MvarItemKey + "' and FBillNo ='" + SqlStr(sBillNo) + "'";
+                    strSql = "Select FInterID from ICStockBill where FTranType='" + BillType + "' and FBillNo ='" + SqlStr(sBillNo) + "'";
                 }
                 else
                 {
-                    strSql = "Select FInterID from ICStockBill where FTranType='" + MvarItemKey + "' and FBillNo ='"
+                    strSql = "Select FInterID from ICStockBill where FTranType='" + BillType + "' and FBillNo ='"
                         + SqlStr(sBillNo) + "' and FInterID<>" + lngBillKey.ToString();
                 }
                 DataSet ds = oCnK3.RunProcReturn(strSql, "ICStockBill");

@@ -218,5 +218,159 @@ namespace DAL.Tests
             Assert.True(oBill.AddBill(ref sReturn));
             Assert.True(oBill.ModifyBill(8, ref sReturn));
         }
+
+        private static ClsKf_EntrustInBill_K3 Entrust(long lngKey, string sNo)
+        {
+            ClsKf_EntrustInBill_K3 oBill = new ClsKf_EntrustInBill_K3();
+            oBill.omodel = new ClsKf_EntrustInBillMain_K3 { HInterID = lngKey, HBillNo = sNo, HSupID = 11, HWHID = 5, HSourceTranType = 1007105, HBillerID = 7 };
+            return oBill;
+        }
+
+        [Fact]
+        public void EntrustInSaveShowChangeDeleteAndBillNoCheck()
+        {
+            string sReturn = "";
+            ClsKf_EntrustInBill_K3 oBill = Entrust(0, "E1");
+            oBill.DetailColl.Add(new ClsKf_EntrustInBillSub_K3 { HEntryID = 1 });
+            Assert.True(oBill.AddBill(ref sReturn));
+            Assert.Equal(1L, oBill.DetailColl[0].HInterID);
+            Assert.Equal(7L, oBill.omodel.HBillerID);
+
+            TestDb.Sql("insert into ICStockBill (FInterID,FBillNo,FTranType,Fdate,FBillerID,FCheckerID) values (1,'E''1',5,'2024-03-04',7,7) insert into ICStockBillEntry (FInterID,FEntryID,HEntryID) values (1,2,2), (1,1,1)");
+            Assert.True(oBill.ShowBill(1, ref sReturn));
+            Assert.Equal("E'1", oBill.omodel.HBillNo);
+            Assert.Equal("Li", oBill.omodel.HChecker);
+            Assert.Equal(1L, oBill.DetailColl[0].HEntryID);
+            Assert.True(oBill.IsExistBillNo(ref sReturn, "E'1", ClsPub.Enum_BillStatus.AddNew, 0));
+            Assert.False(oBill.IsExistBillNo(ref sReturn, "E'1", ClsPub.Enum_BillStatus.EDIT, 1));
+            Assert.False(new ClsKf_POStockInBill_K3().IsExistBillNo(ref sReturn, "E'1", ClsPub.Enum_BillStatus.AddNew, 0));
+            Assert.True(oBill.ModifyBill(1, ref sReturn));
+            Assert.True(oBill.DeleteBill(1, ref sReturn));
+            Assert.False(oBill.ShowBill(1, ref sReturn));
+        }
+
+        [Fact]
+        public void EntrustInPdaSavesCheckAndAudit()
+        {
+            TestDb.Sql("insert into ICSubContractEntry (FInterID,FEntryID,FQty) values (60,1,10)");
+            string sReturn = "";
+            Func<long, string, string, double, ClsKf_EntrustInBill_K3> Bill = (lngKey, sNo, sBarCode, dQty) =>
+            {
+                Scan("5", sNo, sBarCode, "1007105", 60, dQty);
+                TestDb.Sql("exec h_p_Kf_ICStockBillSub_WMS_Insert " + lngKey + ",'5','" + sNo + "'");
+                return Entrust(lngKey, sNo);
+            };
+            Assert.True(Bill(201, "E1", "W1", 5).AddBill_PDA(ref sReturn));
+            Assert.True(Bill(202, "E2", "W2", 3).AddBill_PDA_ByWWOrder(ref sReturn));
+            Assert.True(Bill(203, "E3", "W3", 1).AddBill_PDA_Red_ByWWOrder(ref sReturn));
+            Assert.True(Bill(204, "E4", "W4", 2).AddBill_PDA_Red_ByWWOrder2(ref sReturn));
+            Assert.Equal(5.0, Convert.ToDouble(One("select FStockQty from ICSubContractEntry")));
+            Assert.Equal(2L, Convert.ToInt64(One("select count(*) from ICStockBill where FCheckerID=7 and FROB=-1")));
+            Assert.Equal(1007105L, Convert.ToInt64(One("select FSelTranType from ICStockBill where FInterID=202")));
+
+            ClsKf_EntrustInBill_K3 oBill = Bill(204, "E4", "W5", 1);
+            Assert.True(oBill.CheckAddBill_RedPDA(ref sReturn));
+            Assert.Equal(-3.0, Convert.ToDouble(One("select sum(FQty) from ICStockBillEntry where FInterID=204")));
+            oBill = Bill(201, "E1", "W6", 1);
+            Assert.True(oBill.CheckBill_PDA(ref sReturn));
+            Assert.True(oBill.ShowBill_Scheme(201, ref sReturn));
+            Assert.Equal(new[] { "W1", "W6" }, oBill.DetailSubColl.ConvertAll(o => o.HBarCode).ToArray());
+            Assert.True(oBill.Audit_PDA(ref sReturn));
+
+            Assert.NotNull(oBill.get_EntrustInInfoByBarCode("W1"));
+            Assert.Null(oBill.get_EntrustInInfoByBarCode("NONE"));
+        }
+
+        [Fact]
+        public void EntrustInOverOrderOrClosedPeriodLeavesNothing()
+        {
+            TestDb.Sql("insert into ICSubContractEntry (FInterID,FEntryID,FQty) values (60,1,1)"
+                + " insert into t_SystemProfile (FCategory,FKey,FValue) values ('IC','CurrentYear','2999'), ('IC','CurrentPeriod','1')");
+            Scan("5", "E1", "W1", "1007105", 60, 1);
+            TestDb.Sql("exec h_p_Kf_ICStockBillSub_WMS_Insert 201,'5','E1'");
+            string sReturn = "";
+            Assert.Throws<Exception>(() => Entrust(201, "E1").AddBill_PDA_ByWWOrder(ref sReturn));
+            Assert.Contains("期间", sReturn);
+            TestDb.Sql("update Kf_BarCode_K3 set HQty=2 exec h_p_Kf_ICStockBillSub_WMS_Insert 201,'5','E1'");
+            Assert.Throws<Exception>(() => Entrust(201, "E1").AddBill_PDA(ref sReturn));
+            Assert.Contains("超过", sReturn);
+            Assert.Equal(0L, Convert.ToInt64(One("select (select count(*) from ICStockBill) + (select count(*) from ICStockBillEntry) + (select sum(FStockQty) from ICSubContractEntry)")));
+        }
+
+        [Fact]
+        public void ProductInSaveShowChangeDeleteAndBillNoCheck()
+        {
+            TestDb.Sql("insert into ICMO (FInterID,FBillNo,FQty) values (80,'MO1',10)");
+            ClsKf_ProductInBill_K3 oBill = new ClsKf_ProductInBill_K3();
+            oBill.omodel = new ClsKf_ProductInBillMain_K3 { HBillNo = "CIN1", HDate = new DateTime(2024, 3, 5), FDeptID = 11, HRemark = "n'1" };
+            oBill.DetailColl.Add(new ClsKf_ProductInBillSub_K3 { HEntryID = 1, FItemID = 21, Fauxqty = 4, FBatchNo = "L1", FICMOInterID = 80, FICMOBillNo = "MO1", HSourceInterID = 80, HSourceBillType = "85", HSourceBillNo = "MO1" });
+            string sReturn = "";
+            Assert.True(oBill.AddBill(ref sReturn));
+            long lngBillKey = oBill.omodel.HInterID;
+            Assert.Equal(4.0, Convert.ToDouble(One("select FStockQty from ICMO")));
+            Assert.True(oBill.IsExistBillNo(ref sReturn, "CIN1", ClsPub.Enum_BillStatus.AddNew, 0));
+            Assert.False(oBill.IsExistBillNo(ref sReturn, "CIN1", ClsPub.Enum_BillStatus.EDIT, lngBillKey));
+
+            oBill.DetailColl[0].Fauxqty = 6;
+            Assert.True(oBill.ModifyBill(lngBillKey, ref sReturn));
+            ClsKf_ProductInBill_K3 oShow = new ClsKf_ProductInBill_K3();
+            Assert.True(oShow.ShowBill(lngBillKey, ref sReturn));
+            Assert.Equal("n'1", oShow.omodel.HRemark);
+            Assert.Equal("Li", oShow.omodel.HMaker);
+            Assert.Single(oShow.DetailColl);
+            Assert.Equal(6, oShow.DetailColl[0].Fauxqty);
+            Assert.Equal("MO1", oShow.DetailColl[0].FICMOBillNo);
+            Assert.Equal(6.0, Convert.ToDouble(One("select FStockQty from ICMO")));
+
+            Assert.True(oBill.DeleteBill(lngBillKey, ref sReturn));
+            Assert.False(oShow.ShowBill(lngBillKey, ref sReturn));
+        }
+
+        [Fact]
+        public void ProductInPdaSavesCheckAuditAndBarcodes()
+        {
+            TestDb.Sql("insert into ICMO (FInterID,FBillNo,FQty) values (80,'MO1',10) update Kf_BarCode_K3 set HPrice=2");
+            string sReturn = "";
+            Func<long, string, string, double, ClsKf_ProductInBill_K3> Bill = (lngKey, sNo, sBarCode, dQty) =>
+            {
+                Scan("2", sNo, sBarCode, "85", 80, dQty);
+                ClsKf_ProductInBill_K3 oPda = new ClsKf_ProductInBill_K3();
+                oPda.omodel = new ClsKf_ProductInBillMain_K3 { HInterID = lngKey, HBillNo = sNo, HBillerID = 7, FDeptID = 11 };
+                Assert.True(oPda.AddBill_WMS_PDA(ref sReturn));
+                return oPda;
+            };
+            Assert.True(Bill(301, "C1", "G1", 5).AddBill_PDA(ref sReturn));
+            Assert.True(Bill(302, "C2", "G2", 2).AddBill_PDA_Red(ref sReturn));
+            Assert.Equal(3.0, Convert.ToDouble(One("select FStockQty from ICMO")));
+            Assert.Equal(80L, Convert.ToInt64(One("select FICMOInterID from ICStockBillEntry where FInterID=301")));
+            Assert.Equal(85L, Convert.ToInt64(One("select FSelTranType from ICStockBill where FInterID=301")));
+
+            ClsKf_ProductInBill_K3 oBill = Bill(301, "C1", "G3", 1);
+            Assert.True(oBill.CheckAddBill_PDA(ref sReturn));
+            Assert.Equal(6.0, Convert.ToDouble(One("select sum(FQty) from ICStockBillEntry where FInterID=301")));
+            Assert.Equal(7L, Convert.ToInt64(One("select FCheckerID from ICStockBill where FInterID=301")));
+            Assert.True(oBill.CheckBill_PDA(ref sReturn));
+            Assert.True(oBill.Audit_PDA(ref sReturn));
+            Assert.True(oBill.ShowBill_Scheme(301, ref sReturn));
+            Assert.Equal(2, oBill.DetailSubColl.Count);
+
+            Assert.Equal("C1", oBill.GetInfoByHBarCode("G3", " and HInterID=301").Tables[0].Rows[0]["HBillNo"]);
+            Assert.Null(oBill.GetInfoByHBarCode("G3", " and HInterID=302"));
+            Assert.Equal(5, oBill.get_SellOutInfoByBarCode("G1").Fauxqty);
+            Assert.Null(oBill.get_SellOutInfoByBarCode("NONE"));
+        }
+
+        [Fact]
+        public void ProductInClosedPeriodLeavesNothing()
+        {
+            TestDb.Sql("insert into t_SystemProfile (FCategory,FKey,FValue) values ('IC','CurrentYear','2999'), ('IC','CurrentPeriod','1')");
+            Scan("2", "C1", "G1", "85", 80, 5);
+            TestDb.Sql("exec h_p_Kf_ICStockBillSub_WMS_Insert 301,'2','C1'");
+            ClsKf_ProductInBill_K3 oBill = new ClsKf_ProductInBill_K3();
+            oBill.omodel = new ClsKf_ProductInBillMain_K3 { HInterID = 301, HBillNo = "C1" };
+            string sReturn = "";
+            Assert.Throws<Exception>(() => oBill.AddBill_PDA(ref sReturn));
+            Assert.Equal(0L, Convert.ToInt64(One("select (select count(*) from ICStockBill) + (select count(*) from ICStockBillEntry)")));
+        }
     }
 }
