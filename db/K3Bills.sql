@@ -1,18 +1,12 @@
--- K3 bills on the product side: barcodes of K3 materials, the PDA's scans, the scanned (WMS) lines of K3 stock bills,
+-- K3 bills on the product side: the scanned (WMS) lines of K3 stock bills,
 -- the web status of bills, the purchase order relation table, the purchase order views and the procedures the K3 bill
 -- classes call.
-create table Kf_BarCode_K3 (HBarCode varchar(100) primary key, HMaterID bigint default 0, HBatchNo varchar(50) default '', HQty decimal(18,6) default 0,
-  HPrice decimal(18,6) default 0, HAmount decimal(18,2) default 0, HSourceInterID bigint default 0, HSourceEntryID bigint default 0,
-  HSourceBillType varchar(50) default '', HSourceBillNo varchar(50) default '')
-GO
--- One row per barcode the PDA scanned for a bill number, before the bill is saved.
-create table Kf_ICStockBillSub_Temp (HItemID bigint identity(1,1) primary key, HBillNo varchar(50), HBillType varchar(50), HBarCode varchar(100),
-  HWhID bigint default 0, HMaker varchar(50) default '')
-GO
+-- Kf_ICStockBillSub_WMS: the scanned barcodes kept with a bill, by bill type (HBillType 1 purchase stock-in,
+-- 2 product stock-in, 5 entrust stock-in, 1207 move stock); HStatus 0 = not yet posted to the ERP; HAuditFlag: found again by the audit.
 create table Kf_ICStockBillSub_WMS (HItemID bigint identity(1,1) primary key, HInterID bigint, HEntryID bigint, HBillType varchar(50), HBillNo varchar(50),
-  HMaterID bigint default 0, HProcID bigint default 0, HWhID bigint default 0, HGroupID bigint default 0, HQty decimal(18,6) default 0,
-  HBarCode varchar(100), HBatchNo varchar(50) default '', HAddr varchar(100) default '', HMaker varchar(50) default '', HMakeDate datetime,
-  HSourceInterID bigint default 0, HSourceEntryID bigint default 0, HSourceBillType varchar(50) default '', HSourceBillNo varchar(50) default '',
+  HMaterID bigint default 0, HProcID bigint default 0, HWhID bigint default 0, HSCWhID bigint default 0, HGroupID bigint default 0,
+  HQty decimal(18,6) default 0, HBarCode varchar(200), HBatchNo varchar(50) default '', HAddr varchar(200), HMaker varchar(50), HMakeDate datetime,
+  HSourceInterID bigint default 0, HSourceEntryID bigint default 0, HSourceBillType varchar(50), HSourceBillNo varchar(50),
   HSourceItemID bigint default 0, HStatus int default 0, HAuditFlag bit default 0)
 GO
 create table Web_BillStatus (HInterID bigint, HBillType bigint, HStatus varchar(20), HDate datetime)
@@ -54,9 +48,9 @@ delete from Cg_POOrderRelation_K3 where HInterID = @HInterID
 insert into Cg_POOrderRelation_K3 (HInterID, HEntryID, HSourceInterID, HSourceEntryID, HQty)
 select FInterID, FEntryID, FSourceInterId, FSourceEntryID, FQty from POOrderEntry where FInterID = @HInterID and FSourceTranType = 70
 GO
--- The bill's scans become its WMS lines (material, quantity, batch and source from the barcode). Called as
--- (HInterID, HBillType, HBillNo) or (HInterID, HMainSourceInterID, HBillType, HBillNo): the latter keeps only the
--- barcodes of that source bill.
+-- Keeps the scans of a bill (KF_PonderationBillMain_Temp, same HInterID and HBillType) as its barcodes, replacing earlier ones.
+-- Called as (HInterID, HBillType, HBillNo) or (HInterID, HMainSourceInterID, HBillType, HBillNo): the latter keeps only the
+-- scans of that source bill.
 create procedure h_p_Kf_ICStockBillSub_WMS_Insert @HInterID bigint, @HArg2 varchar(50), @HArg3 varchar(50), @HArg4 varchar(50) = null
 as
 declare @HSourceInterID bigint, @HBillType varchar(50), @HBillNo varchar(50)
@@ -70,24 +64,17 @@ set @HBillType = @HArg3
 set @HBillNo = @HArg4
 end
 delete from Kf_ICStockBillSub_WMS where HInterID = @HInterID and HBillType = @HBillType
-insert into Kf_ICStockBillSub_WMS (HInterID, HEntryID, HBillType, HBillNo, HMaterID, HWhID, HQty, HBarCode, HBatchNo, HMaker, HMakeDate,
-  HSourceInterID, HSourceEntryID, HSourceBillType, HSourceBillNo, HSourceItemID)
-select @HInterID, (select count(*) from Kf_ICStockBillSub_Temp p where p.HBillNo = t.HBillNo and p.HBillType = t.HBillType and p.HItemID <= t.HItemID),
-  @HBillType, @HBillNo, b.HMaterID, t.HWhID, b.HQty, t.HBarCode, b.HBatchNo, t.HMaker, getdate(), b.HSourceInterID, b.HSourceEntryID,
-  b.HSourceBillType, b.HSourceBillNo, t.HItemID
-from Kf_ICStockBillSub_Temp t join Kf_BarCode_K3 b on b.HBarCode = t.HBarCode
-where t.HBillNo = @HBillNo and t.HBillType = @HBillType and (@HSourceInterID = 0 or b.HSourceInterID = @HSourceInterID)
-if not exists (select 1 from Kf_ICStockBillSub_WMS where HInterID = @HInterID and HBillType = @HBillType)
-begin
-raiserror('没有扫描记录！', 16, 1)
-return
-end
+insert into Kf_ICStockBillSub_WMS (HInterID, HEntryID, HBillType, HBillNo, HMaterID, HProcID, HWhID, HSCWhID, HGroupID, HQty, HBarCode, HBatchNo, HAddr,
+  HMaker, HMakeDate, HSourceInterID, HSourceEntryID, HSourceBillType, HSourceBillNo, HSourceItemID)
+select HInterID, HItemID, HBillType, @HBillNo, HMaterID, HProcID, HWhID, HSCWHID, HGroupID, HQty, HBarCode, HBatchNo, HAddr,
+  HMaker, HMakeDate, HSourceInterID, HSourceEntryID, HSourceBillType, HSourceBillNo, HItemID
+from KF_PonderationBillMain_Temp where HInterID = @HInterID and HBillType = @HBillType and (@HSourceInterID = 0 or HSourceInterID = @HSourceInterID)
 GO
 -- 稽核：再次扫描的条码标记为已稽核；还有未稽核的条码则报错
 create procedure h_p_Kf_ICStockBillSub_Audit_WMS_Insert @HInterID bigint, @HBillType varchar(50), @HBillNo varchar(50)
 as
 update Kf_ICStockBillSub_WMS set HAuditFlag = 1 where HInterID = @HInterID and HBillType = @HBillType
-  and HBarCode in (select HBarCode from Kf_ICStockBillSub_Temp where HBillNo = @HBillNo and HBillType = @HBillType)
+  and HBarCode in (select HBarCode from KF_PonderationBillMain_Temp where HInterID = @HInterID and HBillType = @HBillType)
 if exists (select 1 from Kf_ICStockBillSub_WMS where HInterID = @HInterID and HBillType = @HBillType and HAuditFlag = 0)
 begin
 raiserror('还有条码未稽核！', 16, 1)
@@ -221,14 +208,10 @@ create procedure h_p_Kf_EntrustInBill_Check_K3 @HInterID bigint, @HCheckerID big
 as
 exec h_p_Kf_POStockInBill_Check_K3 @HInterID, @HCheckerID
 GO
--- 条码信息（K3中间表）：没有该条码则不返回行
-create procedure h_p_Kf_EntrustInInfoByBarCode @HBarCode varchar(100)
+-- 委外加工入库单条码信息：没有该条码则不返回行（产品入库单的 h_p_Kf_ProductInInfoByBarCode 同样取自 Gy_BarCodeBill）
+create procedure h_p_Kf_EntrustInInfoByBarCode @HBarCode varchar(200)
 as
-select HBarCode, HMaterID, HBatchNo, HQty, HPrice, HAmount, HSourceInterID, HSourceEntryID, HSourceBillType, HSourceBillNo from Kf_BarCode_K3 where HBarCode = @HBarCode
-GO
-create procedure h_p_Kf_ProductInInfoByBarCode @HBarCode varchar(100)
-as
-exec h_p_Kf_EntrustInInfoByBarCode @HBarCode
+select HMaterID, HQty, HBatchNo, HPrice, HQty * HPrice as HAmount from Gy_BarCodeBill where HBarCode = @HBarCode
 GO
 -- 单据日期须在K3当前库存期间（t_SystemProfile IC CurrentYear / CurrentPeriod）或之后
 create procedure h_p_WMS_CheckYearPeriod_K3 @HInterID bigint

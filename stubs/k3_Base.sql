@@ -23,7 +23,7 @@ exec GetICMaxNum @FTableName, @FInterID output, 1, 0
 GO
 -- The source lines named by the saved bill's lines get as carried-on quantity the sum of all lines naming them:
 -- purchase requests (70) by purchase orders; purchase orders (71), receiving notices (72), production tasks (85) and
--- outsourcing orders (1007105) by stock bills.
+-- outsourcing orders (1007105) and stock bills (FCommitQty, lines of a bill of the same type) by stock bills.
 create procedure p_UpdateBillRelateData @FTranType int, @FInterID bigint, @FTableName varchar(50), @FEntryTableName varchar(50)
 as
 if @FTableName = 'POOrder'
@@ -31,6 +31,9 @@ update POrequestEntry set FCommitQty = (select isnull(sum(e.FQty), 0) from POOrd
 where exists (select 1 from POOrderEntry e where e.FInterID = @FInterID and e.FSourceTranType = 70 and e.FSourceInterId = POrequestEntry.FInterID and e.FSourceEntryID = POrequestEntry.FEntryID)
 if @FTableName = 'ICStockBill'
 begin
+update ICStockBillEntry set FCommitQty = (select sum(e.FQty) from ICStockBillEntry e
+  where e.FSourceInterId = ICStockBillEntry.FInterID and e.FSourceEntryID = ICStockBillEntry.FEntryID and e.FSourceTranType = (select FTranType from ICStockBill where FInterID = ICStockBillEntry.FInterID))
+where exists (select 1 from ICStockBillEntry e where e.FInterID = @FInterID and e.FSourceInterId = ICStockBillEntry.FInterID and e.FSourceEntryID = ICStockBillEntry.FEntryID)
 update POOrderEntry set FStockQty = (select isnull(sum(e.FQty), 0) from ICStockBillEntry e where e.FSourceTranType = 71 and e.FSourceInterId = POOrderEntry.FInterID and e.FSourceEntryID = POOrderEntry.FEntryID)
 where exists (select 1 from ICStockBillEntry e where e.FInterID = @FInterID and e.FSourceTranType = 71 and e.FSourceInterId = POOrderEntry.FInterID and e.FSourceEntryID = POOrderEntry.FEntryID)
 update POInStockEntry set FStockQty = (select isnull(sum(e.FQty), 0) from ICStockBillEntry e where e.FSourceTranType = 72 and e.FSourceInterId = POInStockEntry.FInterID and e.FSourceEntryID = POInStockEntry.FEntryID)

@@ -1,5 +1,6 @@
 -- Stand-in for K3's stock bills: ICStockBill (header) and ICStockBillEntry (lines), the columns the K3 and OBDAREX
--- stock-in classes and K3_BaseFun write and read. HEntryID is the line-order column the library sorts on.
+-- stock-in classes and K3_BaseFun write and read. HEntryID is the line-order column the library sorts on; FCommitQty is
+-- what p_UpdateBillRelateData keeps.
 create table ICStockBill (FInterID bigint primary key, FBillNo varchar(50), FBrNo varchar(10), FTranType int, FCancellation bit default 0,
   FStatus int default 0, FUpStockWhenSave bit default 0, FVchInterID bigint default 0, FROB int default 1, FHookStatus int default 0,
   Fdate datetime, FSupplyID bigint default 0, FCheckDate datetime, FCheckerID bigint default 0, FFManagerID bigint default 0,
@@ -9,12 +10,12 @@ create table ICStockBill (FInterID bigint primary key, FBillNo varchar(50), FBrN
   FPOOrdBillNo varchar(50), FRelateBrID bigint default 0, FOrgBillInterID bigint default 0, FSelTranType int default 0, FBrID bigint default 0,
   FExplanation varchar(255), FDeptID bigint default 0, FManagerID bigint default 0, FEmpID bigint default 0, FCussentAcctID bigint default 0,
   FManageType int default 0, FSettleDate datetime, FPrintCount int default 0, FPOMode bigint default 0, FPayCondition bigint default 0,
-  FPurposeID bigint default 0, FNote varchar(255), FDCStockID bigint default 0, FSCStockID bigint default 0)
+  FPurposeID bigint default 0, FHeadSelfA0230 datetime, FNote varchar(255), FDCStockID bigint default 0, FSCStockID bigint default 0)
 GO
 create table ICStockBillEntry (FInterID bigint, FEntryID int, HEntryID int, FBrNo varchar(10), FItemID bigint default 0, FAuxPropID bigint default 0,
   FUnitID bigint default 0, FSecCoefficient float default 0, FDCStockID bigint default 0, FSCStockID bigint default 0, FDCSPID bigint default 0,
   FNote varchar(255), FQty decimal(18,6) default 0, FAuxQty decimal(18,6) default 0, FQtyMust decimal(18,6) default 0,
   Fauxprice decimal(18,6) default 0, FAmount decimal(18,2) default 0, FBatchNo varchar(50), FSourceInterId bigint default 0,
   FSourceEntryID int default 0, FSourceTranType int default 0, FSourceBillNo varchar(50), FOrderBillNo varchar(50),
-  FOrderInterID bigint default 0, FOrderEntryID int default 0, FICMOInterID bigint default 0, FICMOBillNo varchar(50))
+  FOrderInterID bigint default 0, FOrderEntryID int default 0, FICMOInterID bigint default 0, FICMOBillNo varchar(50), FCommitQty decimal(18,6) default 0)
 GO

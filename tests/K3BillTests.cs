@@ -20,11 +20,12 @@ namespace DAL.Tests
             return TestDb.Sql(sSQL).Rows[0][0];
         }
 
-        // barcode sBarCode of source line (lngSource, 1) of type sSourceType, scanned for bill sBillNo of type sBillType
-        private static void Scan(string sBillType, string sBillNo, string sBarCode, string sSourceType, long lngSource, double dQty)
+        // barcode sBarCode of source line (lngSource, 1) of type sSourceType, scanned for bill lngBillKey of type sBillType
+        private static void Scan(string sBillType, long lngBillKey, string sBarCode, string sSourceType, long lngSource, double dQty)
         {
-            TestDb.Sql("insert into Kf_BarCode_K3 (HBarCode,HMaterID,HBatchNo,HQty,HSourceInterID,HSourceEntryID,HSourceBillType,HSourceBillNo) values ('" + sBarCode + "',21,'B1'," + dQty + "," + lngSource + ",1,'" + sSourceType + "','S" + lngSource + "')"
-                + " insert into Kf_ICStockBillSub_Temp (HBillNo,HBillType,HBarCode,HWhID,HMaker) values ('" + sBillNo + "','" + sBillType + "','" + sBarCode + "',5,'Li')");
+            TestDb.Sql("insert into Gy_BarCodeBill (HBarCode,HMaterID,HBatchNo,HQty) values ('" + sBarCode + "',21,'B1'," + dQty + ")"
+                + " insert into KF_PonderationBillMain_Temp (HInterID,HBillType,HBarCode,HMaterID,HBatchNo,HWhID,HQty,HMaker,HSourceInterID,HSourceEntryID,HSourceBillType,HSourceBillNo) values ("
+                + lngBillKey + ",'" + sBillType + "','" + sBarCode + "',21,'B1',5," + dQty + ",'Li'," + lngSource + ",1,'" + sSourceType + "','S" + lngSource + "')");
         }
 
         private static ClsCg_POOrderBillSub_K3 POLine(long lngEntry, double dQty)
@@ -151,14 +152,14 @@ namespace DAL.Tests
                 Assert.True(oPda.AddBill_WMS_PDA(ref sReturn));
                 return oPda;
             };
-            Scan("1", "P1", "C1", "72", 40, 4);
+            Scan("1", 101, "C1", "72", 40, 4);
             Assert.True(Bill(101, "P1").AddBill_PDA(ref sReturn));
-            Scan("1", "P2", "C2", "72", 40, 1);
+            Scan("1", 102, "C2", "72", 40, 1);
             Assert.True(Bill(102, "P2").AddBill_PDA_Red(ref sReturn));
             Assert.Equal(3.0, Convert.ToDouble(One("select FStockQty from POInStockEntry")));
-            Scan("1", "P3", "C3", "71", 50, 6);
+            Scan("1", 103, "C3", "71", 50, 6);
             Assert.True(Bill(103, "P3").AddBill_PDA_POOrder(ref sReturn));
-            Scan("1", "P4", "C4", "71", 50, 2);
+            Scan("1", 104, "C4", "71", 50, 2);
             Assert.True(Bill(104, "P4").AddBill_PDA_POOrder_Red(ref sReturn));
             Assert.Equal(4.0, Convert.ToDouble(One("select FStockQty from POOrderEntry")));
             Assert.Equal(50L, Convert.ToInt64(One("select FOrderInterID from ICStockBillEntry where FInterID=103")));
@@ -170,7 +171,7 @@ namespace DAL.Tests
             Assert.Equal(4, oBill.DetailSubColl[0].HQty);
 
             // red check: lines rebuilt from the red bill's scans
-            Scan("1", "P2", "C5", "72", 40, 2);
+            Scan("1", 102, "C5", "72", 40, 2);
             oBill = Bill(102, "P2");
             oBill.omodel.HBillerID = 8;
             Assert.True(oBill.CheckAddBill_RedPDA(ref sReturn));
@@ -183,8 +184,8 @@ namespace DAL.Tests
         {
             string sReturn = "";
             TestDb.Sql("insert into ICStockBill (FInterID,FBillNo,FTranType) values (101,'P1',1)");
-            Scan("1", "P1", "C1", "72", 40, 4);
-            Scan("1", "P1", "C2", "72", 41, 2);
+            Scan("1", 101, "C1", "72", 40, 4);
+            Scan("1", 101, "C2", "72", 41, 2);
             ClsKf_POStockInBill_K3 oBill = new ClsKf_POStockInBill_K3();
             oBill.omodel = new ClsKf_POStockInBillMain_K3 { HInterID = 101, HBillNo = "P1", HBillerID = 7, HMainSourceInterID = 41 };
             // no K3 lines yet: the check fails and the WMS lines written in the same step go too
@@ -256,7 +257,7 @@ namespace DAL.Tests
             string sReturn = "";
             Func<long, string, string, double, ClsKf_EntrustInBill_K3> Bill = (lngKey, sNo, sBarCode, dQty) =>
             {
-                Scan("5", sNo, sBarCode, "1007105", 60, dQty);
+                Scan("5", lngKey, sBarCode, "1007105", 60, dQty);
                 TestDb.Sql("exec h_p_Kf_ICStockBillSub_WMS_Insert " + lngKey + ",'5','" + sNo + "'");
                 return Entrust(lngKey, sNo);
             };
@@ -286,12 +287,12 @@ namespace DAL.Tests
         {
             TestDb.Sql("insert into ICSubContractEntry (FInterID,FEntryID,FQty) values (60,1,1)"
                 + " insert into t_SystemProfile (FCategory,FKey,FValue) values ('IC','CurrentYear','2999'), ('IC','CurrentPeriod','1')");
-            Scan("5", "E1", "W1", "1007105", 60, 1);
+            Scan("5", 201, "W1", "1007105", 60, 1);
             TestDb.Sql("exec h_p_Kf_ICStockBillSub_WMS_Insert 201,'5','E1'");
             string sReturn = "";
             Assert.Throws<Exception>(() => Entrust(201, "E1").AddBill_PDA_ByWWOrder(ref sReturn));
             Assert.Contains("期间", sReturn);
-            TestDb.Sql("update Kf_BarCode_K3 set HQty=2 exec h_p_Kf_ICStockBillSub_WMS_Insert 201,'5','E1'");
+            TestDb.Sql("update KF_PonderationBillMain_Temp set HQty=2 exec h_p_Kf_ICStockBillSub_WMS_Insert 201,'5','E1'");
             Assert.Throws<Exception>(() => Entrust(201, "E1").AddBill_PDA(ref sReturn));
             Assert.Contains("超过", sReturn);
             Assert.Equal(0L, Convert.ToInt64(One("select (select count(*) from ICStockBill) + (select count(*) from ICStockBillEntry) + (select sum(FStockQty) from ICSubContractEntry)")));
@@ -329,11 +330,11 @@ namespace DAL.Tests
         [Fact]
         public void ProductInPdaSavesCheckAuditAndBarcodes()
         {
-            TestDb.Sql("insert into ICMO (FInterID,FBillNo,FQty) values (80,'MO1',10) update Kf_BarCode_K3 set HPrice=2");
+            TestDb.Sql("insert into ICMO (FInterID,FBillNo,FQty) values (80,'MO1',10)");
             string sReturn = "";
             Func<long, string, string, double, ClsKf_ProductInBill_K3> Bill = (lngKey, sNo, sBarCode, dQty) =>
             {
-                Scan("2", sNo, sBarCode, "85", 80, dQty);
+                Scan("2", lngKey, sBarCode, "85", 80, dQty);
                 ClsKf_ProductInBill_K3 oPda = new ClsKf_ProductInBill_K3();
                 oPda.omodel = new ClsKf_ProductInBillMain_K3 { HInterID = lngKey, HBillNo = sNo, HBillerID = 7, FDeptID = 11 };
                 Assert.True(oPda.AddBill_WMS_PDA(ref sReturn));
@@ -364,7 +365,7 @@ namespace DAL.Tests
         public void ProductInClosedPeriodLeavesNothing()
         {
             TestDb.Sql("insert into t_SystemProfile (FCategory,FKey,FValue) values ('IC','CurrentYear','2999'), ('IC','CurrentPeriod','1')");
-            Scan("2", "C1", "G1", "85", 80, 5);
+            Scan("2", 301, "G1", "85", 80, 5);
             TestDb.Sql("exec h_p_Kf_ICStockBillSub_WMS_Insert 301,'2','C1'");
             ClsKf_ProductInBill_K3 oBill = new ClsKf_ProductInBill_K3();
             oBill.omodel = new ClsKf_ProductInBillMain_K3 { HInterID = 301, HBillNo = "C1" };
