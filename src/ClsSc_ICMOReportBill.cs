@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using DBUtility;
 using Model;
 using Pub_Class;
-using PubControl;
+using Pub_Control;
 using System.Data ;
 using SQLHelper;
 using System.Windows.Forms;
@@ -228,9 +228,9 @@ namespace DAL
                 {
                     return DS;
                 }
-                if (ClsPub.isInt(DS.Tables[1].Rows[0][0]) != 0)
+                if (ClsPub.isInt(DS.Tables[0].Rows[0][0]) != 0)
                 {
-                    sReturn = DS.Tables[1].Rows[0][1].ToString();
+                    sReturn = DS.Tables[0].Rows[0][1].ToString();
                     return DS;
                 }
                 return DS;
