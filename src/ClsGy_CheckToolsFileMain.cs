@@ -4,6 +4,7 @@ using System.Data;
 using Pub_Class;
 using DBUtility;
 using Model;
+using ClsSqlHelper = SQLHelper.ClsCN;
 
 
 namespace DAL
@@ -64,9 +65,9 @@ namespace DAL
             // both back.
             try
             {
-                  ((SQLHelper.ClsCN)oCn).BeginTran();
+                  ((ClsSqlHelper)oCn).BeginTran();
 
-               ((SQLHelper.ClsCN)oCn).RunProc("UpDate Gy_CheckToolsFileMain set " +
+               ((ClsSqlHelper)oCn).RunProc("UpDate Gy_CheckToolsFileMain set " +
 
              "  HBillNo='" + SqlText(omodel.HBillNo) + "',HDate='" + SqlText(omodel.HDate) + "',HYear='" + omodel.HYear.ToString() + "',HPeriod='" + omodel.HPeriod.ToString()
              + "',HBillStatus='" + omodel.HBillStatus + "',HRemark='" + SqlText(omodel.HRemark)  
@@ -113,7 +114,7 @@ namespace DAL
                 DeleteRelation(ref sReturn, lngBillKey);
 
                 sReturn = "修改单据成功！";
-                ((SQLHelper.ClsCN)oCn).Commit();
+                ((ClsSqlHelper)oCn).Commit();
                 return true;
             }
             catch (Exception er)
@@ -121,7 +122,7 @@ namespace DAL
                 // The message is stored for the caller and the exception is still rethrown, so
                 // callers get both.
                 sReturn = er.Message;
-                ((SQLHelper.ClsCN)oCn).RollBack();
+                ((ClsSqlHelper)oCn).RollBack();
                 throw er;
             }
         }
@@ -137,8 +138,8 @@ namespace DAL
                 // The new HInterID is created before the transaction begins, so it is written back
                 // to omodel even if the insert then fails.
                 omodel.HInterID = ClsPub.CreateBillID(BillType, ref ClsPub.sExeReturnInfo);
-                ((SQLHelper.ClsCN)oCn).BeginTran();
-               ((SQLHelper.ClsCN)oCn).RunProc("Insert Into Gy_CheckToolsFileMain " +
+                ((ClsSqlHelper)oCn).BeginTran();
+               ((ClsSqlHelper)oCn).RunProc("Insert Into Gy_CheckToolsFileMain " +
                      "(HBillType,HBillSubType,HInterID,HBillNo,HBillStatus,HDate,HMaker,HMakeDate,HYear,HPeriod,HRemark," +
                      "HCheckToolsNumber,HCheckToolsNo,HName,HModel,HModel2," +
                      "HBarCode,HSubjoin,HSubjoin2,HSubjoin3,HPICNo," + 
@@ -183,13 +184,13 @@ namespace DAL
 
 
                 sReturn = "新增单据成功！";
-                ((SQLHelper.ClsCN)oCn).Commit();
+                ((ClsSqlHelper)oCn).Commit();
                 return true;
             }
             catch (Exception er)
             {
                 sReturn = er.Message;
-                ((SQLHelper.ClsCN)oCn).RollBack();
+                ((ClsSqlHelper)oCn).RollBack();
                 throw er;
             }
         }
@@ -203,7 +204,7 @@ namespace DAL
             try
             {
                 DataSet ds;
-                ds = ((SQLHelper.ClsCN)oCn).RunProcReturn("Select * from Gy_CheckToolsFileMain Where HInterID=" + lngBillKey
+                ds = ((ClsSqlHelper)oCn).RunProcReturn("Select * from Gy_CheckToolsFileMain Where HInterID=" + lngBillKey
                , "Gy_CheckToolsFileMain");
                 if (ds.Tables[0].Rows.Count == 0)
                 {
@@ -294,7 +295,7 @@ namespace DAL
             {
                 String sChecker = ClsPub.CurUserName;
                 String sChkDate = ClsPub.GetServerDate(-1);
-                ((SQLHelper.ClsCN)oCn).RunProc(" Update " + MvarItemKey + " set HChecker='" + sChecker + "',HCheckDate='" + sChkDate + "' Where HInterID=" + lngBillKey);
+                ((ClsSqlHelper)oCn).RunProc(" Update " + MvarItemKey + " set HChecker='" + sChecker + "',HCheckDate='" + sChkDate + "' Where HInterID=" + lngBillKey);
                 // An empty sReturn signals success, unlike the other methods, which return a
                 // message.
                 sReturn = "";
