@@ -110,9 +110,10 @@ as
 update ICStockBill set FStatus = 1, FCheckerID = @HBillerID, FCheckDate = convert(varchar(10), getdate(), 120)
 where FTranType = 41 and FBillNo = (select HBillNo from Kf_ICStockBillMain where HInterID = @HInterID)
 GO
--- 1 when stock is updated on saving (system parameter Kf_SaveUpdateStock Y), else 0.
+-- The system parameter as set (first result set), then 1 when stock is updated on saving (Kf_SaveUpdateStock Y), else 0.
 create procedure h_p_IFK3_SaveUpdateStock
 as
+select Kf_SaveUpdateStock from Xt_SystemParameter
 select case when Kf_SaveUpdateStock = 'Y' then 1 else 0 end as HSaveUpdateStock from Xt_SystemParameter
 GO
 -- Moves the bill's barcodes in stock: out of the out-warehouse (HSCWhID), into the in-warehouse (HWhID).

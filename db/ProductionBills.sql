@@ -94,14 +94,15 @@ begin
 end
 select 0 as HBack, '' as HBackMsg
 GO
--- 按汇报单内码取明细：HBack 非 0 时 HBackMsg 为不能使用的原因
+-- 按汇报单内码取明细（第一结果集），再取状态（第二结果集）：HBack 非 0 时 HBackMsg 为不能使用的原因
 create procedure h_p_Sc_CheckICMOReportBill @HInterID varchar(50)
 as
-select case when isnull(a.HDeleteMan, '') <> '' then 1 else 0 end as HBack,
-  case when isnull(a.HDeleteMan, '') <> '' then '汇报单已删除！' else '' end as HBackMsg,
-  a.HInterID, a.HBillNo, a.HCheckType, b.HEntryID, b.HICMOInterID, b.HICMOBillNo, b.HMaterID, b.HBarCode, b.HQty
+select a.HInterID, a.HBillNo, a.HCheckType, b.HEntryID, b.HICMOInterID, b.HICMOBillNo, b.HMaterID, b.HBarCode, b.HQty
 from Sc_ICMOReportBillMain a inner join Sc_ICMOReportBillSub b on a.HInterID = b.HInterID
 where a.HInterID = @HInterID order by b.HEntryID
+select case when isnull(HDeleteMan, '') <> '' then 1 else 0 end as HBack,
+  case when isnull(HDeleteMan, '') <> '' then '汇报单已删除！' else '' end as HBackMsg
+from Sc_ICMOReportBillMain where HInterID = @HInterID
 GO
 -- 拆分汇报单：以源汇报单表头和该条码的明细生成新汇报单，数量与检验结果取参数
 create procedure h_p_Sc_CaiICMOReportBill @HBarCode varchar(100), @HInterID bigint, @HQty decimal(18,4), @HCheckType varchar(20), @HBillNo varchar(50), @HSourceInterID bigint

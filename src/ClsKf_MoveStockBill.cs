@@ -356,7 +356,7 @@ namespace DAL
                 DataSet odstemp;
                 //检查是否更新库存
                 odstemp = oCn.RunProcReturn("exec h_p_IFK3_SaveUpdateStock ", "h_p_IFK3_SaveUpdateStock");
-                if (odstemp == null || odstemp.Tables[0].Rows.Count == 0)
+                if (odstemp == null || odstemp.Tables[1].Rows.Count == 0)
                 {
                     sReturn = "判断库存更新控制状态，未知错误！";
                     oCn.RollBack();
@@ -365,7 +365,7 @@ namespace DAL
                 // With the switch at 1, stock is updated at save time whether or not the bill is
                 // approved, and auto-approve only marks the bill as checked. With any other value,
                 // stock moves only when auto-approve runs, and then after the approval step.
-                if (ClsPub.isLong(odstemp.Tables[0].Rows[0][0]) == 1)
+                if (ClsPub.isLong(odstemp.Tables[1].Rows[0][0]) == 1)
                 {
                     //更新库存
                     oCn.RunProc("exec h_p_IFK3_ToERP_MoveStockBill_UpdateStock " + omodel.HInterID.ToString());
@@ -501,13 +501,13 @@ namespace DAL
                 DataSet odstemp;
                 //检查是否更新库存
                 odstemp = oCn.RunProcReturn("exec h_p_IFK3_SaveUpdateStock ", "h_p_IFK3_SaveUpdateStock");
-                if (odstemp == null || odstemp.Tables[0].Rows.Count == 0)
+                if (odstemp == null || odstemp.Tables[1].Rows.Count == 0)
                 {
                     sReturn = "判断库存更新控制状态，未知错误！";
                     oCn.RollBack();
                     return false;
                 }
-                if (ClsPub.isLong(odstemp.Tables[0].Rows[0][0]) == 1)
+                if (ClsPub.isLong(odstemp.Tables[1].Rows[0][0]) == 1)
                 {
                     //更新库存
                     oCn.RunProc("exec h_p_IFK3_ToERP_MoveStockBill_UpdateStock " + omodel.HInterID.ToString());

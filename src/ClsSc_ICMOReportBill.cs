@@ -228,9 +228,9 @@ namespace DAL
                 {
                     return DS;
                 }
-                if (ClsPub.isInt(DS.Tables[0].Rows[0][0]) != 0)
+                if (ClsPub.isInt(DS.Tables[1].Rows[0][0]) != 0)
                 {
-                    sReturn = DS.Tables[0].Rows[0][1].ToString();
+                    sReturn = DS.Tables[1].Rows[0][1].ToString();
                     return DS;
                 }
                 return DS;

@@ -5,7 +5,7 @@ using SQLHelper;
 namespace DAL
 {
     /// <summary>
-    /// 源单列表基类：视图、显示列、条件、排序、关键列；…2 为第二视图
+    /// 源单列表基类：视图、显示列、条件、排序、关键列；…2 为第二视图（显示全部列）
     /// </summary>
     public class Cls_S_Xt_BaseBill
     {
@@ -20,7 +20,6 @@ namespace DAL
         public string ViewName2;
         public string mvarReportTitle2;
         public string mvarItemKey2;
-        public string sShowItemSql2;
         public string sCondtion2;
         public string sOrderSql2;
         public string sKeyCol2;
@@ -38,7 +37,7 @@ namespace DAL
         /// </summary>
         public DataSet GetList2(string sWhere)
         {
-            return GetList(sShowItemSql2, ViewName2, sCondtion2, sWhere, sOrderSql2);
+            return GetList(null, ViewName2, sCondtion2, sWhere, sOrderSql2);
         }
 
         private DataSet GetList(string sShowItem, string sView, string sCon, string sWhere, string sOrder)

@@ -33,7 +33,8 @@ namespace DAL.Tests
         /// <summary>Runs test set-up SQL on the product's database.</summary>
         public static System.Data.DataTable Sql(string sSQL)
         {
-            return new SQLHelper.ClsCN().RunProcReturn(sSQL, "t").Tables[0];
+            System.Data.DataSet Ds = new SQLHelper.ClsCN().RunProcReturn(sSQL, "t");
+            return Ds.Tables.Count > 0 ? Ds.Tables[0] : null;
         }
     }
 }

@@ -29,7 +29,8 @@ namespace DBUtility
         /// </summary>
         public virtual bool DeleteByID(long sItemID)
         {
-            return oCn.RunProc("Delete from " + MvarItemKey + " Where HItemID=" + sItemID, ref ClsPub.sExeReturnInfo);
+            oCn.RunProcReturn("Delete from " + MvarItemKey + " Where HItemID=@p0", MvarItemKey, sItemID);
+            return true;
         }
     }
 }

@@ -59,7 +59,7 @@ namespace DBUtility
                 oCn.BeginTran();
                 DeleteRelation(ref sReturn, lngBillKey);
                 DeleteBillSub(lngBillKey);
-                oCn.RunProc("Delete from " + MvarItemKey + " where HInterID=" + lngBillKey.ToString());
+                oCn.RunProcReturn("Delete from " + MvarItemKey + " where HInterID=@p0", MvarItemKey, lngBillKey);
                 sReturn = "删除单据成功！";
                 oCn.Commit();
                 return true;
@@ -80,7 +80,7 @@ namespace DBUtility
             foreach (string sSub in new string[] { MvarItemKeySub, MvarItemKeySub2, MvarItemKeySub3, MvarItemKeySub4 })
             {
                 if (!string.IsNullOrEmpty(sSub))
-                    oCn.RunProc("Delete from " + sSub + " where HInterID=" + lngBillKey.ToString());
+                    oCn.RunProcReturn("Delete from " + sSub + " where HInterID=@p0", sSub, lngBillKey);
             }
         }
 

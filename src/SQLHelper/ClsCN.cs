@@ -10,6 +10,7 @@ namespace SQLHelper
     /// </summary>
     public class ClsCN
     {
+        private DbProviderFactory oFactory;
         private DbConnection oConnection;
         private DbTransaction oTran;
         private readonly string sCnName;
@@ -28,7 +29,8 @@ namespace SQLHelper
             if (oConnection == null)
             {
                 ConnectionStringSettings oSet = ConfigurationManager.ConnectionStrings[sCnName];
-                oConnection = DbProviderFactories.GetFactory(oSet.ProviderName).CreateConnection();
+                oFactory = DbProviderFactories.GetFactory(oSet.ProviderName);
+                oConnection = oFactory.CreateConnection();
                 oConnection.ConnectionString = oSet.ConnectionString;
             }
             if (oConnection.State != ConnectionState.Open)
@@ -84,16 +86,17 @@ namespace SQLHelper
         }
 
         /// <summary>
-        /// 带参数执行：oValues 依次对应 @p0、@p1 …
+        /// 带参数执行：oValues 依次对应 @p0、@p1 …；每个结果集依次一个表（sTable、sTable1 …）
         /// </summary>
         public DataSet RunProcReturn(string sSQL, string sTable, params object[] oValues)
         {
             DataSet Ds = new DataSet();
-            DataTable oTable = new DataTable(sTable);
             using (DbCommand oCmd = CreateCommand(sSQL, oValues))
-            using (DbDataReader oReader = oCmd.ExecuteReader())
-                oTable.Load(oReader);
-            Ds.Tables.Add(oTable);
+            using (DbDataAdapter oAdapter = oFactory.CreateDataAdapter())
+            {
+                oAdapter.SelectCommand = oCmd;
+                oAdapter.Fill(Ds, sTable);
+            }
             return Ds;
         }
 

@@ -1,6 +1,7 @@
 // SQL Server stand-in for the tests and the example: not part of the product.
 // Splits a T-SQL batch into statements, keeps its @variables, runs the procedures stored in the table
 // __proc, handles if/else/begin/end/return/raiserror, and translates each statement to SQLite.
+// Every select that assigns no variable gives a result set, in order, as SQL Server does.
 using System;
 using System.Collections.Generic;
 using System.Data;
@@ -20,11 +21,10 @@ namespace SqlStandIn {
     class Runner {
         static readonly Dictionary<string, Dictionary<string, int>> colCache = new Dictionary<string, Dictionary<string, int>>();
         static readonly string[] JoinWords = { ",", "inner", "left", "right", "full", "cross", "outer", "join" };
-        static readonly string[] Hints = { "nolock", "rowlock", "updlock", "readpast", "holdlock", "tablock", "readuncommitted" };
         static readonly HashSet<string> Starts = new HashSet<string> { "insert", "update", "delete", "declare", "exec", "execute", "create",
-            "alter", "drop", "if", "else", "begin", "end", "return", "raiserror", "print", "truncate", "while", "commit", "rollback" };
+            "if", "else", "begin", "end", "return", "raiserror", "print", "while", "commit", "rollback" };
         readonly SqliteConnection cn;
-        DataTable last;
+        readonly List<DataTable> sets = new List<DataTable>();
         int affected = -1;
         Dictionary<string, int> cols;
 
@@ -32,7 +32,7 @@ namespace SqlStandIn {
         internal static void Init() { }
         internal Runner(SqliteConnection c) { cn = c; }
 
-        internal DataTable Batch(string text, CommandType type, List<DbParameter> ps, out int n) {
+        internal List<DataTable> Batch(string text, List<DbParameter> ps, out int n) {
             var sc = new Scope();
             foreach (DbParameter p in ps) {
                 object v = p.Value is DBNull ? null : p.Value;
@@ -42,12 +42,9 @@ namespace SqlStandIn {
                 else if (v is Guid) v = v.ToString();
                 sc[Name(p)] = new Var(v is string ? "nvarchar" : v is bool ? "bit" : v is long ? "bigint" : v is double ? "float" : "", v);
             }
-            if (type == CommandType.StoredProcedure)
-                text = "exec " + text + " " + string.Join(", ", ps.Select(p => Name(p) + "=" + Name(p) + (p.Direction == ParameterDirection.Input ? "" : " output")));
             try { Run(text, sc); } catch (Ret) { }
-            foreach (DbParameter p in ps) if (p.Direction != ParameterDirection.Input) p.Value = sc[Name(p)].V ?? DBNull.Value;
             n = affected;
-            return last;
+            return sets;
         }
 
         static string Name(DbParameter p) { return "@" + p.ParameterName.TrimStart('@'); }
@@ -112,7 +109,7 @@ namespace SqlStandIn {
                         { targets.Add(t[i++].L); continue; }
                         u.Add(t[i]);
                     }
-                    if (targets.Count == 0) { last = Query(Tr(t, 0, t.Count, sc, vars), vars, sc); return; }
+                    if (targets.Count == 0) { sets.Add(Query(Tr(t, 0, t.Count, sc, vars), vars, sc)); return; }
                     DataTable r = Query(Tr(u, 0, u.Count, sc, vars), vars, sc); // select @a = …: the last row counts
                     for (int k = 0; r.Rows.Count > 0 && k < targets.Count; k++) Assign(sc, targets[k], r.Rows[r.Rows.Count - 1][k]);
                     return;
@@ -126,7 +123,7 @@ namespace SqlStandIn {
                     for (int k = 3; k < a.Count; k++) msg = new Regex("%[sdi]").Replace(msg, Fn.Str(Eval(t, a[k][0], a[k][1], sc) ?? ""), 1);
                     if (a.Count < 2 || Fn.Num(Eval(t, a[1][0], a[1][1], sc)) > 10) throw new Exception(msg);
                     return;
-                case "create": case "alter":
+                case "create":
                     if (what == "proc" || what == "procedure") {
                         int i = 3;
                         while (i < t.Count && !(t[i].L == "as" && t[i - 1].K != 'v')) i++;
@@ -137,20 +134,11 @@ namespace SqlStandIn {
                     }
                     if (what == "view") {
                         int i = t.FindIndex(3, x => x.L == "as");
-                        if (w == "alter") NonQuery("drop view if exists " + t[2].T, vars, sc);
                         NonQuery("create view " + Join(t, 2, i, " ") + " as " + Tr(t, i + 1, t.Count, sc, vars), vars, sc);
                         return;
                     }
-                    if (what == "table" && w == "create") { NonQuery(Table(t), vars, sc); return; }
-                    if (what == "table" && t.Count > 4 && t[3].L == "add") {
-                        foreach (int[] p in Parts(t, 4, t.Count)) NonQuery("alter table " + t[2].T + " add column " + Col(t, p[0], p[1]), vars, sc);
-                        return;
-                    }
+                    if (what == "table") { NonQuery(Table(t), vars, sc); return; }
                     break;
-                case "drop":
-                    if (what == "proc" || what == "procedure") { Sys("delete from __proc where name = @n", t[t.Count - 1].L); return; }
-                    break;
-                case "truncate": NonQuery("delete from " + t[2].T, vars, sc); return;
                 case "update": t = UpdateFrom(t); break;
             }
             NonQuery(Tr(t, 0, t.Count, sc, vars), vars, sc);
@@ -179,8 +167,7 @@ namespace SqlStandIn {
         void Call(List<Tok> t, Scope sc) {
             if (t[1].T == "(") { Run(Fn.Str(Eval(t, 2, Match(t, 1), sc)), new Scope()); return; } // exec ('…' + @x): dynamic SQL
             int i = 1;
-            string rc = null, ptext = null, body = null;
-            if (t[i].K == 'v' && i + 1 < t.Count && t[i + 1].T == "=") { rc = t[i].L; i += 2; } // exec @rc = name …
+            string ptext = null, body = null;
             string name = t[i++].L;
             using (SqliteCommand c = Sys("select params, body from __proc where name = @n", name))
             using (SqliteDataReader r = c.ExecuteReader())
@@ -218,7 +205,6 @@ namespace SqlStandIn {
             }
             try { Run(body, ns); } catch (Ret) { }
             foreach (string[] o in outs) Assign(sc, o[1], ns[o[0]].V);
-            if (rc != null) Assign(sc, rc, 0L);
         }
 
         // ---------- running SQLite ----------
@@ -226,7 +212,7 @@ namespace SqlStandIn {
             var c = new SqliteCommand(sql, cn);
             foreach (string v in vars) {
                 Var y;
-                object x = v == "@__rowcount" ? (object)(long)affected : sc.TryGetValue(v, out y) ? y.V
+                object x = sc.TryGetValue(v, out y) ? y.V
                     : throw new Exception("Must declare the scalar variable \"" + v + "\".");
                 c.Parameters.Add(new SqliteParameter(v, x is bool ? ((bool)x ? 1L : 0L) : x ?? DBNull.Value));
             }
@@ -306,7 +292,7 @@ namespace SqlStandIn {
                         for (i += 2; i < n && char.IsDigit(s[i]); i++) { }
                     k.K = 'n'; k.T = s.Substring(st, i - st);
                 } else if (c == '@') {
-                    for (i++; i < n && (W(s[i]) || s[i] == '@'); i++) { }
+                    for (i++; i < n && W(s[i]); i++) { }
                     k.K = 'v'; k.T = s.Substring(st, i - st).ToLowerInvariant();
                 } else if ((W(c) && !char.IsDigit(c)) || c == '[' || c == '"') {
                     var parts = new List<string>();
@@ -355,12 +341,12 @@ namespace SqlStandIn {
                     else if (cas > 0) { if (w == "end") cas--; }
                     else if (w == "select") start = !(p == "union" || p == "all" || p == "except" || p == "intersect" || p == "as" || (f == "insert" && !seenSel && !seenVal));
                     else if (w == "set") start = f != "update" || seenSet;
-                    else if (Starts.Contains(w)) start = !(w == "drop" && f == "alter");
+                    else if (Starts.Contains(w)) start = true;
                 }
                 if (start) { cur = new List<Tok>(); r.Add(cur); seenSet = seenSel = seenVal = proc = false; cas = w == "case" ? 1 : 0; }
                 cur.Add(k);
                 if (d == 0) { seenSet |= w == "set"; seenSel |= w == "select"; seenVal |= w == "values"; }
-                proc |= cur.Count == 2 && (cur[0].L == "create" || cur[0].L == "alter") && (w == "proc" || w == "procedure");
+                proc |= cur.Count == 2 && cur[0].L == "create" && (w == "proc" || w == "procedure");
             }
             return r;
         }
@@ -497,42 +483,29 @@ namespace SqlStandIn {
                 Tok k = t[i];
                 string l = k.L, o = k.T, x;
                 if (o == "(") {
-                    if (i + 2 < b && Hints.Contains(t[i + 1].L) && t[i + 2].T == ")") { i += 2; continue; }
+                    if (i + 2 < b && t[i + 1].L == "nolock" && t[i + 2].T == ")") { i += 2; continue; }
                     d++;
                 } else if (o == ")") {
                     if (lim.TryGetValue(d, out x)) { sb.Append(" limit ").Append(x); lim.Remove(d); }
                     d--;
-                } else if (k.K == 'v') {
-                    if (l == "@@identity") o = "last_insert_rowid()";
-                    else if (l == "@@rowcount") vars.Add(o = "@__rowcount");
-                    else if (l.StartsWith("@@")) o = "0";
-                    else vars.Add(l);
-                } else if (l == "top" && i > a && (t[i - 1].L == "select" || t[i - 1].L == "distinct")) {
+                } else if (k.K == 'v') vars.Add(l); else if (l == "top" && i > a && (t[i - 1].L == "select" || t[i - 1].L == "distinct")) {
                     bool p = t[i + 1].T == "(";
                     int e = p ? Match(t, i + 1) : i + 1;
                     x = p ? Tr(t, i + 2, e, sc, vars) : Tr(t, i + 1, i + 2, sc, vars);
-                    if (e + 1 < b && t[e + 1].L == "percent") e++; else lim[d] = x;
+                    lim[d] = x;
                     i = e; continue;
-                } else if (l == "with" && i + 2 < b && t[i + 1].T == "(" && Hints.Contains(t[i + 2].L)) { i = Match(t, i + 1); continue; }
+                } else if (l == "with" && i + 2 < b && t[i + 1].T == "(" && t[i + 2].L == "nolock") { i = Match(t, i + 1); continue; }
                 else if (k.K == 'i' && i + 1 < b && t[i + 1].T == "(")
                     switch (l) {
                         case "isnull": o = "ifnull"; break;
                         case "substring": o = "substr"; break;
-                        case "scope_identity": o = "last_insert_rowid"; break;
-                        case "getdate": case "year": case "month": case "day": case "len": case "charindex": case "left": case "right":
+                        case "getdate": case "year": case "month": case "len":
                             sb.Append("tfn('" + l + "'" + (t[i + 2].T == ")" ? " " : ", "));
                             i++; d++; continue;
-                        case "datediff": case "dateadd": case "datepart":
-                            sb.Append("tfn('" + l + "', '" + t[i + 2].L + "' ");
-                            i += 2; d++; continue;
                         case "convert":
                             int c = Parts(t, i + 2, Match(t, i + 1))[0][1];
                             sb.Append("tfn('convert', '" + Join(t, i + 2, c, "").ToLowerInvariant() + "' ");
                             i = c - 1; d++; continue;
-                        case "cast":
-                            int m = Match(t, i + 1), s = t.FindLastIndex(m, m - i, y => y.L == "as");
-                            sb.Append("tfn('convert', '" + Join(t, s + 1, m, "").ToLowerInvariant() + "', " + Tr(t, i + 2, s, sc, vars) + ") ");
-                            i = m; continue;
                     } else if (l == "clustered" || l == "nonclustered") continue;
                 else if (i == 0 && l == "insert" && b > 1 && t[1].L != "into") o = "insert into";
                 else if (i == 0 && l == "delete" && b > 1 && t[1].L != "from") o = "delete from";
@@ -572,12 +545,11 @@ namespace SqlStandIn {
             if (k.T == "(" && Match(t, a) == b - 1) return Cls(t, a + 1, b - 1, sc);
             if (k.K != 'i' || t[a + 1].T != "(") return 0;
             switch (k.L) {
-                case "ltrim": case "rtrim": case "substring": case "replace": case "upper": case "lower": case "left": case "right":
+                case "ltrim": case "rtrim": case "substring": case "replace": case "upper": case "lower":
                 case "char": case "nchar": case "space": case "replicate": case "str": case "reverse": return 1;
-                case "len": case "charindex": case "year": case "month": case "day": case "datediff": case "datepart":
+                case "len": case "year": case "month":
                 case "count": case "sum": case "avg": case "abs": case "round": case "floor": case "ceiling": return -1;
                 case "convert": return TyCls(Join(t, a + 2, Parts(t, a + 2, b - 1)[0][1], ""));
-                case "cast": return TyCls(Join(t, t.FindLastIndex(b - 1, b - a, x => x.L == "as") + 1, b - 1, ""));
                 case "isnull": case "coalesce": case "max": case "min":
                     foreach (int[] p in Parts(t, a + 2, b - 1)) if ((c = Cls(t, p[0], p[1], sc)) != 0) return c;
                     break;

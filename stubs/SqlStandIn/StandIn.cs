@@ -79,20 +79,22 @@ namespace SqlStandIn {
         public override void Prepare() { }
         protected override DbParameter CreateDbParameter() { return new StandInParameter(); }
 
-        DataTable Run(out int affected) {
+        List<DataTable> Run(out int affected) {
             var c = DbConnection as StandInConnection;
             if (c == null || c.Inner == null) throw new InvalidOperationException("The command has no open stand-in connection.");
-            return new Runner(c.Inner).Batch(CommandText ?? "", CommandType, ps.List, out affected);
+            return new Runner(c.Inner).Batch(CommandText ?? "", ps.List, out affected);
         }
+        /// <summary>One result set for each select of the batch, in order.</summary>
         protected override DbDataReader ExecuteDbDataReader(CommandBehavior behavior) {
             int n;
-            return (Run(out n) ?? new DataTable()).CreateDataReader();
+            List<DataTable> sets = Run(out n);
+            return sets.Count == 0 ? new DataTable().CreateDataReader() : new DataTableReader(sets.ToArray());
         }
         public override int ExecuteNonQuery() { int n; Run(out n); return n; }
         public override object ExecuteScalar() {
             int n;
-            DataTable t = Run(out n);
-            return t != null && t.Rows.Count > 0 && t.Columns.Count > 0 ? t.Rows[0][0] : null;
+            List<DataTable> sets = Run(out n);
+            return sets.Count > 0 && sets[0].Rows.Count > 0 && sets[0].Columns.Count > 0 ? sets[0].Rows[0][0] : null;
         }
     }
 
