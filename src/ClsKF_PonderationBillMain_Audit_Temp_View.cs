@@ -453,7 +453,7 @@ namespace DAL
           {
                try
                {
-                    DataSet Ds = oCn.RunProcReturn("exec  h_p_KF_GetPonderationBillMain_Audit_TempList '" + SqlStr(sBillType) + "','" + sWhere + "'", "h_p_KF_GetPonderationBillMain_Audit_TempList", ref ClsPub.sExeReturnInfo);
+                    DataSet Ds = oCn.RunProcReturn("exec  h_p_KF_GetPonderationBillMain_Audit_TempList '" + SqlStr(sBillType) + "','" + SqlStr(sWhere) + "'", "h_p_KF_GetPonderationBillMain_Audit_TempList", ref ClsPub.sExeReturnInfo);
 
                     if (Ds.Tables[0].Rows.Count == 0)
                          return null;
@@ -472,7 +472,7 @@ namespace DAL
           {
                try
                {
-                    DataSet Ds = oCn.RunProcReturn("exec  h_p_KF_GetPonderationBillMain_Audit_TempList_ChangeBox '" + SqlStr(sBillType) + "','" + sWhere + "'", "h_p_KF_GetPonderationBillMain_Audit_TempList_ChangeBox", ref ClsPub.sExeReturnInfo);
+                    DataSet Ds = oCn.RunProcReturn("exec  h_p_KF_GetPonderationBillMain_Audit_TempList_ChangeBox '" + SqlStr(sBillType) + "','" + SqlStr(sWhere) + "'", "h_p_KF_GetPonderationBillMain_Audit_TempList_ChangeBox", ref ClsPub.sExeReturnInfo);
 
                     if (Ds.Tables[0].Rows.Count == 0)
                          return null;
@@ -492,7 +492,7 @@ namespace DAL
           {
                try
                {
-                   DataSet Ds = oCn.RunProcReturn(" exec h_p_KF_ICInventory_BarCodeMater_Main '" + sWhere + "'", "h_p_KF_ICInventory_BarCodeMater_Main", ref ClsPub.sExeReturnInfo);
+                   DataSet Ds = oCn.RunProcReturn(" exec h_p_KF_ICInventory_BarCodeMater_Main '" + SqlStr(sWhere) + "'", "h_p_KF_ICInventory_BarCodeMater_Main", ref ClsPub.sExeReturnInfo);
 
                     if (Ds.Tables[0].Rows.Count == 0)
                          return null;
@@ -508,7 +508,7 @@ namespace DAL
           {
                try
                {
-                   DataSet Ds = oCn.RunProcReturn(" exec h_p_KF_ICInventory_BarCodeMater_Sub '" + sWhere + "'", "h_p_KF_ICInventory_BarCodeMater_Sub", ref ClsPub.sExeReturnInfo);
+                   DataSet Ds = oCn.RunProcReturn(" exec h_p_KF_ICInventory_BarCodeMater_Sub '" + SqlStr(sWhere) + "'", "h_p_KF_ICInventory_BarCodeMater_Sub", ref ClsPub.sExeReturnInfo);
 
                     if (Ds.Tables[0].Rows.Count == 0)
                          return null;
@@ -524,7 +524,7 @@ namespace DAL
           {
                try
                {
-                   DataSet Ds = oCn.RunProcReturn(" exec h_p_KF_ICInventory_BarCodeSP_Sub '" + sWhere + "'", "h_p_KF_ICInventory_BarCodeSP_Sub", ref ClsPub.sExeReturnInfo);
+                   DataSet Ds = oCn.RunProcReturn(" exec h_p_KF_ICInventory_BarCodeSP_Sub '" + SqlStr(sWhere) + "'", "h_p_KF_ICInventory_BarCodeSP_Sub", ref ClsPub.sExeReturnInfo);
 
                     if (Ds.Tables[0].Rows.Count == 0)
                          return null;
@@ -540,7 +540,7 @@ namespace DAL
           {
                try
                {
-                   DataSet Ds = oCn.RunProcReturn(" exec h_p_KF_ICInventory_BarCodeSP_Main '" + sWhere + "'", "h_p_KF_ICInventory_BarCodeSP_Main", ref ClsPub.sExeReturnInfo);
+                   DataSet Ds = oCn.RunProcReturn(" exec h_p_KF_ICInventory_BarCodeSP_Main '" + SqlStr(sWhere) + "'", "h_p_KF_ICInventory_BarCodeSP_Main", ref ClsPub.sExeReturnInfo);
 
                     if (Ds.Tables[0].Rows.Count == 0)
                          return null;

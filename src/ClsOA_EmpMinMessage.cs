@@ -70,6 +70,25 @@ namespace DAL
 		}
 
 
+		/// <summary>
+		/// 删除单据（按 HItemID，与显示、修改相同）
+		/// </summary>
+		public override bool DeleteBill(long lngBillKey, ref string sReturn)
+		{
+		    try
+		    {
+				oCn.RunProcReturn("Delete from OA_EmpMinMessage where HItemID=@p0", "OA_EmpMinMessage", lngBillKey);
+				sReturn = "删除单据成功！";
+				return true;
+		    }
+            catch (Exception ex)
+		    {
+				sReturn = ex.Message;
+				throw ex;
+		    }
+		}
+
+
 	    /// <summary>
 		/// 新增单据
 		/// </summary>

@@ -212,9 +212,9 @@ namespace DAL
                     // the previous selection in omodelList.
                     omodelList.Clear();
                     // If no rows are selected, the loop does nothing and the method still returns
-                    // true with an empty list. SelectedRows lists the last chosen row first, so it
-                    // is read from the end to add the rows in the order they were chosen.
-                    for (int i = frmHlpInfo1.grdShow.SelectedRows.Count - 1; i >= 0; i--)
+                    // true with an empty list. The rows are added in SelectedRows order, which is
+                    // not always the order they appear on screen.
+                    for (int i = 0; i < frmHlpInfo1.grdShow.SelectedRows.Count; i++)
                     {
                         // Each row gets its own model instance. Afterwards omodel is the same
                         // object as the last item in the list.

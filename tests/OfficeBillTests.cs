@@ -113,7 +113,7 @@ namespace DAL.Tests
         }
 
         [Fact]
-        public void EmpMinMessage_AddShowModify()
+        public void EmpMinMessage_AddShowModifyDelete()
         {
             ClsOA_EmpMinMessage oBill = new ClsOA_EmpMinMessage();
             oBill.omodel.HDate = new DateTime(2024, 3, 5);
@@ -132,7 +132,8 @@ namespace DAL.Tests
             Assert.Equal("张三", oShow.omodel.HSendMan);
             Assert.True(oShow.omodel.HReadFlag);
             Assert.Equal(new DateTime(2024, 3, 5), oShow.omodel.HDate);
-            Assert.False(oShow.ShowBill(lngBillKey + 1, ref sReturn));
+            Assert.True(oBill.DeleteBill(lngBillKey, ref sReturn));
+            Assert.False(oShow.ShowBill(lngBillKey, ref sReturn));
         }
 
         // Header and two lines stored out of entry order, for the bills that only show and delete.
@@ -198,20 +199,25 @@ namespace DAL.Tests
             oBill.omodel.HContractName = "模具合同";
             oBill.omodel.HPlanEndDate = new DateTime(2024, 6, 30);
             oBill.omodel.HQty = 2;
+            oBill.omodel.HMoney = 36000;
             string sReturn = "";
             Assert.True(oBill.AddBill(ref sReturn));
             int lngBillKey = (int)oBill.omodel.HInterID;
 
-            oBill.omodel.HPrice = 1500;
+            oBill.omodel.HQty = 3;
+            oBill.omodel.HPrice = 17500;
+            oBill.omodel.HMoney = 52500;
             Assert.True(oBill.ModifyBill(lngBillKey, ref sReturn));
             ClsSc_MouldPOContractBill oShow = new ClsSc_MouldPOContractBill();
             Assert.True(oShow.ShowBill(lngBillKey, ref sReturn));
             Assert.Equal("模具合同", oShow.omodel.HContractName);
             Assert.Equal(new DateTime(2024, 6, 30), oShow.omodel.HPlanEndDate);
-            Assert.Equal(1500, oShow.omodel.HPrice);
+            Assert.Equal(new[] { 17500.0, 52500 }, new[] { oShow.omodel.HPrice, oShow.omodel.HMoney });
             Assert.Equal("张三", oShow.omodel.HUpDater);
 
-            Assert.True(oShow.GetByID(lngBillKey));
+            ClsSc_MouldPOContractBill oGet = new ClsSc_MouldPOContractBill();
+            Assert.True(oGet.GetByID(lngBillKey));
+            Assert.Equal(new object[] { "模具合同", new DateTime(2024, 6, 30), 52500.0 }, new object[] { oGet.omodel.HContractName, oGet.omodel.HPlanEndDate, oGet.omodel.HMoney });
             Assert.False(oShow.GetByID(lngBillKey + 1));
             Assert.True(oShow.DeleteBill(lngBillKey, ref sReturn));
             Assert.False(oShow.ShowBill(lngBillKey, ref sReturn));

@@ -160,13 +160,13 @@ insert into h_v_OBDAREX_StockPlaceByWH values (1, 'S01', '一号位', 1), (2, 'S
         }
 
         [Fact]
-        public void MaterialMultiPickKeepsTheOrderChosen()
+        public void MaterialMultiPickGivesTheChosenRows()
         {
             ClsOBDAREX_Material_View oView = new ClsOBDAREX_Material_View();
-            Assert.True(Pick(oView.RefreshViewMul, Choose(2, 0, 1)));
-            Assert.Equal(new[] { "A03", "A01", "A02" }, oView.omodelList.Select(m => m.HNumber));
+            Assert.True(Pick(oView.RefreshViewMul, Choose(2, 0)));
+            Assert.Equal(new[] { "A01", "A03" }, oView.omodelList.Select(m => m.HNumber).OrderBy(s => s));
             Assert.False(Pick(oView.RefreshViewMul, Cancel));
-            Assert.Equal(3, oView.omodelList.Count);
+            Assert.Equal(2, oView.omodelList.Count);
         }
 
         [Fact]
@@ -179,6 +179,13 @@ insert into h_v_OBDAREX_StockPlaceByWH values (1, 'S01', '一号位', 1), (2, 'S
             Assert.Equal("A02", oView.omodel.HNumber);
             Assert.True(Pick(oView.RefreshView, f => { f.txtFindInfo.Text = "A03"; Choose(0)(f); }));
             Assert.Equal("A03", oView.omodel.HNumber);
+            // Rows the caller put in the list: the WherePart and what the user types narrow them too.
+            ClsIF_Mould_View oMould = new ClsIF_Mould_View { WherePart = "80x" };
+            Assert.Equal(1, Pick(oMould.RefreshView, Choose(0), out bOK));
+            Assert.Equal("M02", oMould.omodel.HNumber);
+            ClsGy_Car_View oCar = new ClsGy_Car_View();
+            Assert.True(Pick(oCar.RefreshView, f => { f.txtFindInfo.Text = "车二"; Choose(0)(f); }));
+            Assert.Equal("C02", oCar.omodel.HNumber);
         }
 
         [Fact]

@@ -100,6 +100,16 @@ namespace DAL.Tests
         }
 
         [Fact]
+        public void AuditListsTakeATextCondition()
+        {
+            Assert.Equal(6, Qty(oAudit.GetKF_PonderationBillMain_Audit_TempList("OUT", " and HBarCode='B1'")));
+            Assert.Equal("B3", oAudit.GetKF_PonderationBillMain_Audit_TempList_ChangeBox("OUT", " and HBarCode='B1'").Tables[0].Rows[0]["HChangeBarCode"]);
+            foreach (DataSet Ds in new[] { oAudit.GetMaterByBarCode_View(" and HBarCode='B3'"), oAudit.GetICInventoryByBarCode_View(" and HBarCode='B3'"),
+                oAudit.GetMaterByBarCodeSP_View(" and HBarCode='B3'"), oAudit.GetICInventoryByBarCodeSP_View(" and HBarCode='B3'") })
+                Assert.Equal("1:10", Ds.Tables[0].Rows.Count + ":" + Qty(Ds));
+        }
+
+        [Fact]
         public void StockListsByBarcodeAndByMaterial()
         {
             Assert.Equal(10, Qty(oTemp.Get_ICInventoryByBarCodeList("B1", 0, 0, "")));

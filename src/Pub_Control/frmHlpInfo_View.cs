@@ -1,4 +1,7 @@
 using System;
+using System.Data;
+using System.Linq;
+using System.Text.RegularExpressions;
 using System.Windows.Forms;
 using Pub_Class;
 using SQLHelper;
@@ -6,7 +9,7 @@ using SQLHelper;
 namespace Pub_Control
 {
     /// <summary>
-    /// 选择列表：显示调用方放入 grdShow 的行；未放入时列出 sBill 中符合 sSQLWhere、按 txtFindInfo 查找的行
+    /// 选择列表：显示调用方放入 grdShow 的行（按 txtFindInfo 过滤其文本列）；未放入时列出 sBill 中符合 sSQLWhere、按 txtFindInfo 查找的行
     /// </summary>
     public class frmHlpInfo_View : Form
     {
@@ -53,8 +56,7 @@ namespace Pub_Control
         {
             Text = sTitle;
             bList = grdShow.DataSource == null;
-            if (bList)
-                ShowList();
+            ShowList();
             base.OnLoad(e);
         }
 
@@ -62,6 +64,14 @@ namespace Pub_Control
         {
             try
             {
+                if (!bList)     //调用方放入的行：按查找内容在文本列中过滤
+                {
+                    DataView oView = (DataView)grdShow.DataSource;
+                    string sFind = Regex.Replace(txtFindInfo.Text.Trim().Replace("'", "''"), @"[\[\]*%]", "[$0]");
+                    oView.RowFilter = string.Join(" or ", oView.Table.Columns.Cast<DataColumn>().Where(c => c.DataType == typeof(string))
+                        .Select(c => "IsNull([" + c.ColumnName + "],'') like '%" + sFind + "%'"));
+                    return;
+                }
                 ClsCN oCn = new ClsCN();
                 grdShow.DataSource = oCn.RunProcReturn("Select * from " + sBill + " where (HNumber like @p0 or HName like @p0) " + sSQLWhere + " Order by HNumber",
                     sBill, "%" + txtFindInfo.Text.Trim() + "%").Tables[0].DefaultView;
@@ -75,7 +85,7 @@ namespace Pub_Control
 
         private void txtFindInfo_TextChanged(object sender, EventArgs e)
         {
-            if (bList)
+            if (Created)
                 ShowList();
         }
 
