@@ -202,51 +202,8 @@ namespace DAL
             try
             {
                 omodel = new Model.ClsSc_MouldPOContractBillMain();
-                omodel.HYear = ClsPub.isLong(Ds.Tables[0].Rows[0]["HYear"]);
-                omodel.HPeriod = ClsPub.isLong(Ds.Tables[0].Rows[0]["HPeriod"]);
-                omodel.HBillType = ClsPub.isStrNull(Ds.Tables[0].Rows[0]["HBillType"]);
-                omodel.HBillSubType = ClsPub.isStrNull(Ds.Tables[0].Rows[0]["HBillSubType"]);
-                omodel.HInterID = ClsPub.isLong(Ds.Tables[0].Rows[0]["HInterID"]);
-                omodel.HDate = ClsPub.isDate(Ds.Tables[0].Rows[0]["HDate"]);
-                omodel.HBillNo = Ds.Tables[0].Rows[0]["HBillNo"].ToString().Trim();
-                omodel.HBillStatus = ClsPub.isInt(Ds.Tables[0].Rows[0]["HBillStatus"]);
-                omodel.HCheckItemNowID = ClsPub.isLong(Ds.Tables[0].Rows[0]["HCheckItemNowID"]);
-                omodel.HCheckItemNextID = ClsPub.isLong(Ds.Tables[0].Rows[0]["HCheckItemNextID"]);
-                omodel.HCheckFlowID = ClsPub.isLong(Ds.Tables[0].Rows[0]["HCheckFlowID"]);
-                omodel.HRemark = Ds.Tables[0].Rows[0]["HRemark"].ToString().Trim();
-                omodel.HBackDate = Ds.Tables[0].Rows[0]["HBackDate"].ToString().Trim();
-                omodel.HBacker = Ds.Tables[0].Rows[0]["HBacker"].ToString().Trim();
-                omodel.HCheckDate = Ds.Tables[0].Rows[0]["HCheckDate"].ToString().Trim();
-                omodel.HChecker = Ds.Tables[0].Rows[0]["HChecker"].ToString().Trim();
-                omodel.HMaker = Ds.Tables[0].Rows[0]["HMaker"].ToString().Trim();
-                omodel.HMakeDate = Ds.Tables[0].Rows[0]["HMakeDate"].ToString().Trim();
-                omodel.HUpDateDate = Ds.Tables[0].Rows[0]["HUpDateDate"].ToString().Trim();
-                omodel.HUpDater = Ds.Tables[0].Rows[0]["HUpDater"].ToString().Trim();
-                omodel.HCloseDate = Ds.Tables[0].Rows[0]["HCloseDate"].ToString().Trim();
-                omodel.HCloseMan = Ds.Tables[0].Rows[0]["HCloseMan"].ToString().Trim();
-                omodel.HCloseType = ClsPub.isBool(Ds.Tables[0].Rows[0]["HCloseType"]);
-                omodel.HDeleteDate = Ds.Tables[0].Rows[0]["HDeleteDate"].ToString().Trim();
-                omodel.HDeleteMan = Ds.Tables[0].Rows[0]["HDeleteMan"].ToString().Trim();
-                omodel.HContractName = Ds.Tables[0].Rows[0]["HContractName"].ToString().Trim();
-                omodel.HDeptID = ClsPub.isLong(Ds.Tables[0].Rows[0]["HDeptID"]);
-                omodel.HEmpID = ClsPub.isLong(Ds.Tables[0].Rows[0]["HEmpID"]);
-                omodel.HSupID = ClsPub.isLong(Ds.Tables[0].Rows[0]["HSupID"]);
-                omodel.HCurID = ClsPub.isLong(Ds.Tables[0].Rows[0]["HCurID"]);
-                omodel.HPlanEndDate = ClsPub.isDate(Ds.Tables[0].Rows[0]["HPlanEndDate"]);
-                omodel.HAnalyse = Ds.Tables[0].Rows[0]["HAnalyse"].ToString().Trim();
-                omodel.HKeyAolve = Ds.Tables[0].Rows[0]["HKeyAolve"].ToString().Trim();
-                omodel.HPlanResult = Ds.Tables[0].Rows[0]["HPlanResult"].ToString().Trim();
-                omodel.HAdvice = Ds.Tables[0].Rows[0]["HAdvice"].ToString().Trim();
-                omodel.HMouldNo = Ds.Tables[0].Rows[0]["HMouldNo"].ToString().Trim();
-                omodel.HName = Ds.Tables[0].Rows[0]["HName"].ToString().Trim();
-                omodel.HModel = Ds.Tables[0].Rows[0]["HModel"].ToString().Trim();
-                omodel.HModel2 = Ds.Tables[0].Rows[0]["HModel2"].ToString().Trim();
-                omodel.HQty = ClsPub.isDoule(Ds.Tables[0].Rows[0]["HQty"]);
-                omodel.HPrice = ClsPub.isDoule(Ds.Tables[0].Rows[0]["HPrice"]);
-                omodel.HMoney = ClsPub.isDoule(Ds.Tables[0].Rows[0]["HMoney"]);
-                omodel.HDesignLife = ClsPub.isDoule(Ds.Tables[0].Rows[0]["HDesignLife"]);
-                omodel.HExplanation = Ds.Tables[0].Rows[0]["HExplanation"].ToString().Trim();
-                omodel.HInnerBillNo = Ds.Tables[0].Rows[0]["HInnerBillNo"].ToString().Trim();
+                string sReturn = "";
+                ShowBill(ClsPub.isLong(Ds.Tables[0].Rows[0]["HInterID"]), ref sReturn);
                 return true;
             }
             catch (Exception error)
