@@ -74,7 +74,7 @@ GO
 create procedure h_p_Kf_ICStockBillSub_Audit_WMS_Insert @HInterID bigint, @HBillType varchar(50), @HBillNo varchar(50)
 as
 update Kf_ICStockBillSub_WMS set HAuditFlag = 1 where HInterID = @HInterID and HBillType = @HBillType
-  and HBarCode in (select HBarCode from KF_PonderationBillMain_Temp where HInterID = @HInterID and HBillType = @HBillType)
+  and HBarCode in (select HBarCode from KF_PonderationBillMain_Audit_Temp where HInterID = @HInterID and HBillType = @HBillType)
 if exists (select 1 from Kf_ICStockBillSub_WMS where HInterID = @HInterID and HBillType = @HBillType and HAuditFlag = 0)
 begin
 raiserror('还有条码未稽核！', 16, 1)

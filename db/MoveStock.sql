@@ -48,9 +48,12 @@ create procedure h_p_Kf_MoveStockBillSub_Insert_SeOutStock @HInterID bigint, @HB
 as
 exec h_p_Kf_MoveStockBillSub_Insert @HInterID, @HBillNo
 GO
--- From scans made against a move request; a bill saved again gets its lines anew.
+-- From scans made against a move request; a bill saved again gets its lines anew, their quantity taken back from the request lines first.
 create procedure h_p_Kf_MoveStockBillSub_Insert_MoveStockRequest @HInterID bigint, @HBillNo varchar(50)
 as
+update Kf_MoveStockRequestBillSub set HRelationQty = HRelationQty - s.HQty
+from (select HSourceInterID, HSourceEntryID, sum(HQty) HQty from Kf_ICStockBillSub where HInterID = @HInterID group by HSourceInterID, HSourceEntryID) s
+where Kf_MoveStockRequestBillSub.HInterID = s.HSourceInterID and Kf_MoveStockRequestBillSub.HEntryID = s.HSourceEntryID
 delete from Kf_ICStockBillSub where HInterID = @HInterID
 exec h_p_Kf_MoveStockBillSub_Insert @HInterID, @HBillNo
 GO
@@ -115,13 +118,15 @@ create procedure h_p_IFK3_SaveUpdateStock
 as
 select case when Kf_SaveUpdateStock = 'Y' then 1 else 0 end as HSaveUpdateStock from Xt_SystemParameter
 GO
--- Moves the bill's barcodes in stock: out of the out-warehouse (HSCWhID), into the in-warehouse (HWhID).
+-- Moves the bill's barcodes in stock: out of the out-warehouse (HSCWhID), into the in-warehouse (HWhID); a barcode
+-- without a row in either gets one (in the out-warehouse it goes below zero).
 create procedure h_p_IFK3_ToERP_MoveStockBill_UpdateStock @HInterID bigint
 as
 insert into Kf_ICInventory (HBarCode, HMaterID, HWHID, HBatchNo, HQty)
-select w.HBarCode, w.HMaterID, w.HWhID, isnull((select max(i.HBatchNo) from Kf_ICInventory i where i.HBarCode = w.HBarCode), ''), 0
-from Kf_ICStockBillSub_WMS w where w.HInterID = @HInterID and w.HBillType = '1207'
-  and not exists (select 1 from Kf_ICInventory i where i.HBarCode = w.HBarCode and i.HWHID = w.HWhID)
+select w.HBarCode, w.HMaterID, w.HWHID, isnull((select max(i.HBatchNo) from Kf_ICInventory i where i.HBarCode = w.HBarCode), ''), 0
+from (select HBarCode, HMaterID, HWhID HWHID from Kf_ICStockBillSub_WMS where HInterID = @HInterID and HBillType = '1207'
+  union select HBarCode, HMaterID, HSCWhID from Kf_ICStockBillSub_WMS where HInterID = @HInterID and HBillType = '1207') w
+where not exists (select 1 from Kf_ICInventory i where i.HBarCode = w.HBarCode and i.HWHID = w.HWHID)
 update Kf_ICInventory set HQty = HQty + isnull((select sum(w.HQty) from Kf_ICStockBillSub_WMS w where w.HInterID = @HInterID and w.HBillType = '1207'
   and w.HBarCode = Kf_ICInventory.HBarCode and w.HWhID = Kf_ICInventory.HWHID), 0) - isnull((select sum(w.HQty) from Kf_ICStockBillSub_WMS w
   where w.HInterID = @HInterID and w.HBillType = '1207' and w.HBarCode = Kf_ICInventory.HBarCode and w.HSCWhID = Kf_ICInventory.HWHID), 0)

@@ -217,8 +217,8 @@ namespace DAL
             {
 
                 oCnK3.BeginTran();
-                // Only the header row is deleted here, and inside a transaction so a failure rolls
-                // it back.
+                // Only the header row is deleted here (K3 deletes its lines with it), and inside a
+                // transaction so a failure rolls it back.
                 oCnK3.RunProc("Delete From  icstockbill where FInterID=" + lngBillKey.ToString());
 
                 sReturn = "删除单据成功！";

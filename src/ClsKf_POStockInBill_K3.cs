@@ -93,7 +93,6 @@ namespace DAL
                     // The header row is deleted and inserted again under the same FInterID, so the
                     // bill keeps its internal key through a change.
                     oCnK3.RunProc("Delete From ICStockBill  where FInterID=" + lngBillKey.ToString());
-                    oCnK3.RunProcReturn("Delete From ICStockBillEntry where FInterID=@p0", "ICStockBillEntry", lngBillKey);
                     // sSourceType keeps only the last line's source type. With an empty DetailColl
                     // it stays empty and the header is written with no lines.
                     for (int i = 0; i < DetailColl.Count; i++)
@@ -348,7 +347,8 @@ namespace DAL
         }
 
         /// <summary>
-        /// Only the ICStockBill header row is removed here. DeleteRelation has an empty body.
+        /// Only the ICStockBill header row is removed here; K3 removes its ICStockBillEntry lines
+        /// with it. DeleteRelation has an empty body.
         /// </summary>
         public virtual bool DeleteBill(long lngBillKey, ref string sReturn)
         {

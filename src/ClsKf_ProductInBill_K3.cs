@@ -62,7 +62,6 @@ namespace DAL
 
                 //删除源单表数据
                 oCnK3.RunProc("Delete From ICStockBill  where FInterID=" + lngBillKey.ToString());
-                oCnK3.RunProcReturn("Delete From ICStockBillEntry where FInterID=@p0", "ICStockBillEntry", lngBillKey);
 
                 //增加单据分录
                 foreach (ClsKf_ProductInBillSub_K3 omodel1 in DetailColl)

@@ -230,8 +230,8 @@ namespace DAL
                 // The delete runs inside its own transaction, so a failure rolls it back before
                 // the exception is rethrown to the caller.
                 oCnK3.BeginTran();
-                // Only the ICStockBill header row for this key is removed here; this statement
-                // leaves ICStockBillEntry untouched.
+                // Only the ICStockBill header row for this key is removed here; K3 removes its
+                // ICStockBillEntry lines with it.
                 oCnK3.RunProc("Delete From  icstockbill where FInterID=" + lngBillKey.ToString());
 
                 sReturn = "删除单据成功！";

@@ -33,7 +33,8 @@ if @FTableName = 'ICStockBill'
 begin
 update ICStockBillEntry set FCommitQty = (select sum(e.FQty) from ICStockBillEntry e
   where e.FSourceInterId = ICStockBillEntry.FInterID and e.FSourceEntryID = ICStockBillEntry.FEntryID and e.FSourceTranType = (select FTranType from ICStockBill where FInterID = ICStockBillEntry.FInterID))
-where exists (select 1 from ICStockBillEntry e where e.FInterID = @FInterID and e.FSourceInterId = ICStockBillEntry.FInterID and e.FSourceEntryID = ICStockBillEntry.FEntryID)
+where exists (select 1 from ICStockBillEntry e where e.FInterID = @FInterID and e.FSourceInterId = ICStockBillEntry.FInterID and e.FSourceEntryID = ICStockBillEntry.FEntryID
+  and e.FSourceTranType = (select FTranType from ICStockBill where FInterID = ICStockBillEntry.FInterID))
 update POOrderEntry set FStockQty = (select isnull(sum(e.FQty), 0) from ICStockBillEntry e where e.FSourceTranType = 71 and e.FSourceInterId = POOrderEntry.FInterID and e.FSourceEntryID = POOrderEntry.FEntryID)
 where exists (select 1 from ICStockBillEntry e where e.FInterID = @FInterID and e.FSourceTranType = 71 and e.FSourceInterId = POOrderEntry.FInterID and e.FSourceEntryID = POOrderEntry.FEntryID)
 update POInStockEntry set FStockQty = (select isnull(sum(e.FQty), 0) from ICStockBillEntry e where e.FSourceTranType = 72 and e.FSourceInterId = POInStockEntry.FInterID and e.FSourceEntryID = POInStockEntry.FEntryID)

@@ -126,6 +126,7 @@ namespace DAL.Tests
 
             Assert.True(oBill.DeleteBill(lngBillKey, ref sReturn));
             Assert.False(oShow.ShowBill(lngBillKey, ref sReturn));
+            Assert.Equal(0L, Convert.ToInt64(One("select count(*) from ICStockBillEntry")));
         }
 
         [Fact]
@@ -196,9 +197,8 @@ namespace DAL.Tests
             Assert.Equal("C2", One("select group_concat(HBarCode) from Kf_ICStockBillSub_WMS where HInterID=101"));
             Assert.Equal(7L, Convert.ToInt64(One("select FCheckerID from ICStockBill")));
 
-            TestDb.Sql("update Kf_ICStockBillSub_WMS set HBarCode='X9'");
             Assert.Throws<Exception>(() => oBill.Audit_PDA(ref sReturn));
-            TestDb.Sql("update Kf_ICStockBillSub_WMS set HBarCode='C1'");
+            TestDb.Sql("insert into KF_PonderationBillMain_Audit_Temp (HInterID,HBillType,HBarCode) values (101,'1','C2')");
             Assert.True(oBill.Audit_PDA(ref sReturn));
             Assert.True(Convert.ToBoolean(One("select HAuditFlag from Kf_ICStockBillSub_WMS")));
         }
@@ -276,6 +276,7 @@ namespace DAL.Tests
             Assert.True(oBill.CheckBill_PDA(ref sReturn));
             Assert.True(oBill.ShowBill_Scheme(201, ref sReturn));
             Assert.Equal(new[] { "W1", "W6" }, oBill.DetailSubColl.ConvertAll(o => o.HBarCode).ToArray());
+            TestDb.Sql("insert into KF_PonderationBillMain_Audit_Temp (HInterID,HBillType,HBarCode) select HInterID,HBillType,HBarCode from KF_PonderationBillMain_Temp");
             Assert.True(oBill.Audit_PDA(ref sReturn));
 
             Assert.NotNull(oBill.get_EntrustInInfoByBarCode("W1"));
@@ -351,6 +352,7 @@ namespace DAL.Tests
             Assert.Equal(6.0, Convert.ToDouble(One("select sum(FQty) from ICStockBillEntry where FInterID=301")));
             Assert.Equal(7L, Convert.ToInt64(One("select FCheckerID from ICStockBill where FInterID=301")));
             Assert.True(oBill.CheckBill_PDA(ref sReturn));
+            TestDb.Sql("insert into KF_PonderationBillMain_Audit_Temp (HInterID,HBillType,HBarCode) select HInterID,HBillType,HBarCode from KF_PonderationBillMain_Temp");
             Assert.True(oBill.Audit_PDA(ref sReturn));
             Assert.True(oBill.ShowBill_Scheme(301, ref sReturn));
             Assert.Equal(2, oBill.DetailSubColl.Count);

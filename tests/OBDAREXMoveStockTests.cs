@@ -240,10 +240,11 @@ namespace DAL.Tests
         {
             string sReturn = "";
             MoveScans(1001, "");
-            Scan(1001, "1207", "M2", 11, 1, 2, 1, 601, 1);
+            TestDb.Sql("insert into Kf_ICInventory (HBarCode,HMaterID,HWHID,HBatchNo,HQty) values ('M3',11,3,'B1',1)");
+            Scan(1001, "1207", "M3", 11, 1, 2, 1, 601, 1);
             ClsKf_MoveStockBill oBill = MoveBill(1001, "Y", "Y", "Y");
             Assert.False(oBill.AddBill_PDA(ref sReturn));
-            Assert.Equal("条码M2库存不足！", sReturn);
+            Assert.Equal("条码M3库存不足！", sReturn);
             Assert.Equal(0L, One("select (select count(*) from Kf_ICStockBillMain) + (select count(*) from ICStockBill)"));
             Assert.Equal(5.0, Convert.ToDouble(One("select sum(HQty) from Kf_ICInventory where HWHID=1")));
         }
@@ -289,6 +290,7 @@ namespace DAL.Tests
             Assert.Equal(5.0, Convert.ToDouble(One("select HRelationQty from Kf_MoveStockRequestBillSub")));
             Assert.Equal("Wang", One("select HChecker from Kf_ICStockBillMain where HBillStatus=2"));
             Assert.True(oBill.AddBill_PDA_MoveStockRequest(ref sReturn), sReturn);
+            Assert.Equal(5.0, Convert.ToDouble(One("select HRelationQty from Kf_MoveStockRequestBillSub")));
             Assert.Equal(5.0, Convert.ToDouble(One("select sum(HQty) from Kf_ICStockBillSub")));
             Assert.Equal(1L, One("select count(*) from Kf_ICStockBillMain"));
             Assert.Equal(0L, One("select count(*) from ICStockBill"));
@@ -299,9 +301,11 @@ namespace DAL.Tests
         {
             string sReturn = "";
             TestDb.Sql("insert into Kf_MoveStockRequestBillSub (HInterID,HEntryID,HQty) values (601,1,8)");
+            TestDb.Sql("insert into ICStockBill (FInterID,FTranType) values (1001,1) insert into ICStockBillEntry (FInterID,FEntryID,FCommitQty) values (1001,1,4)");
             MoveScans(1001, "1206");
             Assert.True(MoveBill(1001, "N", "N", "Y").AddBill_PDA(ref sReturn), sReturn);
             Assert.Equal(5.0, Convert.ToDouble(One("select HStockQty from Kf_MoveStockRequestBillSub")));
+            Assert.Equal(4.0, Convert.ToDouble(One("select FCommitQty from ICStockBillEntry where FInterID=1001")));
         }
 
         [Fact]

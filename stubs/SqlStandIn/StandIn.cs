@@ -40,7 +40,7 @@ namespace SqlStandIn {
             var c = new SqliteConnection(cs.TrimEnd(';', ' ') + ";Default Timeout=30");
             c.Open();
             Inner = c;
-            foreach (string s in new[] { "pragma busy_timeout=30000",
+            foreach (string s in new[] { "pragma busy_timeout=30000", "pragma foreign_keys=on", // foreign keys kept, as on SQL Server
                 "create table if not exists __proc (name text primary key, params text, body text)" })
                 using (var cmd = new SqliteCommand(s, c)) cmd.ExecuteNonQuery();
         }
