@@ -2,7 +2,6 @@
 // The T-SQL functions SQLite lacks, registered as one SQLite function: tfn('name', args...).
 // Dates are text; they are parsed with DateTime.TryParse (invariant, then current culture).
 using System;
-using System.Collections.Generic;
 using System.Globalization;
 using System.Text;
 using System.Text.RegularExpressions;
@@ -13,7 +12,6 @@ namespace SqlStandIn {
     class Fn : SqliteFunction {
         static readonly CultureInfo Inv = CultureInfo.InvariantCulture;
         const string Stamp = "yyyy-MM-dd HH:mm:ss";
-        static readonly Dictionary<int, string> Styles = new Dictionary<int, string> { { 120, Stamp } };
 
         public override object Invoke(object[] a) {
             for (int i = 0; i < a.Length; i++) if (a[i] is DBNull) a[i] = null;
@@ -67,9 +65,9 @@ namespace SqlStandIn {
             int n;
             switch (m.Groups[1].Value) {
                 case "varchar": case "nvarchar": case "char": case "nchar": case "text": case "ntext": case "sysname":
-                    string fmt, s;
+                    string s;
                     DateTime d;
-                    s = style != null && Styles.TryGetValue((int)Num(style), out fmt) && TryDate(v, out d) ? d.ToString(fmt, Inv) : Str(v);
+                    s = style != null && (int)Num(style) == 120 && TryDate(v, out d) ? d.ToString(Stamp, Inv) : Str(v);
                     return int.TryParse(m.Groups[2].Value, out n) && s.Length > n ? s.Substring(0, n) : s;
                 case "int": case "bigint": case "smallint": case "tinyint": return (long)Math.Truncate(Num(v));
                 case "bit": bool b; return v is string && bool.TryParse((string)v, out b) ? (b ? 1L : 0L) : Num(v) != 0 ? 1L : 0L;
