@@ -91,9 +91,9 @@ raiserror('没有扫描记录！', 16, 1)
 return
 end
 delete from ICStockBillEntry where FInterID = @HInterID
-insert into ICStockBillEntry (FInterID, FEntryID, HEntryID, FBrNo, FItemID, FQty, FAuxQty, FDCStockID, FBatchNo, FSourceInterId, FSourceEntryID,
+insert into ICStockBillEntry (FInterID, FEntryID, FBrNo, FItemID, FQty, FAuxQty, FDCStockID, FBatchNo, FSourceInterId, FSourceEntryID,
   FSourceTranType, FSourceBillNo, FOrderInterID, FOrderEntryID, FOrderBillNo, FICMOInterID, FICMOBillNo)
-select HInterID, HEntryID, HEntryID, '0', HMaterID, HQty * @HROB, HQty * @HROB, HWhID, HBatchNo, HSourceInterID, HSourceEntryID,
+select HInterID, HEntryID, '0', HMaterID, HQty * @HROB, HQty * @HROB, HWhID, HBatchNo, HSourceInterID, HSourceEntryID,
   HSourceBillType, HSourceBillNo, case when HSourceBillType = '71' then HSourceInterID else 0 end, case when HSourceBillType = '71' then HSourceEntryID else 0 end,
   case when HSourceBillType = '71' then HSourceBillNo else '' end, case when HSourceBillType = '85' then HSourceInterID else 0 end,
   case when HSourceBillType = '85' then HSourceBillNo else '' end

@@ -86,9 +86,9 @@ set @FInterID = 0
 exec GetICMaxNumOld 'ICStockBill', @FInterID output
 insert into ICStockBill (FInterID, FBillNo, FBrNo, FTranType, FStatus, FROB, Fdate, FBillerID, FDCStockID, FSCStockID, FDeptID, FEmpID, FNote)
 select @FInterID, @HBillNo, '0', 41, 0, 1, HDate, @HBillerID, HWHID, HSCWHID, HDeptID, HEmpID, HRemark from Kf_ICStockBillMain where HInterID = @HInterID
-insert into ICStockBillEntry (FInterID, FEntryID, HEntryID, FItemID, FQty, FAuxQty, FBatchNo, FDCStockID, FSCStockID, FDCSPID,
+insert into ICStockBillEntry (FInterID, FEntryID, FItemID, FQty, FAuxQty, FBatchNo, FDCStockID, FSCStockID, FDCSPID,
   FSourceInterId, FSourceEntryID, FSourceTranType, FSourceBillNo)
-select @FInterID, HEntryID, HEntryID, HMaterID, HQty, HQty, HBatchNo, HWHID, HSCWHID, HSPID, HInterID, HEntryID, 1207, @HBillNo
+select @FInterID, HEntryID, HMaterID, HQty, HQty, HBatchNo, HWHID, HSCWHID, HSPID, HInterID, HEntryID, 1207, @HBillNo
 from Kf_ICStockBillSub where HInterID = @HInterID
 GO
 create procedure h_p_IFK3_ToERP_MoveStockBill_Insert_SeOutStock @HInterID bigint, @HBillNo varchar(50), @HBillerID bigint

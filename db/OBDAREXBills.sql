@@ -3,9 +3,9 @@
 -- Purchase stock-in lines from a receiving notice: one line per material, warehouse, place, batch and source line.
 create procedure h_p_Kf_POStockInBillSub_Insert_OBDAREX @HInterID bigint, @HBillNo varchar(50)
 as
-insert into ICStockBillEntry (FInterID, FEntryID, HEntryID, FItemID, FDCStockID, FDCSPID, FBatchNo, FQty, FAuxQty, FQtyMust,
+insert into ICStockBillEntry (FInterID, FEntryID, FItemID, FDCStockID, FDCSPID, FBatchNo, FQty, FAuxQty, FQtyMust,
   FSourceInterId, FSourceEntryID, FSourceTranType, FSourceBillNo)
-select @HInterID, row_number() over (order by min(HItemID)), row_number() over (order by min(HItemID)), HMaterID, HWhID, HStockPlaceID, HBatchNo,
+select @HInterID, row_number() over (order by min(HItemID)), HMaterID, HWhID, HStockPlaceID, HBatchNo,
   sum(HQty), sum(HQty), sum(HQty), HSourceInterID, HSourceEntryID, HSourceBillType, HSourceBillNo
 from KF_PonderationBillMain_Temp where HInterID = @HInterID and HBillType = '1'
 group by HMaterID, HWhID, HStockPlaceID, HBatchNo, HSourceInterID, HSourceEntryID, HSourceBillType, HSourceBillNo
@@ -13,9 +13,9 @@ GO
 -- Red (returned) purchase stock-in lines from a return notice: as above, quantities negative.
 create procedure h_p_Kf_POStockInBillSub_Red_Insert_OBDAREX @HInterID bigint, @HBillNo varchar(50)
 as
-insert into ICStockBillEntry (FInterID, FEntryID, HEntryID, FItemID, FDCStockID, FDCSPID, FBatchNo, FQty, FAuxQty, FQtyMust,
+insert into ICStockBillEntry (FInterID, FEntryID, FItemID, FDCStockID, FDCSPID, FBatchNo, FQty, FAuxQty, FQtyMust,
   FSourceInterId, FSourceEntryID, FSourceTranType, FSourceBillNo)
-select @HInterID, row_number() over (order by min(HItemID)), row_number() over (order by min(HItemID)), HMaterID, HWhID, HStockPlaceID, HBatchNo,
+select @HInterID, row_number() over (order by min(HItemID)), HMaterID, HWhID, HStockPlaceID, HBatchNo,
   -sum(HQty), -sum(HQty), -sum(HQty), HSourceInterID, HSourceEntryID, HSourceBillType, HSourceBillNo
 from KF_PonderationBillMain_Temp where HInterID = @HInterID and HBillType = '1'
 group by HMaterID, HWhID, HStockPlaceID, HBatchNo, HSourceInterID, HSourceEntryID, HSourceBillType, HSourceBillNo
@@ -23,18 +23,18 @@ GO
 -- Purchase stock-in lines straight from purchase order lines: the source is also the order.
 create procedure h_p_Kf_POStockInBillSub_Insert_OBDAREX_POOrder @HInterID bigint, @HBillNo varchar(50)
 as
-insert into ICStockBillEntry (FInterID, FEntryID, HEntryID, FItemID, FDCStockID, FDCSPID, FBatchNo, FQty, FAuxQty, FQtyMust,
+insert into ICStockBillEntry (FInterID, FEntryID, FItemID, FDCStockID, FDCSPID, FBatchNo, FQty, FAuxQty, FQtyMust,
   FSourceInterId, FSourceEntryID, FSourceTranType, FSourceBillNo, FOrderInterID, FOrderEntryID, FOrderBillNo)
-select @HInterID, row_number() over (order by min(HItemID)), row_number() over (order by min(HItemID)), HMaterID, HWhID, HStockPlaceID, HBatchNo,
+select @HInterID, row_number() over (order by min(HItemID)), HMaterID, HWhID, HStockPlaceID, HBatchNo,
   sum(HQty), sum(HQty), sum(HQty), HSourceInterID, HSourceEntryID, HSourceBillType, HSourceBillNo, HSourceInterID, HSourceEntryID, HSourceBillNo
 from KF_PonderationBillMain_Temp where HInterID = @HInterID and HBillType = '1'
 group by HMaterID, HWhID, HStockPlaceID, HBatchNo, HSourceInterID, HSourceEntryID, HSourceBillType, HSourceBillNo
 GO
 create procedure h_p_Kf_POStockInBillSub_Red_Insert_OBDAREX_POOrder @HInterID bigint, @HBillNo varchar(50)
 as
-insert into ICStockBillEntry (FInterID, FEntryID, HEntryID, FItemID, FDCStockID, FDCSPID, FBatchNo, FQty, FAuxQty, FQtyMust,
+insert into ICStockBillEntry (FInterID, FEntryID, FItemID, FDCStockID, FDCSPID, FBatchNo, FQty, FAuxQty, FQtyMust,
   FSourceInterId, FSourceEntryID, FSourceTranType, FSourceBillNo, FOrderInterID, FOrderEntryID, FOrderBillNo)
-select @HInterID, row_number() over (order by min(HItemID)), row_number() over (order by min(HItemID)), HMaterID, HWhID, HStockPlaceID, HBatchNo,
+select @HInterID, row_number() over (order by min(HItemID)), HMaterID, HWhID, HStockPlaceID, HBatchNo,
   -sum(HQty), -sum(HQty), -sum(HQty), HSourceInterID, HSourceEntryID, HSourceBillType, HSourceBillNo, HSourceInterID, HSourceEntryID, HSourceBillNo
 from KF_PonderationBillMain_Temp where HInterID = @HInterID and HBillType = '1'
 group by HMaterID, HWhID, HStockPlaceID, HBatchNo, HSourceInterID, HSourceEntryID, HSourceBillType, HSourceBillNo
@@ -72,18 +72,18 @@ GO
 -- Product stock-in lines from the scans of bill type 2, one per material, warehouse, place, batch and production task.
 create procedure h_p_Kf_ProdInBillSub_Insert_OBDAREX @HInterID bigint, @HBillNo varchar(50)
 as
-insert into ICStockBillEntry (FInterID, FEntryID, HEntryID, FItemID, FDCStockID, FDCSPID, FBatchNo, FQty, FAuxQty, FQtyMust,
+insert into ICStockBillEntry (FInterID, FEntryID, FItemID, FDCStockID, FDCSPID, FBatchNo, FQty, FAuxQty, FQtyMust,
   FICMOInterID, FICMOBillNo, FSourceInterId, FSourceEntryID, FSourceTranType, FSourceBillNo)
-select @HInterID, row_number() over (order by min(HItemID)), row_number() over (order by min(HItemID)), HMaterID, HWhID, HStockPlaceID, HBatchNo,
+select @HInterID, row_number() over (order by min(HItemID)), HMaterID, HWhID, HStockPlaceID, HBatchNo,
   sum(HQty), sum(HQty), sum(HQty), HSourceInterID, HSourceBillNo, HSourceInterID, HSourceEntryID, HSourceBillType, HSourceBillNo
 from KF_PonderationBillMain_Temp where HInterID = @HInterID and HBillType = '2'
 group by HMaterID, HWhID, HStockPlaceID, HBatchNo, HSourceInterID, HSourceEntryID, HSourceBillType, HSourceBillNo
 GO
 create procedure h_p_Kf_ProdInBillSub_Red_Insert_OBDAREX @HInterID bigint, @HBillNo varchar(50)
 as
-insert into ICStockBillEntry (FInterID, FEntryID, HEntryID, FItemID, FDCStockID, FDCSPID, FBatchNo, FQty, FAuxQty, FQtyMust,
+insert into ICStockBillEntry (FInterID, FEntryID, FItemID, FDCStockID, FDCSPID, FBatchNo, FQty, FAuxQty, FQtyMust,
   FICMOInterID, FICMOBillNo, FSourceInterId, FSourceEntryID, FSourceTranType, FSourceBillNo)
-select @HInterID, row_number() over (order by min(HItemID)), row_number() over (order by min(HItemID)), HMaterID, HWhID, HStockPlaceID, HBatchNo,
+select @HInterID, row_number() over (order by min(HItemID)), HMaterID, HWhID, HStockPlaceID, HBatchNo,
   -sum(HQty), -sum(HQty), -sum(HQty), HSourceInterID, HSourceBillNo, HSourceInterID, HSourceEntryID, HSourceBillType, HSourceBillNo
 from KF_PonderationBillMain_Temp where HInterID = @HInterID and HBillType = '2'
 group by HMaterID, HWhID, HStockPlaceID, HBatchNo, HSourceInterID, HSourceEntryID, HSourceBillType, HSourceBillNo

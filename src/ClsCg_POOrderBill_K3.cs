@@ -213,7 +213,7 @@ namespace DAL
                     oK3Cn.RunProc("EXEC p_UpdateBillRelateData "+ BillType +"," + omodel.HInterID.ToString() + ",'POOrder','POOrderEntry'");
 
                     //递交关闭采购申请单子表
-                    oK3Cn.RunProc("update porequestentry set fcommitqty=Fqty,fauxcommitqty=Fauxqty,FMRPClosed=1 where FMRPClosed<>1 and Fitemid=" + omodelSub.HMaterID);
+                    oK3Cn.RunProcReturn("update porequestentry set fcommitqty=Fqty,fauxcommitqty=Fauxqty,FMRPClosed=1 where FMRPClosed<>1 and Fitemid=" + omodelSub.HMaterID + " and FInterID=@p0 and FEntryID=@p1", "porequestentry", omodelSub.HSourceInterID, omodelSub.HSourceEntryID);
                 }
                 //递交关联状态至在WEB模块创建的关联表中，以便于实现采购订单递交采购申请状态跟随同步功能
                 oK3Cn.RunProc("EXEC h_p_Cg_POOrderToUpdate_K3 " + omodel.HInterID.ToString());
@@ -324,9 +324,9 @@ namespace DAL
                     subModel.HPrice = ClsPub.isDoule(ds1.Tables[0].Rows[i]["Fauxprice"].ToString());
                     subModel.HTaxPrice = ClsPub.isDoule(ds1.Tables[0].Rows[i]["FAuxTaxPrice"].ToString());
                     subModel.HMoney =ClsPub.isDoule(ds1.Tables[0].Rows[i]["Famount"].ToString());
-                    // HTaxRate is read from FCess, while the inserts write HTaxRate to FTaxRate
-                    // and a fixed value to FCess.
-                    subModel.HTaxRate = ClsPub.isDoule(ds1.Tables[0].Rows[i]["FCess"].ToString());
+                    // HTaxRate is read from FTaxRate, where the inserts write it (FCess holds a
+                    // fixed value).
+                    subModel.HTaxRate = ClsPub.isDoule(ds1.Tables[0].Rows[i]["FTaxRate"].ToString());
                     subModel.HTaxMoney = ClsPub.isDoule(ds1.Tables[0].Rows[i]["FTaxAmount"].ToString());
                     subModel.HlineTotal = ClsPub.isDoule(ds1.Tables[0].Rows[i]["FAllAmount"].ToString());
                     subModel.HDate =Convert.ToDateTime(ds1.Tables[0].Rows[i]["FDate"].ToString().Trim()) ;

@@ -185,7 +185,7 @@ namespace DAL
                     omodel.HChecker = "";
                 }
 
-                oData = oCnK3.RunProcReturn("Select * from ICStockBillEntry Where FInterID=" + lngBillKey.ToString() + " order by HEntryID ", "ICStockBillEntry");
+                oData = oCnK3.RunProcReturn("Select * from ICStockBillEntry Where FInterID=" + lngBillKey.ToString() + " order by FEntryID ", "ICStockBillEntry");
 
                 // The list is cleared before loading so lines from a previously shown bill do not
                 // remain.

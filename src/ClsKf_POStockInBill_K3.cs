@@ -297,7 +297,7 @@ namespace DAL
 
                 // DetailColl is cleared only after the header has loaded, so a missing bill does
                 // not empty it.
-                DataSet odssub = oCnK3.RunProcReturn("Select * from ICStockBillEntry Where FInterID=" + lngBillKey.ToString() + " order by HEntryID ", "ICStockBillEntry");
+                DataSet odssub = oCnK3.RunProcReturn("Select * from ICStockBillEntry Where FInterID=" + lngBillKey.ToString() + " order by FEntryID ", "ICStockBillEntry");
                 DetailColl.Clear();
 
 

@@ -197,7 +197,7 @@ namespace DAL
 
                 // Detail rows are loaded in entry order. The list is cleared first so that showing
                 // a second bill does not keep the first bill's lines.
-                DataSet sdsSub = oCnK3.RunProcReturn("Select * from ICStockBillEntry Where FInterID=" + lngBillKey.ToString() + " order by HEntryID ", "ICStockBillEntry");
+                DataSet sdsSub = oCnK3.RunProcReturn("Select * from ICStockBillEntry Where FInterID=" + lngBillKey.ToString() + " order by FEntryID ", "ICStockBillEntry");
 
 
 

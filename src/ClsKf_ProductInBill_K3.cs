@@ -192,7 +192,7 @@ namespace DAL
                 }
 
                 //子表                                                                                     
-                DataSet dsDetail = oCnK3.RunProcReturn("Select * from ICStockBillEntry Where FInterID=" + lngBillKey.ToString() + " order by HEntryID ", "ICStockBillEntry");
+                DataSet dsDetail = oCnK3.RunProcReturn("Select * from ICStockBillEntry Where FInterID=" + lngBillKey.ToString() + " order by FEntryID ", "ICStockBillEntry");
                 DetailColl.Clear();
                 for (int i = 0; i < dsDetail.Tables[0].Rows.Count; i++)
                 {

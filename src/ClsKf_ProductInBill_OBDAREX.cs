@@ -172,9 +172,9 @@ namespace DAL
                     omodel.HChecker = "";
                 }
 
-                DataSet ds2 = oCnK3.RunProcReturn("Select * from ICStockBillEntry Where FInterID=" + lngBillKey.ToString() + " order by HEntryID ", "ICStockBillEntry");
+                DataSet ds2 = oCnK3.RunProcReturn("Select * from ICStockBillEntry Where FInterID=" + lngBillKey.ToString() + " order by FEntryID ", "ICStockBillEntry");
                 // The collection is cleared only once the header has been found, so it holds just
-                // this slip's entries in HEntryID order.
+                // this slip's entries in FEntryID order.
                 DetailColl.Clear();
                 for (int i = 0; i < ds2.Tables[0].Rows.Count; i++)
                 {

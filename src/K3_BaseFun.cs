@@ -22,8 +22,8 @@ namespace DAL
         //外购入库单表体
         public static string Fun_GetAddBillSubSQL_POStockIn(ClsKf_POStockInBillSub_K3 omodelSub, string sVersionNum)
         {
-            return Fun_InsertSQL("ICStockBillEntry", "FInterID,FEntryID,HEntryID,FBrNo,FItemID,FAuxPropID,FUnitID,FSecCoefficient,FDCStockID,FSCStockID,FDCSPID,FNote,FQty,FAuxQty,FQtyMust,Fauxprice,FAmount,FBatchNo,FSourceInterId,FSourceEntryID,FSourceTranType,FSourceBillNo,FOrderBillNo,FOrderInterID,FOrderEntryID",
-                omodelSub.HInterID, omodelSub.HEntryID, omodelSub.HEntryID, "0", omodelSub.HMaterID, omodelSub.HPropertyID, omodelSub.HUnitID, omodelSub.HSecUnitRate, omodelSub.HWHID, omodelSub.HSCWHID, omodelSub.HSPID, omodelSub.HRemark,
+            return Fun_InsertSQL("ICStockBillEntry", "FInterID,FEntryID,FBrNo,FItemID,FAuxPropID,FUnitID,FSecCoefficient,FDCStockID,FSCStockID,FDCSPID,FNote,FQty,FAuxQty,FQtyMust,Fauxprice,FAmount,FBatchNo,FSourceInterId,FSourceEntryID,FSourceTranType,FSourceBillNo,FOrderBillNo,FOrderInterID,FOrderEntryID",
+                omodelSub.HInterID, omodelSub.HEntryID, "0", omodelSub.HMaterID, omodelSub.HPropertyID, omodelSub.HUnitID, omodelSub.HSecUnitRate, omodelSub.HWHID, omodelSub.HSCWHID, omodelSub.HSPID, omodelSub.HRemark,
                 omodelSub.HQty, omodelSub.HAuxQty, omodelSub.HQtyMust, omodelSub.HPrice, omodelSub.HMoney, omodelSub.HBatchNo, omodelSub.HSourceInterID, omodelSub.HSourceEntryID, omodelSub.HSourceBillType, omodelSub.HSourceBillNo,
                 omodelSub.HPOOrderBillNo, omodelSub.HPOOrderInterID, omodelSub.HPOOrderEntryID);
         }
@@ -38,8 +38,8 @@ namespace DAL
         //产品入库单表体
         public static string Fun_GetAddBillSubSQL_ProdIn(ClsKf_ProductInBillSub_K3 omodelSub, string sVersionNum)
         {
-            return Fun_InsertSQL("ICStockBillEntry", "FInterID,FEntryID,HEntryID,FBrNo,FItemID,FUnitID,FDCStockID,FDCSPID,FNote,FQty,FAuxQty,Fauxprice,FAmount,FBatchNo,FICMOInterID,FICMOBillNo,FSourceInterId,FSourceEntryID,FSourceTranType,FSourceBillNo",
-                omodelSub.HInterID, omodelSub.HEntryID, omodelSub.HEntryID, "0", omodelSub.FItemID, omodelSub.FUnitID, omodelSub.FDCStockID, omodelSub.HSPID, omodelSub.Fnote, omodelSub.Fauxqty, omodelSub.Fauxqty, omodelSub.Fauxprice, omodelSub.Famount,
+            return Fun_InsertSQL("ICStockBillEntry", "FInterID,FEntryID,FBrNo,FItemID,FUnitID,FDCStockID,FDCSPID,FNote,FQty,FAuxQty,Fauxprice,FAmount,FBatchNo,FICMOInterID,FICMOBillNo,FSourceInterId,FSourceEntryID,FSourceTranType,FSourceBillNo",
+                omodelSub.HInterID, omodelSub.HEntryID, "0", omodelSub.FItemID, omodelSub.FUnitID, omodelSub.FDCStockID, omodelSub.HSPID, omodelSub.Fnote, omodelSub.Fauxqty, omodelSub.Fauxqty, omodelSub.Fauxprice, omodelSub.Famount,
                 omodelSub.FBatchNo, omodelSub.FICMOInterID, omodelSub.FICMOBillNo, omodelSub.HSourceInterID, omodelSub.HSourceEntryID, omodelSub.HSourceBillType, omodelSub.HSourceBillNo);
         }
 

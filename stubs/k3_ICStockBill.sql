@@ -1,7 +1,7 @@
 -- Stand-in for K3's stock bills: ICStockBill (header) and ICStockBillEntry (lines), the columns the K3 and OBDAREX
--- stock-in classes and K3_BaseFun write and read. HEntryID is the line-order column the library sorts on; FCommitQty is
--- what p_UpdateBillRelateData keeps. As in K3, deleting a bill's ICStockBill row deletes its ICStockBillEntry rows
--- (the key is checked at commit: the library writes a bill's lines before its header).
+-- stock-in classes and K3_BaseFun write and read; FCommitQty is what p_UpdateBillRelateData keeps. As in K3, deleting a
+-- bill's ICStockBill row deletes its ICStockBillEntry rows (the key is checked at commit: the library writes a bill's
+-- lines before its header).
 create table ICStockBill (FInterID bigint primary key, FBillNo varchar(50), FBrNo varchar(10), FTranType int, FCancellation bit default 0,
   FStatus int default 0, FUpStockWhenSave bit default 0, FVchInterID bigint default 0, FROB int default 1, FHookStatus int default 0,
   Fdate datetime, FSupplyID bigint default 0, FCheckDate datetime, FCheckerID bigint default 0, FFManagerID bigint default 0,
@@ -14,7 +14,7 @@ create table ICStockBill (FInterID bigint primary key, FBillNo varchar(50), FBrN
   FPurposeID bigint default 0, FHeadSelfA0230 datetime, FNote varchar(255), FDCStockID bigint default 0, FSCStockID bigint default 0)
 GO
 create table ICStockBillEntry (FInterID bigint references ICStockBill (FInterID) on delete cascade deferrable initially deferred,
-  FEntryID int, HEntryID int, FBrNo varchar(10), FItemID bigint default 0, FAuxPropID bigint default 0,
+  FEntryID int, FBrNo varchar(10), FItemID bigint default 0, FAuxPropID bigint default 0,
   FUnitID bigint default 0, FSecCoefficient float default 0, FDCStockID bigint default 0, FSCStockID bigint default 0, FDCSPID bigint default 0,
   FNote varchar(255), FQty decimal(18,6) default 0, FAuxQty decimal(18,6) default 0, FQtyMust decimal(18,6) default 0,
   Fauxprice decimal(18,6) default 0, FAmount decimal(18,2) default 0, FBatchNo varchar(50), FSourceInterId bigint default 0,

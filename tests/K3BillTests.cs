@@ -30,13 +30,13 @@ namespace DAL.Tests
 
         private static ClsCg_POOrderBillSub_K3 POLine(long lngEntry, double dQty)
         {
-            return new ClsCg_POOrderBillSub_K3 { HEntryID = lngEntry, HMaterID = 21, HUnitID = 31, HQty = dQty, HPrice = 2, HDate = new DateTime(2024, 3, 1), HRemark = "r'1", HSourceInterID = 900, HSourceEntryID = lngEntry, HSourceBillType = "70", HSourceBillNo = "REQ1" };
+            return new ClsCg_POOrderBillSub_K3 { HEntryID = lngEntry, HMaterID = 21, HUnitID = 31, HQty = dQty, HPrice = 2, HTaxRate = 13, HDate = new DateTime(2024, 3, 1), HRemark = "r'1", HSourceInterID = 900, HSourceEntryID = lngEntry, HSourceBillType = "70", HSourceBillNo = "REQ1" };
         }
 
         [Fact]
         public void PurchaseOrderSaveShowChangeDelete()
         {
-            TestDb.Sql("insert into POrequestEntry (FInterID,FEntryID,FItemID,FQty,Fauxqty) values (900,1,21,10,10), (900,2,22,10,10)");
+            TestDb.Sql("insert into POrequestEntry (FInterID,FEntryID,FItemID,FQty,Fauxqty) values (900,1,21,10,10), (900,2,22,10,10), (901,1,21,10,10)");
             ClsCg_POOrderBill_K3 oBill = new ClsCg_POOrderBill_K3();
             string sReturn = "";
             oBill.omodel = new ClsCg_POOrderBillMain_K3 { HBillNo = "PO'1", HDate = new DateTime(2024, 3, 1), HCusID = 11, HDeptID = 11, HExRate = 1 };
@@ -45,13 +45,15 @@ namespace DAL.Tests
             Assert.True(oBill.AddBill(ref sReturn));
             long lngBillKey = oBill.omodel.HInterID;
             Assert.Equal(1L, lngBillKey);
-            Assert.Equal(4.0, Convert.ToDouble(One("select FCommitQty from POrequestEntry where FEntryID=1")));
+            Assert.Equal(4.0, Convert.ToDouble(One("select FCommitQty from POrequestEntry where FInterID=900 and FEntryID=1")));
+            Assert.Equal(0L, Convert.ToInt64(One("select FMRPClosed from POrequestEntry where FInterID=901")));
             Assert.Equal(2L, Convert.ToInt64(One("select count(*) from Cg_POOrderRelation_K3 where HInterID=1")));
 
             Assert.True(oBill.ShowBill(lngBillKey, ref sReturn));
             Assert.Equal("PO'1", oBill.omodel.HBillNo);
             Assert.Equal(2, oBill.DetailColl.Count);
             Assert.Equal(6, oBill.DetailColl[1].HQty);
+            Assert.Equal(13, oBill.DetailColl[1].HTaxRate);
             Assert.True(oBill.ShowBill_View(lngBillKey, ref sReturn));
             Assert.Equal("Acme", oBill.omodel_View.HCusName);
             Assert.Equal("Bolt", oBill.DetailColl_View[0].HMaterName);
@@ -237,7 +239,7 @@ namespace DAL.Tests
             Assert.Equal(1L, oBill.DetailColl[0].HInterID);
             Assert.Equal(7L, oBill.omodel.HBillerID);
 
-            TestDb.Sql("insert into ICStockBill (FInterID,FBillNo,FTranType,Fdate,FBillerID,FCheckerID) values (1,'E''1',5,'2024-03-04',7,7) insert into ICStockBillEntry (FInterID,FEntryID,HEntryID) values (1,2,2), (1,1,1)");
+            TestDb.Sql("insert into ICStockBill (FInterID,FBillNo,FTranType,Fdate,FBillerID,FCheckerID) values (1,'E''1',5,'2024-03-04',7,7) insert into ICStockBillEntry (FInterID,FEntryID) values (1,2), (1,1)");
             Assert.True(oBill.ShowBill(1, ref sReturn));
             Assert.Equal("E'1", oBill.omodel.HBillNo);
             Assert.Equal("Li", oBill.omodel.HChecker);

@@ -53,7 +53,7 @@ namespace DAL.Tests
             Assert.Equal(0L, One("select count(*) from ICStockBill"));
 
             TestDb.Sql("insert into ICStockBill (FInterID,FBillNo,FTranType,Fdate,FROB,FSupplyID,FDCStockID,FBillerID,FCheckerID,FNote) values (1001,'WIN1',1,'2026-03-04',1,3,5,7,0,'n')");
-            TestDb.Sql("insert into ICStockBillEntry (FInterID,FEntryID,HEntryID,FItemID,FAuxQty,FBatchNo,FICMOInterID) values (1001,2,2,12,4,'B2',9),(1001,1,1,11,5,'B1',8)");
+            TestDb.Sql("insert into ICStockBillEntry (FInterID,FEntryID,FItemID,FAuxQty,FBatchNo,FICMOInterID) values (1001,2,12,4,'B2',9),(1001,1,11,5,'B1',8)");
             Assert.True(oPO.ShowBill(1001, ref sReturn));
             Assert.Equal("WIN1", oPO.omodel.HBillNo);
             Assert.True(oPO.omodel.HRedBlueFlag);
