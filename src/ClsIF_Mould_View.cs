@@ -115,6 +115,7 @@ namespace DAL
                 // A null DataSet from the helper counts as no rows, and the dialog is never shown.
                 if (DS == null || DS.Tables[0].Rows.Count == 0)
                 {
+                    f.Dispose();
                     return false;
                 }
                 else
@@ -146,8 +147,8 @@ namespace DAL
                     }
                     else
                     {
-                        // On cancel the method returns before disposing the form, and omodel keeps
-                        // its earlier values.
+                        // On cancel omodel keeps its earlier values.
+                        f.Dispose();
                         return false;
                     }
                     f.Dispose();

@@ -615,6 +615,8 @@ namespace DAL
                }
                catch (Exception ex)
                {
+                    oCn.CnClose();
+                    oCn.CnDispose();
                     sReturn = ex.Message;
                     throw ex;
                }

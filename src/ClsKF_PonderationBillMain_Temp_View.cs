@@ -626,7 +626,7 @@ namespace DAL
             try
             {
                 DataSet DsRelst = CnDAL.RunProcReturn("exec h_p_Kf_ICInventory_FIFO_Tmp_Check " + InterID + ",'" + SqlText(sBillType) + "'", "h_p_Kf_ICInventory_FIFO_Tmp_Check", ref ClsPub.sExeReturnInfo);
-                if (DsRelst.Tables[0].Rows.Count == 0 || DsRelst == null) { CnDAL.CnClose(); CnDAL.CnDispose(); sReturn = "null未知错误"; return false; }
+                if (DsRelst == null || DsRelst.Tables[0].Rows.Count == 0) { CnDAL.CnClose(); CnDAL.CnDispose(); sReturn = "null未知错误"; return false; }
                 if (ClsPub.isDoule(DsRelst.Tables[0].Rows[0][0]) == 1) { CnDAL.CnClose(); CnDAL.CnDispose(); sReturn = ClsPub.isStrNull(DsRelst.Tables[0].Rows[0][1]); return false; }
                 CnDAL.CnClose(); CnDAL.CnDispose();
                 sReturn = "正常！";
@@ -634,6 +634,7 @@ namespace DAL
             }
             catch (Exception Err)
             {
+                CnDAL.CnClose(); CnDAL.CnDispose();
                 sReturn = Err.Message;
                 throw Err;
             }

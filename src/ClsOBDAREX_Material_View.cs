@@ -117,11 +117,12 @@ namespace DAL
 
                 // Cancelling, or confirming with no current row, returns false. omodel is then
                 // left unchanged.
-                if (frmHlpInfo1.OKTag != ClsPub.Enum_OKTag.OK_Tag) return false;
+                if (frmHlpInfo1.OKTag != ClsPub.Enum_OKTag.OK_Tag) { frmHlpInfo1.Dispose(); return false; }
                 else
                 {
                     if (frmHlpInfo1.grdShow.CurrentRow == null)
                     {
+                        frmHlpInfo1.Dispose();
                         return false;
                     }
                     // The cell indexes must follow the dialog grid's column order. If columns are
@@ -160,11 +161,12 @@ namespace DAL
 
                 frmHlpInfo1.ShowDialog();
 
-                if (frmHlpInfo1.OKTag != ClsPub.Enum_OKTag.OK_Tag) return false;
+                if (frmHlpInfo1.OKTag != ClsPub.Enum_OKTag.OK_Tag) { frmHlpInfo1.Dispose(); return false; }
                 else
                 {
                     if (frmHlpInfo1.grdShow.CurrentRow == null)
                     {
+                        frmHlpInfo1.Dispose();
                         return false;
                     }
                     // The cell indexes here follow the same column order as in the parameterless
@@ -201,11 +203,12 @@ namespace DAL
                 frmHlpInfo1.ShowDialog();
 
                 if (frmHlpInfo1.OKTag != ClsPub.Enum_OKTag.OK_Tag)
-                    return false;
+                    { frmHlpInfo1.Dispose(); return false; }
                 else
                 {
                     if (frmHlpInfo1.grdShow.SelectedRows == null)
                     {
+                        frmHlpInfo1.Dispose();
                         return false;
                     }
                     // The list is cleared only after the user confirms. A cancelled dialog leaves

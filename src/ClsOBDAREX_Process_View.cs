@@ -95,6 +95,7 @@ namespace DAL
                 // display.
                 if (ds == null || ds.Tables[0].Rows.Count == 0)
                 {
+                    frm.Dispose();
                     return false;
                 }
                 else
@@ -112,6 +113,7 @@ namespace DAL
                     {
                         if (frm.grdShow.CurrentRow == null)
                         {
+                            frm.Dispose();
                             return false;
                         }
                         oModel = new ClsGy_Base_Model();
@@ -124,7 +126,8 @@ namespace DAL
                     }
                     else
                     {
-                        // Cancelling returns false, and the early returns skip frm.Dispose.
+                        // Cancelling returns false.
+                        frm.Dispose();
                         return false;
                     }
                     frm.Dispose();
@@ -193,6 +196,7 @@ namespace DAL
                 ds = oSql.RunProcReturn(s, this.MvarItemKey);
                 if (ds == null || ds.Tables[0].Rows.Count == 0)
                 {
+                    frm.Dispose();
                     return false;
                 }
                 else
@@ -213,6 +217,7 @@ namespace DAL
                     {
                         if (frm.grdShow.CurrentRow == null)
                         {
+                            frm.Dispose();
                             return false;
                         }
                         oModel = new ClsGy_Base_Model();
@@ -222,6 +227,7 @@ namespace DAL
                     }
                     else
                     {
+                        frm.Dispose();
                         return false;
                     }
                     frm.Dispose();

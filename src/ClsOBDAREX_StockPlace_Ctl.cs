@@ -29,11 +29,9 @@ namespace DAL
                 // Deleting first makes AddNew act as a replace, so saving the same place twice
                 // leaves one row.
                 DeleteByID(oModel.HItemID);
-                // HRemark is called with ToString and not null-checked like the other text fields,
-                // so a null remark throws and rolls back.
                 oCn.RunProc("Insert into " + MvarItemKey + "  (HItemID,HNumber,HBarCode,HSPGroupID,HRemark)  "
                     + " Values(" + oModel.HItemID.ToString() + ",'" + (oModel.HNumber ?? "").Replace("'", "''")
-                + "','" + (oModel.HBarCode ?? "").Replace("'", "''") + "'," + oModel.HSPGroupID.ToString() + ",'" + oModel.HRemark.ToString().Replace("'", "''") + "')", ref ClsPub.sExeReturnInfo);
+                + "','" + (oModel.HBarCode ?? "").Replace("'", "''") + "'," + oModel.HSPGroupID.ToString() + ",'" + (oModel.HRemark ?? "").Replace("'", "''") + "')", ref ClsPub.sExeReturnInfo);
                 oCn.Commit();
                 return true;
 

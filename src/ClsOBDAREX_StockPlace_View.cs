@@ -185,6 +185,7 @@ namespace DAL
                 DS = oSQL.RunProcReturn(ss, MvarItemKey);
                 if (DS == null || DS.Tables[0].Rows.Count == 0)
                 {
+                    f.Dispose();
                     return false;
                 }
                 else
@@ -208,7 +209,8 @@ namespace DAL
                     }
                     else
                     {
-                        // On cancel the form is not disposed and oModel keeps its earlier values.
+                        // On cancel oModel keeps its earlier values.
+                        f.Dispose();
                         return false;
                     }
                     f.Dispose();

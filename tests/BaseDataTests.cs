@@ -79,9 +79,13 @@ namespace DAL.Tests
             Assert.Single(oRows.Rows);
             Assert.Equal("second", oRows.Rows[0][0]);
 
-            oCtl.oModel.HRemark = null;
+            oCtl.oModel.HRemark = null; // not entered: saved empty
+            Assert.True(oCtl.AddNew());
+            Assert.Equal("", TestDb.Sql("select HRemark from OBDAREX_StockPlace_Extend where HItemID=7").Rows[0][0]);
+
+            TestDb.Sql("alter table OBDAREX_StockPlace_Extend rename column HBarCode to HCode"); // the insert now fails: the old row stays
             Assert.ThrowsAny<Exception>(() => oCtl.AddNew());
-            Assert.Equal("second", TestDb.Sql("select HRemark from OBDAREX_StockPlace_Extend where HItemID=7").Rows[0][0]);
+            Assert.Equal("", TestDb.Sql("select HRemark from OBDAREX_StockPlace_Extend where HItemID=7").Rows[0][0]);
         }
     }
 }

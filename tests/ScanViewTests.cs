@@ -128,6 +128,7 @@ namespace DAL.Tests
         [InlineData(10, 6, true, 6)]     // enough in both
         [InlineData(7, 10, false, 7)]    // the ERP holds less (the barcode's own stock just covers it)
         [InlineData(20, 12, false, 10)]  // the product's stock holds less
+        [InlineData(12, 12, false, 10)]  // the product's stock holds less (the ERP's just covers it)
         [InlineData(7, 12, false, 7)]    // both hold less: the ERP's quantity
         public void QuantityCheckAgainstBothStores(double dERPQty, double dQty, bool bOK, double dRelQty)
         {
@@ -154,6 +155,11 @@ namespace DAL.Tests
             Assert.Equal(2, dRelQty);
             Assert.False(oAudit.CheckQtyByBarCode(100, "OUT", "B1", ref lWh, ref lSP, 4, ref dRelQty));
             Assert.Equal(2, dRelQty);
+            TestDb.Sql("update ICInventory set FQty = 11 where FItemID = 1"); // the ERP then has 5 left, just covering 5; the barcode only 4
+            Assert.False(oTemp.CheckQtyByBarCode(100, "OUT", "B1", ref lWh, ref lSP, 5, ref dRelQty));
+            Assert.Equal(4, dRelQty);
+            Assert.False(oAudit.CheckQtyByBarCode(100, "OUT", "B1", ref lWh, ref lSP, 5, ref dRelQty));
+            Assert.Equal(4, dRelQty);
             Assert.False(oTemp.CheckQtyByBarCode(100, "OUT", "B9", ref lWh, ref lSP, 1, ref dRelQty));
             Assert.Equal(0, dRelQty);
         }
