@@ -101,7 +101,7 @@ namespace DAL
                          + "','" + EscapeSql(omodel.HBillNo)
                          + "','" + oItem.HEntryID.ToString()
                          + "','" + EscapeSql(oItem.HCloseMan)
-                        + "','" + oItem.HEntryCloseDate.ToShortDateString()
+                        + "','" + oItem.HEntryCloseDate.ToString()
                          + "','" + System.Convert.ToString((oItem.HCloseType ? 1 : 0))
                          + "','" + EscapeSql(oItem.HRemark)
                          + "','" + oItem.HSourceInterID.ToString()
@@ -356,9 +356,7 @@ namespace DAL
                     oItem.HRelationMoney = ClsPub.isDoule(Rs.Tables[0].Rows[i]["HRelationMoney"]);
                     oItem.HMaterID = ClsPub.isLong(Rs.Tables[0].Rows[i]["HMaterID"]);
                     oItem.HUnitID = ClsPub.isLong(Rs.Tables[0].Rows[i]["HUnitID"]);
-                    // HQtyMust is read through isLong, while the other quantities go through
-                    // isDoule.
-                    oItem.HQtyMust = ClsPub.isLong(Rs.Tables[0].Rows[i]["HQtyMust"]);
+                    oItem.HQtyMust = ClsPub.isDoule(Rs.Tables[0].Rows[i]["HQtyMust"]);
                     oItem.HQty = ClsPub.isDoule(Rs.Tables[0].Rows[i]["HQty"]);
                     oItem.HPrice = ClsPub.isDoule(Rs.Tables[0].Rows[i]["HPrice"]);
                     oItem.HMoney = ClsPub.isDoule(Rs.Tables[0].Rows[i]["HMoney"]);

@@ -272,6 +272,11 @@ namespace DAL
                 omodel.HSPGroupID = ClsPub.isLong(ds.Tables[0].Rows[0]["HSPGroupID"]);
                 omodel.HSPID = ClsPub.isLong(ds.Tables[0].Rows[0]["HSPID"]);
                 omodel.HDesignLife = ClsPub.isSingle(ds.Tables[0].Rows[0]["HDesignLife"]);
+                omodel.HPrintQty = ClsPub.isLong(ds.Tables[0].Rows[0]["HPrintQty"]);
+                omodel.HUseLife = ClsPub.isSingle(ds.Tables[0].Rows[0]["HUseLife"]);
+                omodel.HLeaveLife = ClsPub.isSingle(ds.Tables[0].Rows[0]["HLeaveLife"]);
+                omodel.HProdQty = ClsPub.isDoule(ds.Tables[0].Rows[0]["HProdQty"]);
+                omodel.HProdWeight = ClsPub.isDoule(ds.Tables[0].Rows[0]["HProdWeight"]);
 
                 sReturn = "显示单据成功！";
 

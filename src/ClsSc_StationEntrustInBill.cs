@@ -72,14 +72,14 @@ namespace DAL
                 // from the server clock, not the client.
                 oCn.RunProc("UpDate Sc_StationInBillMain set   HBillNo='" + SqlText(omodel.HBillNo) + "',HDate='" + omodel.HDate + "',HYear='" + omodel.HYear.ToString() + "',HPeriod='" + omodel.HPeriod.ToString() +
             "',HBillStatus='" + omodel.HBillStatus + "',HRemark='" + SqlText(omodel.HRemark) + "',HUpDater='" + SqlText(ClsPub.CurUserName) +
-             "',HUpDateDate=getdate(),HPrintQty=" + omodel.HPrintQty.ToString() + ",HSupID=" + omodel.HSupID.ToString() + ",HQty=" + omodel.HQty.ToString() +
+             "',HUpDateDate=getdate(),HPrintQty=" + omodel.HPrintQty.ToString() + ",HSupID=" + omodel.HSupID.ToString() + ",HQty=" + omodel.HQty.ToString() + ",HPrice=" + omodel.HPrice.ToString() + ",HMoney=" + omodel.HMoney.ToString() +
             ",HICMOInterID=" + omodel.HICMOInterID.ToString() + ",HICMOBillNo='" + SqlText(omodel.HICMOBillNo) + "',HProcPlanInterID=" + omodel.HProcPlanInterID.ToString() +
             ",HProcPlanEntryID=" + omodel.HProcPlanEntryID.ToString() + ",HProcPlanBillNo='" + SqlText(omodel.HProcPlanBillNo) + "',HProcExchInterID=" + omodel.HProcExchInterID.ToString() +
             ",HProcExchEntryID=" + omodel.HProcExchEntryID.ToString() + ",HProcExchBillNo='" + SqlText(omodel.HProcExchBillNo) + "',HMaterID=" + omodel.HMaterID.ToString() +
             ",HProcID=" + omodel.HProcID.ToString() + ",HICMOQty=" + omodel.HICMOQty.ToString() + ",HPlanQty=" + omodel.HPlanQty.ToString() +
-            ",HStationInTime='" + omodel.HStationInTime.ToShortDateString() + "',HSourceID=" + omodel.HSourceID.ToString() + ",HGroupID=" + omodel.HGroupID.ToString() +
+            ",HStationInTime='" + omodel.HStationInTime.ToString() + "',HSourceID=" + omodel.HSourceID.ToString() + ",HGroupID=" + omodel.HGroupID.ToString() +
             ",HDeptID=" + omodel.HDeptID.ToString() + ",HEmpID=" + omodel.HEmpID.ToString() + ",HReportType='" + SqlText(omodel.HReportType) + "',HBarCode='" + SqlText(omodel.HBarCode) + "',HAddr='" + SqlText(omodel.HAddr)
-            + "',HBarCodeMaker='" + SqlText(omodel.HBarCodeMaker) + "',HBarCodeMakeDate='" + omodel.HBarCodeMakeDate.ToShortDateString() + "' where HInterID=" + lngBillKey.ToString());
+            + "',HBarCodeMaker='" + SqlText(omodel.HBarCodeMaker) + "',HBarCodeMakeDate='" + omodel.HBarCodeMakeDate.ToString() + "' where HInterID=" + lngBillKey.ToString());
 
                 // Relations are removed before the detail rows, because DeleteRelation reads the
                 // bill's current links and needs the old details to still exist.
@@ -197,6 +197,7 @@ namespace DAL
                 omodel.HDeleteDate = mySet.Tables[0].Rows[0]["HDeleteDate"].ToString().Trim();
                 omodel.HDeleteMan = mySet.Tables[0].Rows[0]["HDeleteMan"].ToString().Trim();
 
+                omodel.HPrintQty = ClsPub.isInt(mySet.Tables[0].Rows[0]["HPrintQty"]);
                 omodel.HSupID = ClsPub.isLong(mySet.Tables[0].Rows[0]["HSupID"]);
                 omodel.HQty = ClsPub.isDoule(mySet.Tables[0].Rows[0]["HQty"]);
                 omodel.HPrice = ClsPub.isDoule(mySet.Tables[0].Rows[0]["HPrice"]);

@@ -73,6 +73,8 @@ namespace DAL
                  ",HPrintQty=" + omodel.HPrintQty.ToString() +
                 ",HSupID=" + omodel.HSupID.ToString() +
                 ",HQty=" + omodel.HQty.ToString() +
+                ",HPrice=" + omodel.HPrice.ToString() +
+                ",HMoney=" + omodel.HMoney.ToString() +
                 ",HICMOInterID=" + omodel.HICMOInterID.ToString() +
                 ",HICMOBillNo='" + SqlText(omodel.HICMOBillNo) + "'" +
                 ",HProcPlanInterID=" + omodel.HProcPlanInterID.ToString() +
@@ -85,7 +87,7 @@ namespace DAL
                 ",HProcID=" + omodel.HProcID.ToString() +
                 ",HICMOQty=" + omodel.HICMOQty.ToString() +
                 ",HPlanQty=" + omodel.HPlanQty.ToString() +
-                ",HStationInTime='" + omodel.HStationInTime.ToShortDateString() + "'" +
+                ",HStationInTime='" + omodel.HStationInTime.ToString() + "'" +
                 ",HSourceID=" + omodel.HSourceID.ToString() +
                 ",HGroupID=" + omodel.HGroupID.ToString() +
                 ",HDeptID=" + omodel.HDeptID.ToString() +
@@ -94,7 +96,7 @@ namespace DAL
                 ",HBarCode='" + SqlText(omodel.HBarCode) + "'" +
                 ",HAddr='" + SqlText(omodel.HAddr) + "'" +
                 ",HBarCodeMaker='" + SqlText(omodel.HBarCodeMaker) + "'" +
-                ",HBarCodeMakeDate='" + omodel.HBarCodeMakeDate.ToShortDateString() + "'" +
+                ",HBarCodeMakeDate='" + omodel.HBarCodeMakeDate.ToString() + "'" +
                  " where HInterID=" + lngBillKey);
                 //删除引用数据表数据
                 this.DeleteRelation(ref sReturn, lngBillKey);
@@ -238,6 +240,7 @@ namespace DAL
                 this.omodel.HCloseMan = mds.Tables[0].Rows[0]["HCloseMan"].ToString().Trim();
                 this.omodel.HDeleteDate = mds.Tables[0].Rows[0]["HDeleteDate"].ToString().Trim();
                 this.omodel.HDeleteMan = mds.Tables[0].Rows[0]["HDeleteMan"].ToString().Trim();
+                omodel.HPrintQty = ClsPub.isInt(mds.Tables[0].Rows[0]["HPrintQty"]);
                 omodel.HSupID = ClsPub.isLong(mds.Tables[0].Rows[0]["HSupID"]);
                 omodel.HQty = ClsPub.isDoule(mds.Tables[0].Rows[0]["HQty"]);
                 omodel.HPrice = ClsPub.isDoule(mds.Tables[0].Rows[0]["HPrice"]);

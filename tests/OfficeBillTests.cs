@@ -85,6 +85,21 @@ namespace DAL.Tests
         }
 
         [Fact]
+        public void ChangeMoneyBill_ShownThenSaved_KeepsFractionalQtyMustAndCloseTime()
+        {
+            NewCB();
+            TestDb.Sql("update CB_ChangeMoneyBillSub set HQtyMust = 2.5");
+            ClsCB_ChangeMoneyBill oShow = new ClsCB_ChangeMoneyBill();
+            string sReturn = "";
+            Assert.True(oShow.ShowBill(1, ref sReturn));
+            DateTime dClose = oShow.DetailColl[0].HEntryCloseDate;
+            Assert.True(oShow.ModifyBill(1, ref sReturn));
+            Assert.True(oShow.ShowBill(1, ref sReturn));
+            Assert.Equal(2.5, oShow.DetailColl[0].HQtyMust);
+            Assert.Equal(dClose, oShow.DetailColl[0].HEntryCloseDate);
+        }
+
+        [Fact]
         public void CheckToolsFile_AddModifyCheckDelete()
         {
             ClsGy_CheckToolsFileMain oBill = new ClsGy_CheckToolsFileMain();
@@ -110,6 +125,20 @@ namespace DAL.Tests
 
             Assert.True(oBill.DeleteBill(lngBillKey, ref sReturn));
             Assert.False(oShow.ShowBill(lngBillKey, ref sReturn));
+        }
+
+        [Fact]
+        public void CheckToolsFile_ShownThenSaved_KeepsPrintCountAndLife()
+        {
+            ClsGy_CheckToolsFileMain oBill = new ClsGy_CheckToolsFileMain();
+            string sReturn = "";
+            Assert.True(oBill.AddBill(ref sReturn));
+            TestDb.Sql("update Gy_CheckToolsFileMain set HPrintQty = 2, HUseLife = 10, HLeaveLife = 990, HProdQty = 5, HProdWeight = 1.5");
+            ClsGy_CheckToolsFileMain oShow = new ClsGy_CheckToolsFileMain();
+            Assert.True(oShow.ShowBill(oBill.omodel.HInterID, ref sReturn));
+            Assert.True(oShow.ModifyBill(oBill.omodel.HInterID, ref sReturn));
+            Assert.Equal(new[] { 2, 10, 990, 5, 1.5 },
+                TestDb.Sql("select HPrintQty, HUseLife, HLeaveLife, HProdQty, HProdWeight from Gy_CheckToolsFileMain").Rows[0].ItemArray.Select(ClsPub.isDoule));
         }
 
         [Fact]

@@ -29,16 +29,22 @@ namespace DAL.Tests
             Assert.True(oBill.AddBill(ref sReturn));
             long lngBillKey = oBill.omodel.HInterID;
 
+            TestDb.Sql("update Sc_StationInBillMain set HPrintQty = 2");
             ClsSc_StationInBill oShow = new ClsSc_StationInBill();
             Assert.True(oShow.ShowBill(lngBillKey, ref sReturn));
             Assert.Equal("B'1", oShow.omodel.HBarCode);
             Assert.Equal("3790", oShow.omodel.HBillType);
             Assert.Equal("张三", oShow.omodel.HMaker);
             oShow.omodel.HQty = 8;
+            oShow.omodel.HStationInTime = new DateTime(2024, 3, 5, 10, 30, 0);
+            oShow.omodel.HPrice = 2.5;
+            oShow.omodel.HMoney = 20;
             Assert.True(oShow.ModifyBill(lngBillKey, ref sReturn));
             Assert.True(oShow.CheckBill(lngBillKey, ref sReturn));
             Assert.True(oShow.ShowBill(lngBillKey, ref sReturn));
             Assert.Equal(8, oShow.omodel.HQty);
+            Assert.Equal(new DateTime(2024, 3, 5, 10, 30, 0), oShow.omodel.HStationInTime);
+            Assert.Equal(new[] { 2.5, 20, 2 }, new[] { oShow.omodel.HPrice, oShow.omodel.HMoney, oShow.omodel.HPrintQty });
             Assert.Equal("张三", oShow.omodel.HChecker);
             Assert.NotEqual("", oShow.omodel.HCheckDate);
 
@@ -59,15 +65,19 @@ namespace DAL.Tests
             Assert.True(oBill.AddBill(ref sReturn));
             long lngBillKey = oBill.omodel.HInterID;
             Assert.NotEqual(oIn.omodel.HInterID, lngBillKey);
+            TestDb.Sql("update Sc_StationInBillMain set HPrintQty = 3");
 
             Assert.True(oBill.ShowBill(lngBillKey, ref sReturn));
             Assert.Equal("3792", oBill.omodel.HBillType);
             Assert.Equal(9, oBill.omodel.HSupID);
             oBill.omodel.HQty = 4;
+            oBill.omodel.HPrice = 2.5;
+            oBill.omodel.HMoney = 10;
             Assert.True(oBill.ModifyBill(lngBillKey, ref sReturn));
             Assert.True(oBill.CheckBill(lngBillKey, ref sReturn));
             Assert.True(oBill.ShowBill(lngBillKey, ref sReturn));
             Assert.Equal(4, oBill.omodel.HQty);
+            Assert.Equal(new[] { 2.5, 10, 3 }, new[] { oBill.omodel.HPrice, oBill.omodel.HMoney, oBill.omodel.HPrintQty });
             Assert.Equal("张三", oBill.omodel.HChecker);
 
             Assert.True(oBill.DeleteBill(lngBillKey, ref sReturn));
@@ -84,16 +94,20 @@ namespace DAL.Tests
             Assert.True(oBill.AddBill(ref sReturn));
             long lngBillKey = oBill.omodel.HInterID;
             TestDb.Sql("insert into Sc_StationOutBillSub (HInterID, HEntryID) values (" + lngBillKey + ", 2) insert into Sc_StationOutBillSub (HInterID, HEntryID) values (" + lngBillKey + ", 1)");
+            TestDb.Sql("update Sc_StationOutBillMain set HPrintQty = 4");
 
             Assert.True(oBill.ShowBill(lngBillKey, ref sReturn));
             Assert.Equal(2, oBill.DetailColl.Count);
             Assert.Equal("3791", oBill.omodel.HBillType);
             oBill.omodel.HRemark = "改";
+            oBill.omodel.HPrice = 2.5;
+            oBill.omodel.HMoney = 10;
             Assert.True(oBill.ModifyBill(lngBillKey, ref sReturn));
             Assert.True(oBill.CheckBill(lngBillKey, ref sReturn));
             Assert.True(oBill.ShowBill(lngBillKey, ref sReturn));
             Assert.Equal("改", oBill.omodel.HRemark);
             Assert.Equal(3, oBill.omodel.HProcID);
+            Assert.Equal(new[] { 2.5, 10, 4 }, new[] { oBill.omodel.HPrice, oBill.omodel.HMoney, oBill.omodel.HPrintQty });
             Assert.Equal("张三", oBill.omodel.HChecker);
 
             Assert.True(oBill.DeleteBill(lngBillKey, ref sReturn));
