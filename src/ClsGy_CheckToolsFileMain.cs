@@ -4,7 +4,6 @@ using System.Data;
 using Pub_Class;
 using DBUtility;
 using Model;
-using ClsSqlHelper = SQLHelper.ClsCN;
 
 
 namespace DAL
@@ -65,9 +64,9 @@ namespace DAL
             // both back.
             try
             {
-                  ((ClsSqlHelper)oCn).BeginTran();
+                  oCn.BeginTran();
 
-               ((ClsSqlHelper)oCn).RunProc("UpDate Gy_CheckToolsFileMain set " +
+               oCn.RunProc("UpDate Gy_CheckToolsFileMain set " +
 
              "  HBillNo='" + SqlText(omodel.HBillNo) + "',HDate='" + SqlText(omodel.HDate) + "',HYear='" + omodel.HYear.ToString() + "',HPeriod='" + omodel.HPeriod.ToString()
              + "',HBillStatus='" + omodel.HBillStatus + "',HRemark='" + SqlText(omodel.HRemark)  
@@ -109,12 +108,11 @@ namespace DAL
               + " where HInterID=" + lngBillKey);
 
          
-                // Runs after the update and before the commit, so relation rows are cleared only
-                // when the edit itself succeeded.
+                // Runs after the update and before the commit.
                 DeleteRelation(ref sReturn, lngBillKey);
 
                 sReturn = "修改单据成功！";
-                ((ClsSqlHelper)oCn).Commit();
+                oCn.Commit();
                 return true;
             }
             catch (Exception er)
@@ -122,7 +120,7 @@ namespace DAL
                 // The message is stored for the caller and the exception is still rethrown, so
                 // callers get both.
                 sReturn = er.Message;
-                ((ClsSqlHelper)oCn).RollBack();
+                oCn.RollBack();
                 throw er;
             }
         }
@@ -138,8 +136,8 @@ namespace DAL
                 // The new HInterID is created before the transaction begins, so it is written back
                 // to omodel even if the insert then fails.
                 omodel.HInterID = ClsPub.CreateBillID(BillType, ref ClsPub.sExeReturnInfo);
-                ((ClsSqlHelper)oCn).BeginTran();
-               ((ClsSqlHelper)oCn).RunProc("Insert Into Gy_CheckToolsFileMain " +
+                oCn.BeginTran();
+               oCn.RunProc("Insert Into Gy_CheckToolsFileMain " +
                      "(HBillType,HBillSubType,HInterID,HBillNo,HBillStatus,HDate,HMaker,HMakeDate,HYear,HPeriod,HRemark," +
                      "HCheckToolsNumber,HCheckToolsNo,HName,HModel,HModel2," +
                      "HBarCode,HSubjoin,HSubjoin2,HSubjoin3,HPICNo," + 
@@ -184,13 +182,13 @@ namespace DAL
 
 
                 sReturn = "新增单据成功！";
-                ((ClsSqlHelper)oCn).Commit();
+                oCn.Commit();
                 return true;
             }
             catch (Exception er)
             {
                 sReturn = er.Message;
-                ((ClsSqlHelper)oCn).RollBack();
+                oCn.RollBack();
                 throw er;
             }
         }
@@ -204,7 +202,7 @@ namespace DAL
             try
             {
                 DataSet ds;
-                ds = ((ClsSqlHelper)oCn).RunProcReturn("Select * from Gy_CheckToolsFileMain Where HInterID=" + lngBillKey
+                ds = oCn.RunProcReturn("Select * from Gy_CheckToolsFileMain Where HInterID=" + lngBillKey
                , "Gy_CheckToolsFileMain");
                 if (ds.Tables[0].Rows.Count == 0)
                 {
@@ -300,7 +298,7 @@ namespace DAL
             {
                 String sChecker = ClsPub.CurUserName;
                 String sChkDate = ClsPub.GetServerDate(-1);
-                ((ClsSqlHelper)oCn).RunProc(" Update " + MvarItemKey + " set HChecker='" + sChecker + "',HCheckDate='" + sChkDate + "' Where HInterID=" + lngBillKey);
+                oCn.RunProc(" Update " + MvarItemKey + " set HChecker='" + sChecker + "',HCheckDate='" + sChkDate + "' Where HInterID=" + lngBillKey);
                 // An empty sReturn signals success, unlike the other methods, which return a
                 // message.
                 sReturn = "";

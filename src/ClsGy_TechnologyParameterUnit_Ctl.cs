@@ -37,8 +37,8 @@ namespace DAL
         {
             try
             {
-                ((SQLHelper.ClsCN)oCn).BeginTran();
-                ((SQLHelper.ClsCN)oCn).RunProc("Insert into " + MvarItemKey + "  (HNumber,HName,HHelpCode,HShortNumber,HParentID,HLevel,HEndFlag,HStopflag,HRemark,HMakeTime,HMakeEmp) "
+                oCn.BeginTran();
+                oCn.RunProc("Insert into " + MvarItemKey + "  (HNumber,HName,HHelpCode,HShortNumber,HParentID,HLevel,HEndFlag,HStopflag,HRemark,HMakeTime,HMakeEmp) "
                                              + "  Values('"
                                              + SqlText(oModel.HNumber) + "','" + SqlText(oModel.HName) + "','" 
                                              + SqlText(oModel.HHelpCode) + "','" + SqlText(oModel.HShortNumber) + "',"
@@ -46,14 +46,14 @@ namespace DAL
                                              + Convert.ToString(oModel.HStopflag ? 1 : 0) + ",'" + SqlText(oModel.HRemark)
                                              + "',getdate(),'"+ SqlText(oModel.HMakeEmp) + "')", ref Pub_Class.ClsPub.sExeReturnInfo);
 
-                ((SQLHelper.ClsCN)oCn).RunProc("Update " + MvarItemKey + " set HEndflag=0 where HItemID=" + oModel.HParentID, ref Pub_Class.ClsPub.sExeReturnInfo);
+                oCn.RunProc("Update " + MvarItemKey + " set HEndflag=0 where HItemID=" + oModel.HParentID, ref Pub_Class.ClsPub.sExeReturnInfo);
          
-                ((SQLHelper.ClsCN)oCn).Commit();
+                oCn.Commit();
                 return true;
             }
             catch (Exception er)
             {
-                ((SQLHelper.ClsCN)oCn).RollBack();
+                oCn.RollBack();
                 throw er;
             }
         }
@@ -68,8 +68,8 @@ namespace DAL
         {
             try
             {
-                ((SQLHelper.ClsCN)oCn).BeginTran();
-                ((SQLHelper.ClsCN)oCn).RunProc("Update " + MvarItemKey + " set " +
+                oCn.BeginTran();
+                oCn.RunProc("Update " + MvarItemKey + " set " +
                                                  " HNumber='" + SqlText(oModel.HNumber) + "',HName='" + SqlText(oModel.HName) + "'" +
                                                  ",HShortNumber='" + SqlText(oModel.HShortNumber) + "',HHelpCode='" + SqlText(oModel.HHelpCode) + "'" +
                                                  ",HLevel=" + oModel.HLevel + ",HParentID=" + oModel.HParentID + ",HMakeTime=getdate(),HMakeEmp ='" + SqlText(oModel.HMakeEmp) + "'" +
@@ -77,11 +77,11 @@ namespace DAL
                                                  ",HRemark= '" + SqlText(oModel.HRemark) + "'" +
                                                  " Where HItemID=" + sItemID, ref Pub_Class.ClsPub.sExeReturnInfo);
 
-                ((SQLHelper.ClsCN)oCn).RunProc("exec h_p_Gy_UpdateNumber '" + MvarItemKey + "','"+ SqlText(oModel.HNumber) + ".','" + SqlText(HOldNumber) + ".'", ref Pub_Class.ClsPub.sExeReturnInfo);
+                oCn.RunProc("exec h_p_Gy_UpdateNumber '" + MvarItemKey + "','"+ SqlText(oModel.HNumber) + ".','" + SqlText(HOldNumber) + ".'", ref Pub_Class.ClsPub.sExeReturnInfo);
 
-                ((SQLHelper.ClsCN)oCn).RunProc("Update " + MvarItemKey + " set HEndflag=0 where HItemID=" + oModel.HParentID, ref Pub_Class.ClsPub.sExeReturnInfo);
+                oCn.RunProc("Update " + MvarItemKey + " set HEndflag=0 where HItemID=" + oModel.HParentID, ref Pub_Class.ClsPub.sExeReturnInfo);
 
-                ((SQLHelper.ClsCN)oCn).Commit();
+                oCn.Commit();
 
                 // The edit, the renumbering and the parent's leaf flag commit or roll back
                 // together.
@@ -90,7 +90,7 @@ namespace DAL
             }
             catch (Exception er)
             {
-                ((SQLHelper.ClsCN)oCn).RollBack();
+                oCn.RollBack();
                 throw er;
             }
         }
@@ -105,7 +105,7 @@ namespace DAL
             {
                 DataSet oDS;
 
-                oDS = ((SQLHelper.ClsCN)oCn).RunProcReturn("Select * from " + MvarItemKey + " Where HStopflag=0 and HNumber='" + SqlText(sCode) + "' and HItemID<>" + sItemID + "", MvarItemKey,
+                oDS = oCn.RunProcReturn("Select * from " + MvarItemKey + " Where HStopflag=0 and HNumber='" + SqlText(sCode) + "' and HItemID<>" + sItemID + "", MvarItemKey,
                     ref Pub_Class.ClsPub.sExeReturnInfo);
                 if (oDS.Tables[0].Rows.Count == 0) return false;
                 // Leaves the ID of the clashing unit in oModel.HItemID, overwriting whatever was

@@ -85,10 +85,10 @@ namespace DAL
                 // A fresh model is built each time so values from an earlier lookup never carry
                 // over into this one.
                 omodel = new Model.ClsK3_Mould_Model();
-                ((DBUtility.ClsGy_Base_Model)omodel).HItemID = ClsPub.isLong(DS.Tables[0].Rows[0]["HItemID"]);
-                ((DBUtility.ClsGy_Base_Model)omodel).HNumber = ClsPub.isStrNull(DS.Tables[0].Rows[0]["HNumber"]);
-                ((DBUtility.ClsGy_Base_Model)omodel).HName = ClsPub.isStrNull(DS.Tables[0].Rows[0]["HName"]);
-                ((DBUtility.ClsGy_Base_Model)omodel).HModel = ClsPub.isStrNull(DS.Tables[0].Rows[0]["HModel"]);
+                omodel.HItemID = ClsPub.isLong(DS.Tables[0].Rows[0]["HItemID"]);
+                omodel.HNumber = ClsPub.isStrNull(DS.Tables[0].Rows[0]["HNumber"]);
+                omodel.HName = ClsPub.isStrNull(DS.Tables[0].Rows[0]["HName"]);
+                omodel.HModel = ClsPub.isStrNull(DS.Tables[0].Rows[0]["HModel"]);
                 // Only the first row is read; if several rows match, the rest are ignored.
                 omodel.HDesignLife = ClsPub.isLong(DS.Tables[0].Rows[0]["HDesignLife"]);
                 omodel.HPicNo = ClsPub.isStrNull(DS.Tables[0].Rows[0]["HPicNo"]);
@@ -105,13 +105,12 @@ namespace DAL
             try
             {
                 Pub_Control.frmHlpInfo_View f = new Pub_Control.frmHlpInfo_View();
-                string ss = SQLName;
                 f.sTitle = MvarReportTitle;
                 f.sBill = "h_v_K3_Mould";
                 f.txtFindInfo.Text = WherePart;
                 DataSet DS = new DataSet();
                 ClsCN oSQL = new ClsCN();
-                DS = oSQL.RunProcReturn(ss, "h_v_K3_Mould");
+                DS = oSQL.RunProcReturn(SQLName, "h_v_K3_Mould");
                 // A null DataSet from the helper counts as no rows, and the dialog is never shown.
                 if (DS == null || DS.Tables[0].Rows.Count == 0)
                 {
@@ -139,10 +138,10 @@ namespace DAL
                     int cHDesignLife = 4;
                     if (f.OKTag == ClsPub.Enum_OKTag.OK_Tag)
                     {
-                        ((DBUtility.ClsGy_Base_Model)omodel).HItemID = ClsPub.isLong(f.grdShow.Rows[f.grdShow.CurrentRow.Index].Cells[cHItemID].Value);
-                        ((DBUtility.ClsGy_Base_Model)omodel).HNumber = ClsPub.isStrNull(f.grdShow.Rows[f.grdShow.CurrentRow.Index].Cells[cHNumber].Value);
-                        ((DBUtility.ClsGy_Base_Model)omodel).HName = ClsPub.isStrNull(f.grdShow.Rows[f.grdShow.CurrentRow.Index].Cells[cHName].Value);
-                        ((DBUtility.ClsGy_Base_Model)omodel).HModel = ClsPub.isStrNull(f.grdShow.Rows[f.grdShow.CurrentRow.Index].Cells[cHModel].Value);
+                        omodel.HItemID = ClsPub.isLong(f.grdShow.Rows[f.grdShow.CurrentRow.Index].Cells[cHItemID].Value);
+                        omodel.HNumber = ClsPub.isStrNull(f.grdShow.Rows[f.grdShow.CurrentRow.Index].Cells[cHNumber].Value);
+                        omodel.HName = ClsPub.isStrNull(f.grdShow.Rows[f.grdShow.CurrentRow.Index].Cells[cHName].Value);
+                        omodel.HModel = ClsPub.isStrNull(f.grdShow.Rows[f.grdShow.CurrentRow.Index].Cells[cHModel].Value);
                         omodel.HDesignLife = ClsPub.isLong(f.grdShow.Rows[f.grdShow.CurrentRow.Index].Cells[cHDesignLife].Value);
                     }
                     else

@@ -87,10 +87,10 @@ namespace DAL
             {
                 // A new model per call stops fields of an earlier account leaking into this one.
                 omodel = new Model.ClsK3_Account_Model();
-                ((DBUtility.ClsGy_Base_Model)omodel).HItemID = Convert.ToInt64(DS.Tables[0].Rows[0]["HItemID"]);
-                ((DBUtility.ClsGy_Base_Model)omodel).HNumber = DS.Tables[0].Rows[0]["HNumber"].ToString().Trim();
-                ((DBUtility.ClsGy_Base_Model)omodel).HName = DS.Tables[0].Rows[0]["HName"].ToString().Trim();
-                ((DBUtility.ClsGy_Base_Model)omodel).HStopflag = ClsPub.isBool(DS.Tables[0].Rows[0]["HStopflag"]);
+                omodel.HItemID = Convert.ToInt64(DS.Tables[0].Rows[0]["HItemID"]);
+                omodel.HNumber = DS.Tables[0].Rows[0]["HNumber"].ToString().Trim();
+                omodel.HName = DS.Tables[0].Rows[0]["HName"].ToString().Trim();
+                omodel.HStopflag = ClsPub.isBool(DS.Tables[0].Rows[0]["HStopflag"]);
                 return true;
             }
             catch (Exception ex)

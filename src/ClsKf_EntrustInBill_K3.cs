@@ -49,11 +49,11 @@ namespace DAL
                 DataSet oData = oCnK3.RunProcReturn("select top 1 fuserid from t_User where fname='" + SqlStr(Pub_Class.ClsPub.CurUserName) + "'", "t_User");
                 if (oData.Tables[0].Rows.Count != 0)
                 {
-                    ((DBUtility.ClsXt_BaseBillMain)omodel).HBillerID = Pub_Class.ClsPub.isLong(oData.Tables[0].Rows[0][0]);
+                    omodel.HBillerID = Pub_Class.ClsPub.isLong(oData.Tables[0].Rows[0][0]);
                 }
                 else
                 {
-                    ((DBUtility.ClsXt_BaseBillMain)omodel).HBillerID = 16394;
+                    omodel.HBillerID = 16394;
                 }
                 //附值
                 omodel.HBillType = BillType;
@@ -93,17 +93,16 @@ namespace DAL
             try
             {
                 DataSet oData;
-                string sourceTranType = "";
 
                 // Same biller lookup and fallback as in ModifyBill.
                 oData = oCnK3.RunProcReturn("select top 1 fuserid from t_User where fname='" + SqlStr(Pub_Class.ClsPub.CurUserName) + "'", "t_User");
                 if (oData.Tables[0].Rows.Count != 0)
                 {
-                    ((DBUtility.ClsXt_BaseBillMain)omodel).HBillerID = Pub_Class.ClsPub.isLong(oData.Tables[0].Rows[0][0]);
+                    omodel.HBillerID = Pub_Class.ClsPub.isLong(oData.Tables[0].Rows[0][0]);
                 }
                 else
                 {
-                    ((DBUtility.ClsXt_BaseBillMain)omodel).HBillerID = 16394;
+                    omodel.HBillerID = 16394;
                 }
 
                 //附值Bill类型
@@ -124,7 +123,6 @@ namespace DAL
                 {
                     //附值
                     item.HInterID = omodel.HInterID;
-                    sourceTranType = item.HSourceBillType;
                 }
 
                 oCnK3.RunProc("EXEC p_UpdateBillRelateData " + BillType + "," + omodel.HInterID.ToString() + ",'ICStockBill','ICStockBillEntry'");
@@ -284,7 +282,7 @@ namespace DAL
         {
             try
             {
-                Model.ClsKf_EntrustInBillSub_K3 oModel = new Model.ClsKf_EntrustInBillSub_K3();
+                Model.ClsKf_EntrustInBillSub_K3 modelSub = new Model.ClsKf_EntrustInBillSub_K3();
                 DataSet oData;
 
                 oData = oCn.RunProcReturn("exec h_p_Kf_EntrustInInfoByBarCode '" + SqlStr(sBarCode) + "'", "xt_xtgnb", ref Pub_Class.ClsPub.sExeReturnInfo);
@@ -295,7 +293,7 @@ namespace DAL
                     return null;
                 }
 
-                return oModel;
+                return modelSub;
             }
             catch (Exception exp)
             {
@@ -336,7 +334,7 @@ namespace DAL
                                             + ",0,0,1,0 "
                                             + ",convert(varchar(10),getdate(),120)," + omodel.HSupID + "," + omodel.HWHID + ",14190,null "
                                             + "," + omodel.HSecManagerID + "," + omodel.HKeeperID + ""
-                                            + "," + ((DBUtility.ClsXt_BaseBillMain)omodel).HBillerID.ToString() + "" 
+                                            + "," + omodel.HBillerID.ToString() + "" 
                                             + ",null,null,null,null,null,null,0 "
                                             + ", '" + SqlStr(Convert.ToString(omodel.HSourceTranType)) + "',0 "
                                             + ",0,convert(varchar(10),getdate(),120)"
@@ -386,7 +384,7 @@ namespace DAL
                                             + ",convert(varchar(10),getdate(),120)," + omodel.HSupID + "," + omodel.HWHID + ",14190,null "
                                             + ","
                                             + omodel.HSecManagerID + "," + omodel.HKeeperID + ""
-                                            + "," + ((DBUtility.ClsXt_BaseBillMain)omodel).HBillerID.ToString() + ""
+                                            + "," + omodel.HBillerID.ToString() + ""
                                             + ",null,null,null,null,null,null,0 "
                                             + ", '" + SqlStr(Convert.ToString(omodel.HSourceTranType)) + "',0 "
                                             + ",0,convert(varchar(10),getdate(),120)"
@@ -449,7 +447,7 @@ namespace DAL
                                             + ",convert(varchar(10),getdate(),120)," + omodel.HSupID + "," + omodel.HWHID + ",14190,null "
                                             + ","
                                             + omodel.HSecManagerID + "," + omodel.HKeeperID + ""
-                                            + "," + ((DBUtility.ClsXt_BaseBillMain)omodel).HBillerID.ToString() + ""
+                                            + "," + omodel.HBillerID.ToString() + ""
                                             + ",null,null,null,null,null,null,0 "
                                             + ", '" + SqlStr(Convert.ToString(omodel.HSourceTranType)) + "',0 "
                                             + ",0,convert(varchar(10),getdate(),120)"
@@ -461,7 +459,7 @@ namespace DAL
                 oCnK3.RunProc("EXEC h_p_K3_UpdateBillRelateData_EntrustIn_New " + omodel.HInterID.ToString());
 
                 //通过存储过程判断收货信息是否满足，并修改单据状态为已稽核
-                oCnK3.RunProc("EXEC h_p_Kf_EntrustInBill_Check_K3 " + omodel.HInterID.ToString() + "," + ((DBUtility.ClsXt_BaseBillMain)omodel).HBillerID.ToString());
+                oCnK3.RunProc("EXEC h_p_Kf_EntrustInBill_Check_K3 " + omodel.HInterID.ToString() + "," + omodel.HBillerID.ToString());
 
                 
                 sReturn = "新增单据成功！";
@@ -506,7 +504,7 @@ namespace DAL
                                             + ",convert(varchar(10),getdate(),120)," + omodel.HSupID + "," + omodel.HWHID + ",14190,null "
                                             + ","
                                             + omodel.HSecManagerID + "," + omodel.HKeeperID + ""
-                                            + "," + ((DBUtility.ClsXt_BaseBillMain)omodel).HBillerID.ToString() + ""
+                                            + "," + omodel.HBillerID.ToString() + ""
                                             + ",null,null,null,null,null,null,0 "
                                             + ", '" + SqlStr(Convert.ToString(omodel.HSourceTranType)) + "',0 "
                                             + ",0,convert(varchar(10),getdate(),120)"
@@ -516,7 +514,7 @@ namespace DAL
                 oCnK3.RunProc("EXEC h_p_K3_UpdateBillRelateData_EntrustIn_New_WWOrder " + omodel.HInterID.ToString());
 
                 //通过存储过程判断收货信息是否满足，并修改单据状态为已稽核
-                oCnK3.RunProc("EXEC h_p_Kf_EntrustInBill_Check_K3 " + omodel.HInterID.ToString() + "," + ((DBUtility.ClsXt_BaseBillMain)omodel).HBillerID.ToString());
+                oCnK3.RunProc("EXEC h_p_Kf_EntrustInBill_Check_K3 " + omodel.HInterID.ToString() + "," + omodel.HBillerID.ToString());
 
 
                 sReturn = "新增单据成功！";
@@ -551,7 +549,7 @@ namespace DAL
                 oCnK3.RunProc("EXEC h_p_K3_UpdateBillRelateData_EntrustIn_Red_New " + omodel.HInterID.ToString());
 
                 //通过存储过程判断收货信息是否满足，并修改单据状态为已稽核
-                oCnK3.RunProc("EXEC h_p_Kf_EntrustInBill_Check_K3 " + omodel.HInterID.ToString() + "," + ((DBUtility.ClsXt_BaseBillMain)omodel).HBillerID.ToString());
+                oCnK3.RunProc("EXEC h_p_Kf_EntrustInBill_Check_K3 " + omodel.HInterID.ToString() + "," + omodel.HBillerID.ToString());
 
 
                 sReturn = "新增成功！";
@@ -579,7 +577,7 @@ namespace DAL
                 oCnK3.RunProc("EXEC h_p_Kf_ICStockBillSub_WMS_Insert " + omodel.HInterID.ToString() + ",'" + BillType + "','" + SqlStr(omodel.HBillNo) + "'");
 
                 //通过存储过程判断收货信息是否满足，并修改单据状态为已稽核
-                oCnK3.RunProc("EXEC h_p_Kf_EntrustInBill_Check_K3 " + omodel.HInterID.ToString() + "," + ((DBUtility.ClsXt_BaseBillMain)omodel).HBillerID.ToString());
+                oCnK3.RunProc("EXEC h_p_Kf_EntrustInBill_Check_K3 " + omodel.HInterID.ToString() + "," + omodel.HBillerID.ToString());
 
                 sReturn = "新增成功！";
                 oCnK3.Commit();
@@ -644,7 +642,7 @@ namespace DAL
             }
         }
 
-        //修改方案表带出外购入库单稽核（传参数出入库单内码）
+        //修改方案表带出委外加工入库单稽核（传参数出入库单内码）
         public bool Audit_PDA(ref string sReturn)
         {
             try
@@ -656,7 +654,7 @@ namespace DAL
                 oCnK3.RunProc("EXEC h_p_Kf_ICStockBillSub_Audit_WMS_Insert " + omodel.HInterID.ToString() + ",'" + BillType + "','" + SqlStr(omodel.HBillNo) + "'");
 
                 //通过存储过程判断收货信息是否满足，并修改单据状态为已稽核
-                oCnK3.RunProc("EXEC h_p_Kf_EntrustInBill_Check_K3 " + omodel.HInterID.ToString() + "," + ((DBUtility.ClsXt_BaseBillMain)omodel).HBillerID.ToString());
+                oCnK3.RunProc("EXEC h_p_Kf_EntrustInBill_Check_K3 " + omodel.HInterID.ToString() + "," + omodel.HBillerID.ToString());
 
                 sReturn = "稽核成功！";
                 oCnK3.Commit();

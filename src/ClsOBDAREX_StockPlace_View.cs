@@ -149,10 +149,10 @@ namespace DAL
             try
             {
                 omodel = new Model.ClsOBDAREX_StockPlace_Model();
-                ((DBUtility.ClsGy_Base_Model)omodel).HItemID = ClsPub.isLong(Ds.Tables[0].Rows[0]["HItemID"]);
-                ((DBUtility.ClsGy_Base_Model)omodel).HNumber = ClsPub.isStrNull(Ds.Tables[0].Rows[0]["HNumber"]);
-                ((DBUtility.ClsGy_Base_Model)omodel).HName = ClsPub.isStrNull(Ds.Tables[0].Rows[0]["HName"]);
-                ((DBUtility.ClsGy_Base_Model)omodel).HStopflag = ClsPub.isBool(Ds.Tables[0].Rows[0]["HStopflag"]);
+                omodel.HItemID = ClsPub.isLong(Ds.Tables[0].Rows[0]["HItemID"]);
+                omodel.HNumber = ClsPub.isStrNull(Ds.Tables[0].Rows[0]["HNumber"]);
+                omodel.HName = ClsPub.isStrNull(Ds.Tables[0].Rows[0]["HName"]);
+                omodel.HStopflag = ClsPub.isBool(Ds.Tables[0].Rows[0]["HStopflag"]);
                 // HSPGroupID is read so callers can check the group of the place found.
                 omodel.HSPGroupID = ClsPub.isLong(Ds.Tables[0].Rows[0]["HSPGroupID"]);
  

@@ -85,11 +85,11 @@ namespace DAL
                 // Remark and bar code are read with ToString, so a DB null becomes an empty
                 // string; Convert.ToInt64 throws on a null id.
                 omodel = new Model.ClsOBDAREX_Supplier_Model();
-                ((DBUtility.ClsGy_Base_Model)omodel).HItemID = Convert.ToInt64(DS.Tables[0].Rows[0]["HItemID"]);
-                ((DBUtility.ClsGy_Base_Model)omodel).HNumber = DS.Tables[0].Rows[0]["HNumber"].ToString().Trim();
-                ((DBUtility.ClsGy_Base_Model)omodel).HName = DS.Tables[0].Rows[0]["HName"].ToString().Trim();
-                ((DBUtility.ClsGy_Base_Model)omodel).HStopflag = ClsPub.isBool(DS.Tables[0].Rows[0]["HStopflag"]);
-                ((DBUtility.ClsGy_Base_Model)omodel).HRemark = DS.Tables[0].Rows[0]["HRemark"].ToString().Trim();
+                omodel.HItemID = Convert.ToInt64(DS.Tables[0].Rows[0]["HItemID"]);
+                omodel.HNumber = DS.Tables[0].Rows[0]["HNumber"].ToString().Trim();
+                omodel.HName = DS.Tables[0].Rows[0]["HName"].ToString().Trim();
+                omodel.HStopflag = ClsPub.isBool(DS.Tables[0].Rows[0]["HStopflag"]);
+                omodel.HRemark = DS.Tables[0].Rows[0]["HRemark"].ToString().Trim();
                 omodel.HBarCode = DS.Tables[0].Rows[0]["HBarCode"].ToString().Trim();
                 return true;
             }

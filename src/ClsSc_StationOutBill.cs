@@ -6,14 +6,12 @@ using Model;
 using System.Data;
 using System.Windows.Forms;
 using SQLHelper;
-using ClsSqlHelper = SQLHelper.ClsCN;
 
 namespace DAL
 {
     /// <summary>
-    /// Data access for station-out bills. Header fields live in omodel and detail rows in
-    /// DetailColl, and both are written to the Sc_StationOutBillMain and Sc_StationOutBillSub
-    /// tables.
+    /// Data access for station-out bills. Header fields live in omodel and are written to
+    /// Sc_StationOutBillMain; DetailColl is filled from Sc_StationOutBillSub by ShowBill.
     /// </summary>
     public class ClsSc_StationOutBill : DBUtility.ClsXt_BaseBill
     {
@@ -57,7 +55,7 @@ namespace DAL
         {
             try
             {
-                ((ClsSqlHelper)oCn).BeginTran();
+                oCn.BeginTran();
 
                 //表头表体修改
                 oCn.RunProc("UpDate Sc_StationOutBillMain set   HBillNo='" + SqlStr(omodel.HBillNo) + "',HDate='" + omodel.HDate + "',HYear='" + omodel.HYear + "',HPeriod='" + omodel.HPeriod + "',HBillStatus='" + omodel.HBillStatus + "',HRemark='" + SqlStr(omodel.HRemark) + "',HUpDater='" + SqlStr(ClsPub.CurUserName) + "',HUpDateDate=getdate(),HPrintQty=" + omodel.HPrintQty+ ",HSupID=" + omodel.HSupID + ",HQty=" + omodel.HQty + ",HPrice=" + omodel.HPrice + ",HMoney=" + omodel.HMoney + ",HICMOInterID=" + omodel.HICMOInterID + ",HICMOBillNo='" + SqlStr(omodel.HICMOBillNo) + "',HProcPlanInterID=" + omodel.HProcPlanInterID + ",HProcPlanEntryID=" + omodel.HProcPlanEntryID + ",HProcPlanBillNo='" + SqlStr(omodel.HProcPlanBillNo) + "',HProcExchInterID=" + omodel.HProcExchInterID + ",HProcExchEntryID=" + omodel.HProcExchEntryID + ",HProcExchBillNo='" + SqlStr(omodel.HProcExchBillNo) + "',HMaterID=" + omodel.HMaterID + ",HProcID=" + omodel.HProcID + ",HICMOQty=" + omodel.HICMOQty + ",HPlanQty=" + omodel.HPlanQty + ",HStationOutTime='" + omodel.HStationOutTime + "',HSourceID=" + omodel.HSourceID + ",HGroupID=" + omodel.HGroupID + ",HDeptID=" + omodel.HDeptID + ",HEmpID=" + omodel.HEmpID + ",HReportType='" + SqlStr(omodel.HReportType) + "',HBarCode='" + SqlStr(omodel.HBarCode) + "',HAddr='" + SqlStr(omodel.HAddr) + "',HBarCodeMaker='" + SqlStr(omodel.HBarCodeMaker) + "',HBarCodeMakeDate='" + omodel.HBarCodeMakeDate+ "' where HInterID=" + lngBillKey);
@@ -82,14 +80,14 @@ namespace DAL
                 //更改时无需自动生成其他单据，请手动生成
 
                 sReturn = "修改单据成功！";
-                ((ClsSqlHelper)oCn).Commit();
+                oCn.Commit();
 
                 return true;
             }
             catch (Exception E)
             {
                 sReturn = E.Message;
-                ((ClsSqlHelper)oCn).RollBack();
+                oCn.RollBack();
                 // The message is stored in sReturn and the exception is rethrown after rollback,
                 // so callers get both the text and the exception. Rethrowing with throw (E) resets
                 // the stack trace to this line.
@@ -107,7 +105,7 @@ namespace DAL
                 this.omodel.HInterID = ClsPub.CreateBillID(BillType, ref ClsPub.sExeReturnInfo);
 
                 //开始事物
-                ((ClsSqlHelper)oCn).BeginTran();
+                oCn.BeginTran();
 
                 //保存单据
                 oCn.RunProc("Insert Into Sc_StationOutBillMain (HBillType,HBillSubType,HInterID,HBillNo,HBillStatus,HDate,HMaker,HMakeDate,HYear,HPeriod,HRemark,HICMOInterID,HICMOBillNo,HProcPlanInterID,HProcPlanEntryID,HProcPlanBillNo,HProcExchInterID,HProcExchEntryID,HProcExchBillNo,HMaterID,HProcID,HICMOQty,HPlanQty,HStationOutTime,HSourceID,HGroupID,HDeptID,HEmpID,HBarCode,HAddr,HBarCodeMaker,HBarCodeMakeDate,HSupID,HQty,HPrice,HMoney)  values('" + BillType + "','" + this.HBillSubType + "'," + this.omodel.HInterID + ",'" + SqlStr(this.omodel.HBillNo) + "'," + this.omodel.HBillStatus + ",getdate(),'" + SqlStr(ClsPub.CurUserName) + "',getdate()," + this.omodel.HYear + "," + this.omodel.HPeriod + ",'" + SqlStr(this.omodel.HRemark) + "'," + omodel.HICMOInterID + ",'" + SqlStr(omodel.HICMOBillNo) + "'," + omodel.HProcPlanInterID + "," + omodel.HProcPlanEntryID + ",'" + SqlStr(omodel.HProcPlanBillNo) + "'," + omodel.HProcExchInterID + "," + omodel.HProcExchEntryID + ",'" + SqlStr(omodel.HProcExchBillNo) + "'," + omodel.HMaterID + "," + omodel.HProcID + "," + omodel.HICMOQty + "," + omodel.HPlanQty + ",getdate()," + omodel.HSourceID + "," + omodel.HGroupID + "," + omodel.HDeptID + "," + omodel.HEmpID + ",'" + SqlStr(omodel.HBarCode) + "','" + SqlStr(omodel.HAddr) + "','" + SqlStr(omodel.HBarCodeMaker) + "',getdate()," + omodel.HSupID + "," + omodel.HQty + "," + omodel.HPrice + "," + omodel.HMoney + ") ");
@@ -117,14 +115,14 @@ namespace DAL
                 }
 
                 sReturn = "新增单据成功！";
-                ((ClsSqlHelper)oCn).Commit();
+                oCn.Commit();
 
                 return true;
             }
             catch (Exception E)
             {
                 sReturn = E.Message;
-                ((ClsSqlHelper)oCn).RollBack();
+                oCn.RollBack();
                 // After rollback nothing from this attempt stays in the main table. The bill ID
                 // was allocated before the transaction began, though, so it is not returned.
                 throw (E);
@@ -137,7 +135,7 @@ namespace DAL
             try
             {
                 //显示表头信息
-                DataSet tds = ((ClsSqlHelper)oCn).RunProcReturn("Select * from Sc_StationOutBillMain Where HInterID=" + lngBillKey, "Sc_StationOutBillMain");
+                DataSet tds = oCn.RunProcReturn("Select * from Sc_StationOutBillMain Where HInterID=" + lngBillKey, "Sc_StationOutBillMain");
                 // A missing header returns false with a message and does not throw. omodel and
                 // DetailColl keep whatever they held before.
                 if (tds.Tables[0].Rows.Count == 0)
@@ -202,16 +200,14 @@ namespace DAL
 
 
                 //显示表体信息
-                DataSet myds = ((ClsSqlHelper)oCn).RunProcReturn("Select * from Sc_StationOutBillSub Where HInterID=" + lngBillKey + " order by HEntryID ", "Sc_StationOutBillSub");
+                DataSet myds = oCn.RunProcReturn("Select * from Sc_StationOutBillSub Where HInterID=" + lngBillKey + " order by HEntryID ", "Sc_StationOutBillSub");
                 // The list is cleared before refilling so that rows from a previously shown bill
                 // do not carry over. One empty detail object is added per stored row, in HEntryID
                 // order.
                 DetailColl.Clear();
                 for (int i = 0; i < myds.Tables[0].Rows.Count; i++)
                 {
-                    Model.ClsSc_StationOutBillSub oSub = new Model.ClsSc_StationOutBillSub();
-
-                    DetailColl.Add(oSub);
+                    DetailColl.Add(new Model.ClsSc_StationOutBillSub());
                 }
 
                 sReturn = "显示单据成功！";
@@ -264,12 +260,12 @@ namespace DAL
         /// The key is passed as a quoted string to the stored procedure. On any error this returns
         /// null with the message in sReturn rather than throwing, so callers must test for null.
         /// </summary>
-        public DataSet GetInfo( string lngBillKey, ref string sReturn)
+        public DataSet GetInfo( string sBillKey, ref string sReturn)
         {
             try
             {
                 //显示表头信息
-                DataSet tds = ((ClsSqlHelper)oCn).RunProcReturn("exec h_p_Sc_ProcessExchangeBill '" + SqlStr(lngBillKey) + "'", "Gy_Czygl");
+                DataSet tds = oCn.RunProcReturn("exec h_p_Sc_ProcessExchangeBill '" + SqlStr(sBillKey) + "'", "Gy_Czygl");
                 // An empty result is returned as is, so callers get the same DataSet whether or
                 // not rows were found.
                 if (tds.Tables[0].Rows.Count == 0)

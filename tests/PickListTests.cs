@@ -60,11 +60,11 @@ insert into h_v_OBDAREX_StockPlaceByWH values (1, 'S01', '一号位', 1), (2, 'S
             {
                 f.grdShow.CurrentCell = f.grdShow.Rows[rows[0]].Cells[1];
                 foreach (int r in rows) f.grdShow.Rows[r].Selected = true;
-                ((IButtonControl)f.AcceptButton).PerformClick();
+                f.AcceptButton.PerformClick();
             };
         }
 
-        static readonly Action<frmHlpInfo_View> Cancel = f => ((IButtonControl)f.CancelButton).PerformClick();
+        static readonly Action<frmHlpInfo_View> Cancel = f => f.CancelButton.PerformClick();
 
         [Fact]
         public void LooksUpCarWorkCenterAndCustomerTypeByIdAndCode()
