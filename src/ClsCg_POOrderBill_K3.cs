@@ -123,7 +123,6 @@ namespace DAL
         /// <returns></returns>
         public bool DeleteBill(long lngBillKey,ref string sReturn)
         {    
-            DataSet oDS = new DataSet();
             try
             {
                 // Entries are removed before the header, and both run in one transaction, so a
@@ -225,8 +224,8 @@ namespace DAL
             }
             catch (Exception err)
             {
-                // The transaction is rolled back and the exception is rethrown. The order number
-                // may already be taken by GetICMaxNum even though no bill was saved.
+                // The transaction is rolled back and the exception is rethrown. The new FInterID
+                // may already be used up by GetICMaxNum even though no bill was saved.
                 sReturn = err.Message;//异常信息
                 oK3Cn.RollBack();//回滚事务
                 throw err;//触发新增单据异常，以便于客户端捕抓
@@ -301,7 +300,7 @@ namespace DAL
                 omodel.HMangerID = ClsPub.isLong(ds.Tables[0].Rows[0]["FMangerID"]);
                 omodel.HSSID = ClsPub.isLong(ds.Tables[0].Rows[0]["FSettleID"]);
                 omodel.HExRate = ClsPub.isDoule(ds.Tables[0].Rows[0]["FExchangeRate"]);
-                omodel.HAddress = ds.Tables[0].Rows[0]["FFetchAdd"].ToString().Trim(); ;
+                omodel.HAddress = ds.Tables[0].Rows[0]["FFetchAdd"].ToString().Trim();
                 omodel.HBillerID = ClsPub.isLong(ds.Tables[0].Rows[0]["FBillerID"]);
                 // HMakeDate is filled from Fdate as text, not from a separate make-date column.
                 omodel.HMakeDate = ds.Tables[0].Rows[0]["Fdate"].ToString().Trim();
@@ -316,7 +315,7 @@ namespace DAL
                 for (int i = 0; i < ds1.Tables[0].Rows.Count; i++)
                 {
                     ClsCg_POOrderBillSub_K3 subModel = new ClsCg_POOrderBillSub_K3();
-                    subModel.HInterID = ClsPub.isLong(ds1.Tables[0].Rows[i]["FInterID"].ToString());;
+                    subModel.HInterID = ClsPub.isLong(ds1.Tables[0].Rows[i]["FInterID"].ToString());
                     subModel.HEntryID = ClsPub.isLong(ds1.Tables[0].Rows[i]["FEntryID"].ToString());
                     subModel.HMaterID = ClsPub.isLong(ds1.Tables[0].Rows[i]["FItemID"].ToString());
                     subModel.HUnitID = ClsPub.isLong(ds1.Tables[0].Rows[i]["FUnitID"].ToString());
@@ -377,7 +376,7 @@ namespace DAL
                 omodel_View.HSSID = ClsPub.isLong(ds.Tables[0].Rows[0]["HSSID"]);
                 omodel_View.HSSName = ClsPub.isStrNull(ds.Tables[0].Rows[0]["HSSName"]);
                 omodel_View.HExRate = ClsPub.isDoule(ds.Tables[0].Rows[0]["HExRate"]);
-                omodel_View.HAddress = ds.Tables[0].Rows[0]["HAddress"].ToString().Trim(); ;
+                omodel_View.HAddress = ds.Tables[0].Rows[0]["HAddress"].ToString().Trim();
                 omodel_View.HBillerID = ClsPub.isLong(ds.Tables[0].Rows[0]["HBillerID"]);
                 omodel_View.HBillerName = ClsPub.isStrNull(ds.Tables[0].Rows[0]["HBillerName"]);
                 omodel_View.HMakeDate = ds.Tables[0].Rows[0]["HDate"].ToString().Trim();
@@ -391,7 +390,7 @@ namespace DAL
                 for (int i = 0; i < ds1.Tables[0].Rows.Count; i++)
                 {
                     ClsCg_POOrderBillSub_K3_View subModel = new ClsCg_POOrderBillSub_K3_View();
-                    subModel.HInterID = ClsPub.isLong(ds1.Tables[0].Rows[i]["HInterID"].ToString()); ;
+                    subModel.HInterID = ClsPub.isLong(ds1.Tables[0].Rows[i]["HInterID"].ToString());
                     subModel.HEntryID = ClsPub.isLong(ds1.Tables[0].Rows[i]["HEntryID"].ToString());
                     subModel.HMaterID = ClsPub.isLong(ds1.Tables[0].Rows[i]["HMaterID"].ToString());
                     subModel.HMaterNumber = ClsPub.isStrNull(ds1.Tables[0].Rows[i]["HMaterNumber"].ToString());

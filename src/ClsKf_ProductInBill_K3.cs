@@ -48,10 +48,10 @@ namespace DAL
         {
             try
             {
-                DataSet SetInfo;
-                SetInfo = oCnK3.RunProcReturn("select top 1 fuserid from t_User where fname='" + SqlStr(Pub_Class.ClsPub.CurUserName) + "'", "t_User");
-                if (SetInfo.Tables[0].Rows.Count != 0)
-                { omodel.HBillerID = Pub_Class.ClsPub.isLong(SetInfo.Tables[0].Rows[0][0]); }
+                DataSet dsUser;
+                dsUser = oCnK3.RunProcReturn("select top 1 fuserid from t_User where fname='" + SqlStr(Pub_Class.ClsPub.CurUserName) + "'", "t_User");
+                if (dsUser.Tables[0].Rows.Count != 0)
+                { omodel.HBillerID = Pub_Class.ClsPub.isLong(dsUser.Tables[0].Rows[0][0]); }
                 else
                 {
                     omodel.HBillerID = 16394;
@@ -64,10 +64,10 @@ namespace DAL
                 oCnK3.RunProc("Delete From ICStockBill  where FInterID=" + lngBillKey.ToString());
 
                 //增加单据分录
-                foreach (ClsKf_ProductInBillSub_K3 omodel1 in DetailColl)
+                foreach (ClsKf_ProductInBillSub_K3 oDetail in DetailColl)
                 {
-                    omodel1.HInterID = omodel.HInterID;
-                    oCnK3.RunProc(K3_BaseFun.Fun_GetAddBillSubSQL_ProdIn(omodel1, Pub_Class.ClsPub.VersionNum));
+                    oDetail.HInterID = omodel.HInterID;
+                    oCnK3.RunProc(K3_BaseFun.Fun_GetAddBillSubSQL_ProdIn(oDetail, Pub_Class.ClsPub.VersionNum));
                 }
                 oCnK3.RunProc(K3_BaseFun.Fun_GetAddBillMainSQL_ProdIn(omodel, Pub_Class.ClsPub.VersionNum));
                 //修改源单和计划单中对应的审核数量和关闭状态
@@ -100,11 +100,10 @@ namespace DAL
         {
             try
             {
-                DataSet SetInfo;
-                String SourceType = "";
-                SetInfo = oCnK3.RunProcReturn("select top 1 fuserid from t_User where fname='" + SqlStr(Pub_Class.ClsPub.CurUserName) + "'", "t_User");
-                if (SetInfo.Tables[0].Rows.Count != 0)
-                { omodel.HBillerID = Pub_Class.ClsPub.isLong(SetInfo.Tables[0].Rows[0][0]); }
+                DataSet dsUser;
+                dsUser = oCnK3.RunProcReturn("select top 1 fuserid from t_User where fname='" + SqlStr(Pub_Class.ClsPub.CurUserName) + "'", "t_User");
+                if (dsUser.Tables[0].Rows.Count != 0)
+                { omodel.HBillerID = Pub_Class.ClsPub.isLong(dsUser.Tables[0].Rows[0][0]); }
                 else
                 {
                     omodel.HBillerID = 16394;
@@ -119,11 +118,10 @@ namespace DAL
                 }
 
                 oCnK3.BeginTran();
-                foreach (ClsKf_ProductInBillSub_K3 omodel1 in DetailColl)
+                foreach (ClsKf_ProductInBillSub_K3 oDetail in DetailColl)
                 {
-                    omodel1.HInterID = omodel.HInterID;
-                    oCnK3.RunProc(K3_BaseFun.Fun_GetAddBillSubSQL_ProdIn(omodel1, Pub_Class.ClsPub.VersionNum));
-                    SourceType = omodel1.HSourceBillType;
+                    oDetail.HInterID = omodel.HInterID;
+                    oCnK3.RunProc(K3_BaseFun.Fun_GetAddBillSubSQL_ProdIn(oDetail, Pub_Class.ClsPub.VersionNum));
                 }
                 oCnK3.RunProc(K3_BaseFun.Fun_GetAddBillMainSQL_ProdIn(omodel, Pub_Class.ClsPub.VersionNum));
                 //修改源单和计划单中对应的审核数量和关闭状态
@@ -316,7 +314,7 @@ namespace DAL
 
             try
             {
-                ClsKf_ProductInBillSub_K3 omodel = new ClsKf_ProductInBillSub_K3();
+                ClsKf_ProductInBillSub_K3 oDetail = new ClsKf_ProductInBillSub_K3();
 
                 DataSet dsTempSub = oCn.RunProcReturn("exec h_p_Kf_ProductInInfoByBarCode " + "'" + SqlStr(sBarCode) + "'", "xt_xtgnb", ref Pub_Class.ClsPub.sExeReturnInfo);
                 if (dsTempSub == null)
@@ -329,14 +327,14 @@ namespace DAL
                 }
                 else
                 {
-                    omodel.Famount = Pub_Class.ClsPub.isDoule(dsTempSub.Tables[0].Rows[0]["HAmount"]);
-                    omodel.Fauxprice = Pub_Class.ClsPub.isDoule(dsTempSub.Tables[0].Rows[0]["HPrice"]);
-                    omodel.Fauxqty = Pub_Class.ClsPub.isDoule(dsTempSub.Tables[0].Rows[0]["HQty"]);
-                    omodel.HBarCode = sBarCode;
-                    omodel.FBatchNo = dsTempSub.Tables[0].Rows[0]["HBatchNo"].ToString();
-                    omodel.FItemID = Pub_Class.ClsPub.isLong(dsTempSub.Tables[0].Rows[0]["HMaterID"]);
+                    oDetail.Famount = Pub_Class.ClsPub.isDoule(dsTempSub.Tables[0].Rows[0]["HAmount"]);
+                    oDetail.Fauxprice = Pub_Class.ClsPub.isDoule(dsTempSub.Tables[0].Rows[0]["HPrice"]);
+                    oDetail.Fauxqty = Pub_Class.ClsPub.isDoule(dsTempSub.Tables[0].Rows[0]["HQty"]);
+                    oDetail.HBarCode = sBarCode;
+                    oDetail.FBatchNo = dsTempSub.Tables[0].Rows[0]["HBatchNo"].ToString();
+                    oDetail.FItemID = Pub_Class.ClsPub.isLong(dsTempSub.Tables[0].Rows[0]["HMaterID"]);
 
-                    return omodel;
+                    return oDetail;
                 }
             }
             catch (Exception errinfo)

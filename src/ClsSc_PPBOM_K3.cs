@@ -74,8 +74,7 @@ namespace DAL
                     return false ;
                 }
 
-                // Only the listed header columns are copied. Other omodel fields keep whatever
-                // values they had from a previous call.
+                // Only the listed header columns are copied.
                 omodel.FICMOInterID = ClsPub.isLong (DS1.Tables[0].Rows[0]["FICMOInterID"]);
                 omodel.FOrderBillNo = DS1.Tables[0].Rows[0]["FOrderBillNo"].ToString().Trim();
                 omodel.FBillNo = DS1.Tables[0].Rows[0]["FBillNo"].ToString().Trim();

@@ -5,7 +5,7 @@ using Model;
 namespace DAL
 {
     /// <summary>
-    /// K3单据SQL：入库单表头（ICStockBill）与表体（ICStockBillEntry）的插入语句，列同手工插入的外购入库单。
+    /// K3单据SQL：外购入库单、产品入库单的表头（ICStockBill）与表体（ICStockBillEntry）插入语句。
     /// 调用方以 oCnK3.RunProc(sql) 执行，故值不能另行绑定参数：每个值都写成带引号的文字常量（单引号加倍，日期 yyyy-MM-dd HH:mm:ss，数字不随区域设置），不会改变语句。
     /// 各K3版本写入的列相同，sVersionNum 不改变语句。
     /// </summary>
