@@ -36,15 +36,10 @@ namespace DAL
                    DataSet Ds = oCn.RunProcReturn("exec h_p_Kf_CheckBarCodeQty " + InterID.ToString() + ",'" + SqlStr(sBillType) + "','" + SqlStr(sBatchNo) + "','" + SqlStr(sBarCode) + "'," + sRelQty.ToString() + "", "h_p_Kf_CheckBarCodeQty", ref ClsPub.sExeReturnInfo);
                     if (Ds.Tables[0].Rows.Count == 0)
                     {
-                        sRelQty = sRelQty;
                         return true;
                     }
 
-                    double vRelQty=0;
-
-                    vRelQty = ClsPub.isDoule(Ds.Tables[0].Rows[0]["HQtyMust"]);
-
-                    sRelQty = vRelQty;
+                    sRelQty = ClsPub.isDoule(Ds.Tables[0].Rows[0]["HQtyMust"]);
 
                     return false;
                }
@@ -586,37 +581,37 @@ namespace DAL
 
           public bool CheckICInventory_FIFO_Tmp(long InterID,string sBillType, ref string sReturn)
           {
-               ClsCN oCn = new ClsCN();
+               ClsCN CnDAL = new ClsCN();
                try
                {
-                   DataSet Ds = oCn.RunProcReturn("exec h_p_Kf_ICInventory_FIFO_Tmp_Check " + InterID.ToString() + ",'"+ SqlStr(sBillType.ToString()) + "'", "h_p_Kf_ICInventory_FIFO_Tmp_Check", ref ClsPub.sExeReturnInfo);
+                   DataSet Ds = CnDAL.RunProcReturn("exec h_p_Kf_ICInventory_FIFO_Tmp_Check " + InterID.ToString() + ",'"+ SqlStr(sBillType.ToString()) + "'", "h_p_Kf_ICInventory_FIFO_Tmp_Check", ref ClsPub.sExeReturnInfo);
 
                     if (Ds == null || Ds.Tables[0].Rows.Count == 0)
                     {
-                         oCn.CnClose();
-                         oCn.CnDispose();
+                         CnDAL.CnClose();
+                         CnDAL.CnDispose();
                          sReturn = "null未知错误";
                          return false;
                     }
 
                     if (ClsPub.isDoule(Ds.Tables[0].Rows[0][0]) == 1)
                     {
-                         oCn.CnClose();
-                         oCn.CnDispose();
+                         CnDAL.CnClose();
+                         CnDAL.CnDispose();
 
                          sReturn = ClsPub.isStrNull(Ds.Tables[0].Rows[0][1]);
                          return false;
                     }
-                    oCn.CnClose();
-                    oCn.CnDispose();
+                    CnDAL.CnClose();
+                    CnDAL.CnDispose();
 
                     sReturn = "正常！";
                     return true;
                }
                catch (Exception ex)
                {
-                    oCn.CnClose();
-                    oCn.CnDispose();
+                    CnDAL.CnClose();
+                    CnDAL.CnDispose();
                     sReturn = ex.Message;
                     throw ex;
                }

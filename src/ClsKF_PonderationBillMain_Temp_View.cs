@@ -68,7 +68,7 @@ namespace DAL
                 throw Err;
             }
         }
-        //GetInfoByID_View    根据BillType得到相关参数
+        //GetInfoByIDDetails_View    根据BillType得到相关参数
         public DataSet GetInfoByIDDetails_View(long HInterID, string sBillType, string sWhere)
         {
             // 出库显示限制置前20行
@@ -157,7 +157,7 @@ namespace DAL
             }
         }
 
-        //CheckQtyByBarCode   判断数量
+        //CheckQtyByBarCodeBill   判断数量
         public bool CheckQtyByBarCodeBill(long InterID, string sBillType, string sBatchNo, string sBarCode, ref double sRelQty)
         {
             try
@@ -169,12 +169,9 @@ namespace DAL
 
                 if (DsRelst.Tables[0].Rows.Count == 0)
                 {
-                    sRelQty = sRelQty;
                     return true;
                 }
-                double dDsQty = 0;
-                dDsQty = ClsPub.isDoule(DsRelst.Tables[0].Rows[0]["HQtyMust"]);
-                sRelQty = dDsQty;
+                sRelQty = ClsPub.isDoule(DsRelst.Tables[0].Rows[0]["HQtyMust"]);
                 return false;
             }
             catch (Exception Err)
@@ -237,9 +234,9 @@ namespace DAL
                 DataSet DsRelst = oCn.RunProcReturn("exec h_p_CheakBarCodeAndCP " + HCusID.ToString() + ",'" + SqlText(sCPStr) + "','" + SqlText(sBarCode) + "'", "h_p_CheakBarCodeAndCP", ref ClsPub.sExeReturnInfo);
                 if (DsRelst == null || DsRelst.Tables[0].Rows.Count == 0) { sReturn = "验证失败！"; return false; }
                 double dBack = ClsPub.isDoule(DsRelst.Tables[0].Rows[0]["HBack"]);
-                string sStr = ClsPub.isStrNull(DsRelst.Tables[0].Rows[0]["HBackRemark"]);
+                string sBackRemark = ClsPub.isStrNull(DsRelst.Tables[0].Rows[0]["HBackRemark"]);
                 if (dBack == 0) { sReturn = "验证通过！"; return true; }
-                sReturn = sStr;
+                sReturn = sBackRemark;
                 return false;
             }
             catch (Exception Err)
@@ -285,7 +282,7 @@ namespace DAL
             }
         }
 
-        //GetInfoByID_View    根据HInterID得到相关参数
+        //GetInfoByID_View_Check    根据HInterID得到相关参数
         public DataSet GetInfoByID_View_Check(long HInterID, string sBillType, string sWhere)
         {
            
@@ -315,7 +312,7 @@ namespace DAL
             }
         }
 
-        //GetInfoByID_View    根据HInterID得到相关参数
+        //GetInfoByID_View_FIFO    根据HInterID得到相关参数
         public DataSet GetInfoByID_View_FIFO(long HInterID, string sBillType, string sWhere)
         {
            
@@ -331,7 +328,7 @@ namespace DAL
             }
         }
 
-        //GetInfoByID_View    根据HInterID得到相关参数
+        //GetInfoByID_View_FIFO    根据HInterID得到相关参数
         public DataSet GetInfoByID_View_FIFO(long HInterID, string sBillType,long HMaterID, string sWhere)
         {
            

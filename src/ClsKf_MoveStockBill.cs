@@ -306,8 +306,7 @@ namespace DAL
                 int intYear = 0;
                 int intPeriod = 0;
                 // The accounting year and period come from omodel.HDate and are checked before the
-                // transaction opens. A closed or invalid period therefore returns false without
-                // touching the database.
+                // transaction opens. An unset date (DateTime.MinValue) therefore returns false.
                 if (!DBUtility.Xt_BaseBillFun.Fun_AllowYearPeriod(omodel.HDate, ref intYear, ref intPeriod, ref sRes))
                 {
                     sReturn = sRes;
@@ -394,7 +393,7 @@ namespace DAL
                     }
                 }
 
-                // The barcode quantity check runs last, after stock has been updated, so it sees
+                // The barcode quantity check runs last, after any stock update above, so it sees
                 // the bill's final effect. If the first cell is anything other than 1, the second
                 // cell is returned as the message and the whole save is rolled back.
                 if (sWMSControl == "Y")
