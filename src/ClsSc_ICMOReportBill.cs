@@ -138,12 +138,12 @@ namespace DAL
 		///功能说明：获取明细源单信息
 		///</summary>	
 		/// <returns></returns>
-        public DataSet GetInfoByHICMOInterID_chanliang(long HSourceInterID, string sWhere)
+        public DataSet GetInfoByHICMOInterID_chanliang(long HICMOInterID, string sWhere)
 		{
 			try
 			{
                
-                DataSet DS = oCn.RunProcReturn("Select top 1 * from h_v_IF_ICMOReportBillList Where HICMOInterID=" + HSourceInterID.ToString() + sWhere + "order by hmainid desc", "h_v_IF_ICMOReportBillList", ref ClsPub.sExeReturnInfo);	
+                DataSet DS = oCn.RunProcReturn("Select top 1 * from h_v_IF_ICMOReportBillList Where HICMOInterID=" + HICMOInterID.ToString() + sWhere + "order by hmainid desc", "h_v_IF_ICMOReportBillList", ref ClsPub.sExeReturnInfo);	
                 if (DS.Tables[0].Rows.Count == 0)
                     return null;
                 return DS;
@@ -218,11 +218,11 @@ namespace DAL
                 return ClsPub.CreateBillCode(BillType, ref ClsPub.sExeReturnInfo, true);
         }
 
-        public DataSet GetInfo(string lngBillKey, ref string sReturn)
+        public DataSet GetInfo(string sBillKey, ref string sReturn)
         {
             try
             {
-                DataSet DS = oCn.RunProcReturn("exec h_p_Sc_CheckICMOReportBill '" + SqlQuote(lngBillKey) + "'", "h_p_Sc_CheckICMOReportBill");
+                DataSet DS = oCn.RunProcReturn("exec h_p_Sc_CheckICMOReportBill '" + SqlQuote(sBillKey) + "'", "h_p_Sc_CheckICMOReportBill");
 
                 if (DS.Tables[0].Rows.Count == 0)
                 {
@@ -264,7 +264,7 @@ namespace DAL
                      HInterID = ClsPub.CreateBillID(BillType, ref ClsPub.sExeReturnInfo);
                      HBillNo = ClsPub.CreateBillCode(BillType, ref ClsPub.sExeReturnInfo, true);
                     oCn.BeginTran();
-                    DataSet DS = oCn.RunProcReturn("exec h_p_Sc_CaiICMOReportBill '" + SqlQuote(sHBarCode) + "'," + HInterID.ToString() +
+                    oCn.RunProcReturn("exec h_p_Sc_CaiICMOReportBill '" + SqlQuote(sHBarCode) + "'," + HInterID.ToString() +
                                                    "," + Qty.ToString() + ", '" + sCheckType + "','" + SqlQuote(HBillNo) + "'," + HSoureInterID.ToString() + "", "h_p_Sc_CaiICMOReportBill");
                     if (i == 1)
                     {

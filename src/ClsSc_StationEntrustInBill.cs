@@ -67,9 +67,9 @@ namespace DAL
                 // relation and detail deletes commit or roll back together.
                 oCn.BeginTran();
 
-                // Text values go through SqlText, while numeric values are inserted unquoted
-                // through ToString. HUpDater is always the current user, and HUpDateDate comes
-                // from the server clock, not the client.
+                // Text values go through SqlText; numeric values go in through ToString, unquoted
+                // except HYear, HPeriod and HBillStatus. HUpDater is always the current user, and
+                // HUpDateDate comes from the server clock, not the client.
                 oCn.RunProc("UpDate Sc_StationInBillMain set   HBillNo='" + SqlText(omodel.HBillNo) + "',HDate='" + omodel.HDate + "',HYear='" + omodel.HYear.ToString() + "',HPeriod='" + omodel.HPeriod.ToString() +
             "',HBillStatus='" + omodel.HBillStatus + "',HRemark='" + SqlText(omodel.HRemark) + "',HUpDater='" + SqlText(ClsPub.CurUserName) +
              "',HUpDateDate=getdate(),HPrintQty=" + omodel.HPrintQty.ToString() + ",HSupID=" + omodel.HSupID.ToString() + ",HQty=" + omodel.HQty.ToString() + ",HPrice=" + omodel.HPrice.ToString() + ",HMoney=" + omodel.HMoney.ToString() +
@@ -81,8 +81,8 @@ namespace DAL
             ",HDeptID=" + omodel.HDeptID.ToString() + ",HEmpID=" + omodel.HEmpID.ToString() + ",HReportType='" + SqlText(omodel.HReportType) + "',HBarCode='" + SqlText(omodel.HBarCode) + "',HAddr='" + SqlText(omodel.HAddr)
             + "',HBarCodeMaker='" + SqlText(omodel.HBarCodeMaker) + "',HBarCodeMakeDate='" + omodel.HBarCodeMakeDate.ToString() + "' where HInterID=" + lngBillKey.ToString());
 
-                // Relations are removed before the detail rows, because DeleteRelation reads the
-                // bill's current links and needs the old details to still exist.
+                // Relations are removed before the detail rows, the same order the base DeleteBill
+                // uses.
                 DeleteRelation(ref sReturn, lngBillKey);
                 DeleteBillSub(lngBillKey);
 
@@ -111,8 +111,8 @@ namespace DAL
         }
 
         /// <summary>
-        /// Inserts a new header row and then its details in one transaction. omodel.HInterID gets
-        /// its new key before the transaction opens.
+        /// Inserts a new header row in one transaction. omodel.HInterID gets its new key before
+        /// the transaction opens.
         /// </summary>
         public override bool AddBill(ref string sReturn)
         {
@@ -138,7 +138,7 @@ namespace DAL
                 }
 
                 sReturn = "新增单据成功！";
-                // Commit comes last, so a failure in any detail line undoes the header insert too.
+                // Commit comes last, so any failure before it undoes the header insert too.
                 oCn.Commit();
                 return true;
             }
@@ -242,12 +242,12 @@ namespace DAL
         {
             try
             {
-                string sCurDate = ClsPub.CurUserName;
+                string sChecker = ClsPub.CurUserName;
                 // The date comes from the server rather than the client, so approval times are
                 // consistent across machines.
                 string curServDate = ClsPub.GetServerDate(-1);
 
-                oCn.RunProc(" Update " + MvarItemKey + " set HChecker='" + SqlText(sCurDate) + "',HCheckDate='" + curServDate + "' Where HInterID=" + lngBillKey.ToString());
+                oCn.RunProc(" Update " + MvarItemKey + " set HChecker='" + SqlText(sChecker) + "',HCheckDate='" + curServDate + "' Where HInterID=" + lngBillKey.ToString());
 
                 sReturn = "";
                 return true;

@@ -28,8 +28,9 @@ namespace DAL
         public List<Model.ClsSc_StationEntrustOutBillSub> DetailColl = new List<Model.ClsSc_StationEntrustOutBillSub>();
 
         /// <summary>
-        /// The table names and bill type set here are read by the base class. CheckBill builds its
-        /// UPDATE from MvarItemKey, so renaming the table here changes which table gets approved.
+        /// The table names set here are read by the base class, and the bill type by AddBill.
+        /// CheckBill builds its UPDATE from MvarItemKey, so renaming the table here changes which
+        /// table gets approved.
         /// </summary>
         public ClsSc_StationEntrustOutBill()
         {
@@ -93,7 +94,7 @@ namespace DAL
                 // with.
                 omodel.HInterID = lngBillKey;
                 
-                foreach (ClsSc_StationEntrustOutBillSub mod1 in this.DetailColl)
+                foreach (ClsSc_StationEntrustOutBillSub oSub in this.DetailColl)
                 {
 
                 }
@@ -114,7 +115,7 @@ namespace DAL
         /// <summary>
         /// 【增加单据】
         /// </summary>
-        /// <param name="sReturn">成功：返加单据ID；失败：返加失败信息</param>
+        /// <param name="sReturn">成功：返回成功信息；失败：返回失败信息</param>
         /// <returns></returns>
         public override bool AddBill(ref string sReturn)
         {
@@ -131,7 +132,7 @@ namespace DAL
                 oCn.RunProc("Insert Into Sc_StationOutBillMain (HBillType,HBillSubType,HInterID,HBillNo,HBillStatus,HDate,HMaker,HMakeDate,HYear,HPeriod,HRemark,HICMOInterID,HICMOBillNo,HProcPlanInterID,HProcPlanEntryID,HProcPlanBillNo,HProcExchInterID,HProcExchEntryID,HProcExchBillNo,HMaterID,HProcID,HICMOQty,HPlanQty,HStationOutTime,HSourceID,HGroupID,HDeptID,HEmpID,HBarCode,HAddr,HBarCodeMaker,HBarCodeMakeDate,HSupID,HQty,HPrice,HMoney)  values('" + this.BillType + "','" + this.HBillSubType + "'," + omodel.HInterID + ",'" + SqlStr(omodel.HBillNo) + "'," + omodel.HBillStatus + ",getdate(),'" + SqlStr(ClsPub.CurUserName) + "',getdate()," + omodel.HYear + "," + omodel.HPeriod + ",'" + SqlStr(omodel.HRemark) + "'," + omodel.HICMOInterID + ",'" + SqlStr(omodel.HICMOBillNo) + "'," + omodel.HProcPlanInterID + "," + omodel.HProcPlanEntryID + ",'" + SqlStr(omodel.HProcPlanBillNo) + "'," + omodel.HProcExchInterID + "," + omodel.HProcExchEntryID + ",'" + SqlStr(omodel.HProcExchBillNo) + "'," + omodel.HMaterID + "," + omodel.HProcID + "," + omodel.HICMOQty + "," + omodel.HPlanQty + ",getdate()," + omodel.HSourceID + "," + omodel.HGroupID + "," + omodel.HDeptID + "," + omodel.HEmpID + ",'" + SqlStr(omodel.HBarCode) + "','" + SqlStr(omodel.HAddr) + "','" + SqlStr(omodel.HBarCodeMaker) + "',getdate()," + omodel.HSupID + "," + omodel.HQty + "," + omodel.HPrice + "," + omodel.HMoney + ") ");
 
               
-                foreach (ClsSc_StationEntrustOutBillSub mod1 in this.DetailColl)
+                foreach (ClsSc_StationEntrustOutBillSub oSub in this.DetailColl)
                 {
 
                 }
@@ -227,8 +228,7 @@ namespace DAL
                 // empty.
                 for (int i = 0; i <= DS.Tables[0].Rows.Count - 1; i++)
                 {
-                      Model.ClsSc_StationEntrustOutBillSub  model = new Model.ClsSc_StationEntrustOutBillSub  ();
-                      DetailColl.Add(model);
+                      DetailColl.Add(new Model.ClsSc_StationEntrustOutBillSub());
                 }
                 sReturn = "显示单据成功！";
                 return true;

@@ -107,7 +107,7 @@ namespace DAL
                 // Sets the key on the model so that any detail written afterwards carries this
                 // bill's HInterID.
                 this.omodel.HInterID = lngBillKey;
-                foreach (ClsSc_StationInBillSub DetailColl_loopVariable in DetailColl)
+                foreach (ClsSc_StationInBillSub oSub in DetailColl)
                 {
                     
                 }
@@ -180,7 +180,7 @@ namespace DAL
                     "," + omodel.HMoney.ToString() +
                     ") ");
 
-                foreach (ClsSc_StationInBillSub DetailColl_loopVariable in DetailColl)
+                foreach (ClsSc_StationInBillSub oSub in DetailColl)
                 {
                    
                 }
@@ -217,8 +217,8 @@ namespace DAL
                 this.omodel.HDate = ClsPub.isDate(mds.Tables[0].Rows[0]["HDate"]);
                 this.omodel.HYear = ClsPub.isLong(mds.Tables[0].Rows[0]["HYear"]);
                 this.omodel.HPeriod = ClsPub.isLong(mds.Tables[0].Rows[0]["HPeriod"]);
-                // The check-flow fields and the audit names and dates are only read here; AddBill
-                // and ModifyBill never write them.
+                // The check-flow fields and the check, back, close and delete names and dates are
+                // only read here; AddBill and ModifyBill never write them.
                 this.omodel.HCheckItemNowID = ClsPub.isLong(mds.Tables[0].Rows[0]["HCheckItemNowID"]);
                 this.omodel.HCheckItemNextID = ClsPub.isLong(mds.Tables[0].Rows[0]["HCheckItemNextID"]);
                 this.omodel.HCheckFlowID = ClsPub.isLong(mds.Tables[0].Rows[0]["HCheckFlowID"]);
@@ -308,17 +308,16 @@ namespace DAL
         }
 
         /// <summary>
-        /// Despite its name, lngBillKey is a string. It is quoted and passed to the procedure as
-        /// text.
+        /// sBillKey is quoted and passed to the procedure as text.
         /// </summary>
-        public DataSet GetInfo(string lngBillKey, ref string sReturn)
+        public DataSet GetInfo(string sBillKey, ref string sReturn)
         {
             try
             {
                 DataSet mds;
                 // The result table is named Gy_Czygl. Callers that look it up by name must use
                 // that name.
-                mds = this.oCn.RunProcReturn("exec h_p_Sc_ProcessExchangeBill '" + SqlText(lngBillKey) + "'", "Gy_Czygl");
+                mds = this.oCn.RunProcReturn("exec h_p_Sc_ProcessExchangeBill '" + SqlText(sBillKey) + "'", "Gy_Czygl");
                 // An empty result is returned the same way as a filled one, so callers must check
                 // the row count themselves.
                 if (mds.Tables[0].Rows.Count == 0)
