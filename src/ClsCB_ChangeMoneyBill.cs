@@ -402,7 +402,6 @@ namespace DAL
             try
             {
                 // This body writes nothing to the database and does not touch sReturn.
-                string sInfo = "未定义关联关系—删除失败";
             }
             catch (System.Exception _Err)
             {
@@ -420,7 +419,6 @@ namespace DAL
             {
                 // This body writes nothing to the database and does not touch sReturn, which is
                 // why the callers set their own message afterwards.
-                string sInfo = "未定义关联关系—新增失败";
             }
             catch (System.Exception _Err)
             {

@@ -86,8 +86,9 @@ namespace DAL
                 omodel.HItemID = System.Convert.ToInt64(DS.Tables[0].Rows[0]["HItemID"]);
                 omodel.HNumber = DS.Tables[0].Rows[0]["HNumber"].ToString().Trim();
                 omodel.HName = DS.Tables[0].Rows[0]["HName"].ToString().Trim();
-                // The isStrNull, isLong and isBool helpers are used for these columns instead of
-                // ToString, so the model gets a value from them rather than the raw cell.
+                // The isStrNull, isLong and isBool helpers are used for these columns (HBarCode
+                // excepted) instead of ToString, so the model gets a value from them rather than
+                // the raw cell.
                 omodel.HShortNumber = ClsPub.isStrNull(DS.Tables[0].Rows[0]["HShortNumber"]);
                 omodel.HParentID = ClsPub.isLong(DS.Tables[0].Rows[0]["HParentID"]);
                 omodel.HLevel = ClsPub.isLong(DS.Tables[0].Rows[0]["HLevel"]);

@@ -46,12 +46,12 @@ namespace DAL
         {
             try
             {
-                DataSet sDataSet = oCn.RunProcReturn("Select * from " + MvarItemKey + " Where HItemID='" + sItemID + "'",
+                DataSet DS = oCn.RunProcReturn("Select * from " + MvarItemKey + " Where HItemID='" + sItemID + "'",
                     MvarItemKey, ref ClsPub.sExeReturnInfo);
                 // When nothing matches, the method returns false and omodel keeps whatever it held
                 // before.
-                if (sDataSet.Tables[0].Rows.Count == 0) return false;
-                return GetInfo(sDataSet);
+                if (DS.Tables[0].Rows.Count == 0) return false;
+                return GetInfo(DS);
             }
             catch (Exception er) { throw er; }
         }
@@ -62,12 +62,12 @@ namespace DAL
             {
                 // A null code is searched as an empty code. Each single quote is doubled so a code
                 // such as A'1 stays inside the SQL literal as 'A''1'.
-                DataSet sDataSet = oCn.RunProcReturn("Select * from " + MvarItemKey + " Where HNumber='" + (sNumber ?? "").Replace("'", "''") +
+                DataSet DS = oCn.RunProcReturn("Select * from " + MvarItemKey + " Where HNumber='" + (sNumber ?? "").Replace("'", "''") +
                     "'", MvarItemKey, ref ClsPub.sExeReturnInfo);
                 // When nothing matches, the method returns false and omodel keeps whatever it held
                 // before.
-                if (sDataSet.Tables[0].Rows.Count == 0) return false;
-                return GetInfo(sDataSet);
+                if (DS.Tables[0].Rows.Count == 0) return false;
+                return GetInfo(DS);
             }
             catch (Exception er) { throw er; }
         }
@@ -106,7 +106,6 @@ namespace DAL
             try
             {
                 frmHlpInfo_View frmHlpInfo1 = new frmHlpInfo_View();
-                string sSQLName = SQLName;
                 frmHlpInfo1.sTitle = MvarReportTitle;
                 frmHlpInfo1.sBill = "h_v_OBDAREX_Material";
                 frmHlpInfo1.txtFindInfo.Text = WherePart;
@@ -149,12 +148,10 @@ namespace DAL
             try
             {
                 frmHlpInfo_View frmHlpInfo1 = new frmHlpInfo_View();
-                string sSQLName = SQLName + SQLWhere + SQLOrder;
                 frmHlpInfo1.sTitle = MvarReportTitle;
                 frmHlpInfo1.sBill = "h_v_OBDAREX_Material";
                 frmHlpInfo1.txtFindInfo.Text = WherePart;
-                // The caller's filter is handed to the dialog. SQLWhere and SQLOrder are combined
-                // only into a local string.
+                // The caller's filter is handed to the dialog.
                 frmHlpInfo1.sSQLWhere = sWhere;
                 frmHlpInfo1.sOtherItem = "";
                 frmHlpInfo1.grdShow.RowTemplate.Height = 20;
@@ -193,7 +190,6 @@ namespace DAL
             try
             {
                 frmHlpInfo_View frmHlpInfo1 = new frmHlpInfo_View();
-                string sSQLName = SQLName;
                 frmHlpInfo1.sTitle = MvarReportTitle;
                 frmHlpInfo1.sBill = "h_v_OBDAREX_Material";
                 frmHlpInfo1.txtFindInfo.Text = WherePart;

@@ -91,8 +91,7 @@ namespace DAL
                 DataSet ds;
                 ClsCN oSql = new ClsCN();
                 ds = oSql.RunProcReturn(s, "h_v_OBDAREX_ProcByLot");
-                // A null DataSet or an empty result returns false before the dialog is created for
-                // display.
+                // A null DataSet or an empty result returns false without showing the dialog.
                 if (ds == null || ds.Tables[0].Rows.Count == 0)
                 {
                     frm.Dispose();
@@ -185,8 +184,7 @@ namespace DAL
             try
             {
                 frmHlpInfo_View frm = new frmHlpInfo_View();
-                // The query is the SQLName plus the where and order fragments set by the base
-                // class or by the caller.
+                // The query is the SQLName plus the where and order fragments a caller may set.
                 string s = this.SQLName + this.SQLWhere + this.SQLOrder;
                 frm.sTitle = this.MvarReportTitle;
                 frm.sBill = this.MvarItemKey;
@@ -205,14 +203,13 @@ namespace DAL
                     ds.Dispose();
                     ds = null;
                     frm.grdShow.SuspendLayout();
-                    // Column 0 (HItemID) is hidden, but it is still read below through iHide1.
+                    // Column 0 (HItemID) is hidden, but it is still read below through cHItemID.
                     frm.grdShow.Columns[0].Visible = false;
                     frm.ShowDialog();
-                    // These are the cell indexes of ID, code and name in SQLName's select list,
-                    // not columns to hide.
-                    int iHide1 = 0;
-                    int iHide2 = 1;
-                    int iHide3 = 2;
+                    // These are the cell indexes of ID, code and name in SQLName's select list.
+                    int cHItemID = 0;
+                    int cHNumber = 1;
+                    int cHName = 2;
                     if (frm.OKTag == ClsPub.Enum_OKTag.OK_Tag)
                     {
                         if (frm.grdShow.CurrentRow == null)
@@ -221,9 +218,9 @@ namespace DAL
                             return false;
                         }
                         oModel = new ClsGy_Base_Model();
-                        oModel.HItemID = Pub_Class.ClsPub.isLong(frm.grdShow.Rows[frm.grdShow.CurrentRow.Index].Cells[iHide1].Value);
-                        oModel.HNumber = Pub_Class.ClsPub.isStrNull(frm.grdShow.Rows[frm.grdShow.CurrentRow.Index].Cells[iHide2].Value);
-                        oModel.HName = Pub_Class.ClsPub.isStrNull(frm.grdShow.Rows[frm.grdShow.CurrentRow.Index].Cells[iHide3].Value);
+                        oModel.HItemID = Pub_Class.ClsPub.isLong(frm.grdShow.Rows[frm.grdShow.CurrentRow.Index].Cells[cHItemID].Value);
+                        oModel.HNumber = Pub_Class.ClsPub.isStrNull(frm.grdShow.Rows[frm.grdShow.CurrentRow.Index].Cells[cHNumber].Value);
+                        oModel.HName = Pub_Class.ClsPub.isStrNull(frm.grdShow.Rows[frm.grdShow.CurrentRow.Index].Cells[cHName].Value);
                     }
                     else
                     {

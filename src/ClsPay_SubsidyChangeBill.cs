@@ -70,20 +70,20 @@ namespace DAL
                 DetailColl.Clear();
                 for (int I = 0; I < oDataSet1.Tables[0].Rows.Count; I++)
                 {
-                    Model.ClsPay_SubsidyChangeBillSub objUserSub = new Model.ClsPay_SubsidyChangeBillSub();
-                    objUserSub.HInterID = ClsPub.isLong(oDataSet1.Tables[0].Rows[I]["HInterID"]);
-                    objUserSub.HEntryID = ClsPub.isLong(oDataSet1.Tables[0].Rows[I]["HEntryID"]);
-                    objUserSub.HSourceInterID = ClsPub.isLong(oDataSet1.Tables[0].Rows[I]["HSourceInterID"]);
-                    objUserSub.HSourceEntryID = ClsPub.isLong(oDataSet1.Tables[0].Rows[I]["HSourceEntryID"]);
-                    objUserSub.HSourceBillType = oDataSet1.Tables[0].Rows[I]["HSourceBillType"].ToString().Trim();
-                    objUserSub.HSourceBillNo = oDataSet1.Tables[0].Rows[I]["HSourceBillNo"].ToString().Trim();
-                    objUserSub.HRelationQty = ClsPub.isDoule(oDataSet1.Tables[0].Rows[I]["HRelationQty"]);
-                    objUserSub.HRelationMoney = ClsPub.isDoule(oDataSet1.Tables[0].Rows[I]["HRelationMoney"]);
-                    objUserSub.HCloseMan = ClsPub.isStrNull(oDataSet1.Tables[0].Rows[I]["HCloseMan"]);
-                    objUserSub.HCloseType = ClsPub.isBool(oDataSet1.Tables[0].Rows[I]["HCloseType"]);
-                    objUserSub.HEntryCloseDate = ClsPub.isDate(oDataSet1.Tables[0].Rows[I]["HEntryCloseDate"]);
-                    objUserSub.HRemark = oDataSet1.Tables[0].Rows[I]["HRemark"].ToString().Trim();
-                    DetailColl.Add(objUserSub);
+                    Model.ClsPay_SubsidyChangeBillSub oItem = new Model.ClsPay_SubsidyChangeBillSub();
+                    oItem.HInterID = ClsPub.isLong(oDataSet1.Tables[0].Rows[I]["HInterID"]);
+                    oItem.HEntryID = ClsPub.isLong(oDataSet1.Tables[0].Rows[I]["HEntryID"]);
+                    oItem.HSourceInterID = ClsPub.isLong(oDataSet1.Tables[0].Rows[I]["HSourceInterID"]);
+                    oItem.HSourceEntryID = ClsPub.isLong(oDataSet1.Tables[0].Rows[I]["HSourceEntryID"]);
+                    oItem.HSourceBillType = oDataSet1.Tables[0].Rows[I]["HSourceBillType"].ToString().Trim();
+                    oItem.HSourceBillNo = oDataSet1.Tables[0].Rows[I]["HSourceBillNo"].ToString().Trim();
+                    oItem.HRelationQty = ClsPub.isDoule(oDataSet1.Tables[0].Rows[I]["HRelationQty"]);
+                    oItem.HRelationMoney = ClsPub.isDoule(oDataSet1.Tables[0].Rows[I]["HRelationMoney"]);
+                    oItem.HCloseMan = ClsPub.isStrNull(oDataSet1.Tables[0].Rows[I]["HCloseMan"]);
+                    oItem.HCloseType = ClsPub.isBool(oDataSet1.Tables[0].Rows[I]["HCloseType"]);
+                    oItem.HEntryCloseDate = ClsPub.isDate(oDataSet1.Tables[0].Rows[I]["HEntryCloseDate"]);
+                    oItem.HRemark = oDataSet1.Tables[0].Rows[I]["HRemark"].ToString().Trim();
+                    DetailColl.Add(oItem);
                 }
                 sReturn = "显示单据成功！";
                 return true;

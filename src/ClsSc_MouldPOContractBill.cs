@@ -183,11 +183,11 @@ namespace DAL
                 throw error;
             }
         }
-        public bool GetByID(int HMaterID)
+        public bool GetByID(int HInterID)
         {
             try
             {
-                DataSet ds = oCn.RunProcReturn("Select * from " + MvarItemKey + " Where HInterID='" + HMaterID + "'", MvarItemKey, ref ClsPub.sExeReturnInfo);
+                DataSet ds = oCn.RunProcReturn("Select * from " + MvarItemKey + " Where HInterID='" + HInterID + "'", MvarItemKey, ref ClsPub.sExeReturnInfo);
                 if (ds.Tables[0].Rows.Count == 0) return false;
                 return GetInfo(ds);
             }

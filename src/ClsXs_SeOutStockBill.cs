@@ -20,8 +20,7 @@ namespace DAL
         public ClsXs_SeOutStockBill()
             : base()
         {
-            // Header and detail table names used by the base class and the UPDATE statements
-            // below.
+            // Header and detail table names used by the base class.
             this.MvarItemKeySub = "Xs_SeOutStockBillSub";
             this.MvarItemKeySub2 = "";
             this.MvarItemKeySub3 = "";
@@ -42,7 +41,7 @@ namespace DAL
         public override void DeleteRelation(ref string sReturn, long lngBillKey)
         {
             // Calls the stored procedure that undoes this notice's effect on its sales orders. The
-            // base save flow must run it while the old lines still exist.
+            // base DeleteBill runs it while the old lines still exist.
             try
             {
                 // The key is passed as a bare number, so only a long can appear in the command.
@@ -182,7 +181,7 @@ namespace DAL
                     oSub_M.HMoney = ClsPub.isDoule(mySub.Tables[0].Rows[i]["HMoney"]);
                     oSub_M.HWHID = ClsPub.isLong(mySub.Tables[0].Rows[i]["HWHID"]);
 
-                    // The sales order ID, entry and bill number on each line are what the relation
+                    // The sales order ID and entry on each line are what the relation
                     // stored procedures use to find the order lines to update.
                     oSub_M.HSeOrderInterID = ClsPub.isLong(mySub.Tables[0].Rows[i]["HSeOrderInterID"]);
                     oSub_M.HSeOrderEntryID = ClsPub.isLong(mySub.Tables[0].Rows[i]["HSeOrderEntryID"]);

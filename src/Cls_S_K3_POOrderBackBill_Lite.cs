@@ -6,7 +6,7 @@ using DBUtility;
 namespace DAL
 {
    /// <summary>
-   /// Short pick list of return bills, showing only the 10 newest bill numbers.
+   /// Short pick list of return bills, limited to the 10 newest rows.
    /// </summary>
    public class Cls_S_K3_POOrderBackBill_Lite : Cls_S_Xt_BaseBill
    {

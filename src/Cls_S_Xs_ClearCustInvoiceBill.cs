@@ -6,8 +6,8 @@ using DBUtility;
 namespace DAL
 {
    /// <summary>
-   /// Customs-clearance invoices with two views over the same source. The filters differ only in
-   /// how 关联数量 is tested.
+   /// Customs-clearance invoices with two views over the same source. The filters differ in
+   /// how 关联数量 is tested, and the second also keeps closed lines.
    /// </summary>
    public class Cls_S_Xs_ClearCustInvoiceBill : Cls_S_Xt_BaseBill
    {

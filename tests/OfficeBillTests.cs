@@ -1,6 +1,5 @@
 using System;
 using System.Linq;
-using DAL;
 using Pub_Class;
 using Xunit;
 
@@ -231,25 +230,25 @@ namespace DAL.Tests
             oBill.omodel.HMoney = 36000;
             string sReturn = "";
             Assert.True(oBill.AddBill(ref sReturn));
-            int lngBillKey = (int)oBill.omodel.HInterID;
+            int iBillKey = (int)oBill.omodel.HInterID;
 
             oBill.omodel.HQty = 3;
             oBill.omodel.HPrice = 17500;
             oBill.omodel.HMoney = 52500;
-            Assert.True(oBill.ModifyBill(lngBillKey, ref sReturn));
+            Assert.True(oBill.ModifyBill(iBillKey, ref sReturn));
             ClsSc_MouldPOContractBill oShow = new ClsSc_MouldPOContractBill();
-            Assert.True(oShow.ShowBill(lngBillKey, ref sReturn));
+            Assert.True(oShow.ShowBill(iBillKey, ref sReturn));
             Assert.Equal("模具合同", oShow.omodel.HContractName);
             Assert.Equal(new DateTime(2024, 6, 30), oShow.omodel.HPlanEndDate);
             Assert.Equal(new[] { 17500.0, 52500 }, new[] { oShow.omodel.HPrice, oShow.omodel.HMoney });
             Assert.Equal("张三", oShow.omodel.HUpDater);
 
             ClsSc_MouldPOContractBill oGet = new ClsSc_MouldPOContractBill();
-            Assert.True(oGet.GetByID(lngBillKey));
+            Assert.True(oGet.GetByID(iBillKey));
             Assert.Equal(new object[] { "模具合同", new DateTime(2024, 6, 30), 52500.0 }, new object[] { oGet.omodel.HContractName, oGet.omodel.HPlanEndDate, oGet.omodel.HMoney });
-            Assert.False(oShow.GetByID(lngBillKey + 1));
-            Assert.True(oShow.DeleteBill(lngBillKey, ref sReturn));
-            Assert.False(oShow.ShowBill(lngBillKey, ref sReturn));
+            Assert.False(oShow.GetByID(iBillKey + 1));
+            Assert.True(oShow.DeleteBill(iBillKey, ref sReturn));
+            Assert.False(oShow.ShowBill(iBillKey, ref sReturn));
         }
 
         [Fact]
