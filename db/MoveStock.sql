@@ -24,7 +24,7 @@ create table Xt_SystemParameter (Kf_MoveStockBill_AutoCheck varchar(10), WMS_ERP
 GO
 insert into Xt_SystemParameter (Kf_MoveStockBill_AutoCheck, WMS_ERPStockCtl, Kf_SaveUpdateStock) values ('N', 'N', 'N')
 GO
--- Move request lines (bill type 1206): quantity linked by move-stock bills, and quantity moved by checked ones.
+-- Move request lines (bill type 1206): quantity linked by move-stock bills (HRelationQty), and quantity moved (HStockQty), added when a move-stock bill updates stock.
 create table Kf_MoveStockRequestBillSub (HInterID bigint, HEntryID bigint, HQty decimal(18,6) default 0,
   HRelationQty decimal(18,6) default 0, HStockQty decimal(18,6) default 0)
 GO

@@ -84,7 +84,7 @@ join Kf_ICInventory k on k.HMaterID = s.HMaterID and k.HQty > 0 and k.HInDate < 
 where not exists (select 1 from KF_PonderationBillMain_Temp t where t.HInterID = s.HInterID and t.HBillType = s.HBillType and t.HBarCode = k.HBarCode)
   and not exists (select 1 from KF_PonderationBillMain_Audit_Temp t where t.HInterID = s.HInterID and t.HBillType = s.HBillType and t.HBarCode = k.HBarCode)
 GO
--- The stock of each material of a bill by warehouse, place and batch, oldest in first (HInDate).
+-- The stock of each material of a bill by warehouse, place and batch, with the date its oldest came in (HInDate).
 create view h_v_Kf_ICInventory_FIFO_Tmp_New as
 select s.HInterID, s.HBillType, s.HMaterID, k.HWHID, k.HSPID, k.HBatchNo, sum(k.HQty) HQty, min(k.HInDate) HInDate
 from (select HInterID, HBillType, HMaterID from KF_PonderationBillMain_Temp

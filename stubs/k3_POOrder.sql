@@ -1,7 +1,7 @@
 -- Stand-in for K3's purchase orders (POOrder, POOrderEntry) and the source bills stock bills and orders are pushed from:
 -- purchase request lines (POrequestEntry), receiving notice lines (POInStockEntry), outsourcing order lines
--- (ICSubContractEntry) and production tasks (ICMO), each with the quantity carried on (FStockQty; FCommitQty of requests;
--- FQtyFinish of tasks). The OBDAREX stock-in and move-stock bills use the same source tables.
+-- (ICSubContractEntry) and production tasks (ICMO), each with the quantity carried on (FStockQty; FCommitQty of requests);
+-- tasks also keep the quantity reported finished (FQtyFinish). The OBDAREX stock-in and move-stock bills use the same source tables.
 create table POOrder (FInterID bigint primary key, FBillNo varchar(50), FBrNo varchar(10), FTranType int, FCancellation bit default 0,
   FStatus int default 0, FSupplyID bigint default 0, Fdate datetime, FCurrencyID bigint default 0, FCheckDate datetime, FCheckerID bigint default 0,
   FMangerID bigint default 0, FDeptID bigint default 0, FEmpID bigint default 0, FBillerID bigint default 0, FExchangeRate float default 1,

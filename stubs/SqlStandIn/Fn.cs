@@ -58,7 +58,7 @@ namespace SqlStandIn {
             return System.Convert.ToString(v, Inv);
         }
 
-        /// <summary>convert(type, v[, style]) and cast(v as type); also stores values in typed variables.</summary>
+        /// <summary>convert(type, v[, style]); also stores values in typed variables.</summary>
         internal static object Convert(string type, object v, object style) {
             if (v == null || v is DBNull) return null;
             Match m = Regex.Match(type.ToLowerInvariant(), @"^\s*(\w+)\s*(?:\(\s*(\w+)\s*(?:,\s*(\d+)\s*)?\))?");

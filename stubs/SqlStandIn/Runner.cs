@@ -156,7 +156,7 @@ namespace SqlStandIn {
             return Scalar("select " + Tr(t, a, b, sc, vars), vars, sc);
         }
 
-        /// <summary>Runs a statement on the __proc table with @n, @p, @b bound to the given values.</summary>
+        /// <summary>A command on the __proc table with @n, @p, @b bound to the given values; run here unless it is a select (the caller runs that one).</summary>
         SqliteCommand Sys(string sql, params string[] v) {
             var c = new SqliteCommand(sql, cn);
             for (int i = 0; i < v.Length; i++) c.Parameters.Add(new SqliteParameter("@" + "npb"[i], v[i]));
@@ -512,7 +512,7 @@ namespace SqlStandIn {
                 else if (o == "+" && i > a && i + 1 < b && Concat(t, a, b, i, sc, cat)) { o = "||"; cat.Add(i); }
                 sb.Append(o).Append(' ');
             }
-            if (lim.TryGetValue(d, out string y2)) sb.Append(" limit ").Append(y2);
+            if (lim.TryGetValue(d, out string top)) sb.Append(" limit ").Append(top);
             return sb.ToString();
         }
 
